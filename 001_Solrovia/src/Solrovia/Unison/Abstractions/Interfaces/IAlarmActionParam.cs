@@ -1,0 +1,7 @@
+namespace Solrovia.Unison.Abstractions.Interfaces
+{
+    public interface IAlarmActionParam : IDatastoreEntity
+    {
+        string Value { get; set; }
+    }
+}

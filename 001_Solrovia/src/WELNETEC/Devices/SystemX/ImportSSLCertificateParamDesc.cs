@@ -1,0 +1,10 @@
+namespace WELNETEC.Devices.SystemX
+{
+    /// <summary>
+    /// Parameter index for the certificate import status.
+    /// </summary>
+    public enum ImportSslCertificateParamDesc
+    {
+        ImportStatus = 0
+    }
+}

@@ -1,0 +1,12 @@
+using WELNETEC.Common;
+
+namespace WELNETEC.DataAccessLayer
+{
+    /// <summary>
+    /// Adds nothing to AlarmLog here.
+    /// </summary>
+    public class AlarmLogX : AlarmLog
+    {
+
+    }
+}

@@ -1,0 +1,15 @@
+using NeoLinq;
+
+namespace WELNETEC.DataAccessLayer
+{
+    /// <summary>
+    /// Typed table for entities that belong to a context and the database.
+    /// </summary>
+    public class DatabaseTable<TEntity> : NeoTable<TEntity> where TEntity : class, IContextEntity, IDatabaseObject
+    {
+        public DatabaseTable(NeoContext ctx) : base(ctx)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Windows.Forms;
+using Solrovia.Unison.Common;
+using NeoLinq.Backends;
+using Solrovia.Unison.Abstractions;
+using Solrovia.Unison.Abstractions.Enums;
+using Solrovia.Unison.Common.Enums;
+using Solrovia.Unison.Abstractions.Helpers;
+using Solrovia.Unison.Common.Helpers;
+using Solrovia.Unison.DataAccessLayer.Helpers;
+using WELNETEC.LocalObjects.ControlObjects;
+
+namespace WELNETEC.DataAccessLayer
+{
+    /// <summary>
+    /// Links a report page back to the page object that owns it.
+    /// </summary>
+    public class PPageReportLink
+    {
+        private IPPageObject Owner { get; set; } = null;
+
+        /// <summary>
+        /// The owner is stored as given, so it may be null.
+        /// </summary>
+        public PPageReportLink(IPPageObject pOwner)
+        {
+            Owner = pOwner;
+        }
+
+        /// <summary>
+        /// Returns the same owner that was passed to the constructor, or null if none was passed.
+        /// </summary>
+        public IPPageObject GetOwner()
+        {
+            return Owner;
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Reflection;
+using System.Reflection.Emit;
+
+namespace WELNETEC
+{
+    /// <summary>
+    /// 反射辅助器，借助Emit来实现反射
+    /// </summary>
+    public static class ReflectionHelper
+    {
+        /// <summary>
+        /// 获取动态方法执行器
+        /// </summary>
+        /// <param name="pType">类型</param>
+        /// <param name="fi">字段</param>
+        /// <returns></returns>
+        public static GetValueDelegate CreateGetFieldDelegate(Type pType, FieldInfo fi)
+        {
+            // The method is hosted on pType with skipVisibility true, so the emitted IL can read
+            // private fields of that type.
+            DynamicMethod dynamicGet = new DynamicMethod("DynamicGetField",
+                                                         typeof(object),
+                                                         new Type[] { typeof(object) },
+                                                         pType,
+                                                         true);
+            ILGenerator getGenerator = dynamicGet.GetILGenerator();
+
+            getGenerator.Emit(OpCodes.Ldarg_0);
+            getGenerator.Emit(OpCodes.Ldfld, fi);
+            // Value-type fields must be boxed to match the object return type; reference fields
+            // are returned as they are.
+            if (fi.FieldType.IsValueType)
+            {
+                getGenerator.Emit(OpCodes.Box, (System.Type)fi.FieldType);
+            }
+            getGenerator.Emit(OpCodes.Ret);
+
+            return (GetValueDelegate)dynamicGet.CreateDelegate(typeof(GetValueDelegate));
+        }
+
+        /// <summary>
+        /// 获取动态方法执行器
+        /// </summary>
+        /// <param name="pi">属性</param>
+        /// <returns></returns>
+        public static GetValueDelegate CreateGetPropertyDelegate(PropertyInfo pi)
+        {
+            // Binding the getter directly to a delegate that takes object only works when the
+            // declaring type is a reference type and the property type is one as well, because no
+            // boxing or cast is emitted here.
+            return (GetValueDelegate)Delegate.CreateDelegate(typeof(GetValueDelegate), pi.GetGetMethod(true));
+        }
+
+        /// <summary>
+        /// 设置动态方法执行器
+        /// </summary>
+        /// <param name="pType">类型</param>
+        /// <param name="fi">字段</param>
+        /// <returns></returns>
+        public static SetValueDelegate CreateSetFieldDelegate(Type pType, FieldInfo fi)
+        {
+            DynamicMethod dynamicSet = new DynamicMethod("DynamicSetField",
+                                                         typeof(void),
+                                                         new Type[] { typeof(object), typeof(object) },
+                                                         pType,
+                                                         true);
+            ILGenerator setGenerator = dynamicSet.GetILGenerator();
+            // Ldarg_0 is used as the instance with no cast, so pObject must be an instance of the
+            // field's declaring type.
+            setGenerator.Emit(OpCodes.Ldarg_0);
+            setGenerator.Emit(OpCodes.Ldarg_1);
+            if (fi.FieldType.IsValueType)
+            {
+                // Unbox_Any turns the boxed argument back into the field type, so passing a value
+                // of the wrong type throws InvalidCastException.
+                setGenerator.Emit(OpCodes.Unbox_Any, (System.Type)fi.FieldType);
+            }
+            setGenerator.Emit(OpCodes.Stfld, fi);
+            setGenerator.Emit(OpCodes.Ret);
+            return (SetValueDelegate)dynamicSet.CreateDelegate(typeof(SetValueDelegate));
+        }
+
+        /// <summary>
+        /// 设置动态方法执行器
+        /// </summary>
+        /// <param name="pi">属性</param>
+        /// <returns></returns>
+        public static SetValueDelegate CreateSetPropertyDelegate(PropertyInfo pi)
+        {
+            // The same binding rule applies here, and a property without a setter passes null,
+            // which makes CreateDelegate throw.
+            return (SetValueDelegate)Delegate.CreateDelegate(typeof(SetValueDelegate), pi.GetSetMethod(true));
+        }
+
+        public delegate object GetValueDelegate(object pObject);
+        public delegate void SetValueDelegate(object pObject, object pValue);
+    }
+}

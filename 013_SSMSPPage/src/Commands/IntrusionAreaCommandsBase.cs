@@ -1,0 +1,10 @@
+using SSMS.Schema.Commands;
+
+namespace SSMS.PPage.Commands;
+
+/// <summary>
+/// Commands for Intrusion Areas
+/// </summary>
+public class IntrusionAreaCommandsBase : SSMSCommandPPage<IntrusionAreaCommands>
+{
+}

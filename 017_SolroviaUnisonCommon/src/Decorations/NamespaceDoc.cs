@@ -1,0 +1,5 @@
+namespace Solrovia.Unison.Common.Decorations
+{
+    internal class NamespaceDoc
+    {}
+}
