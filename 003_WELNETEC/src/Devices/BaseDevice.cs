@@ -2255,7 +2255,7 @@ namespace WELNETEC.Devices
 
       // Developer licenses skip all grace handling. Only non-system devices are terminated when
       // the license fails validation.
-      if (license.Type == LicenseType.DeveloperLicense)
+      if (license.Type == LicenseType.Developer)
       {
         string errorMsgDummy;
         if (!ValidateDeveloperLicense(license, out errorMsgDummy) && !IsSystemOrGlobal())

@@ -39,9 +39,9 @@ namespace WELNETEC.Licensing
             }
             catch (Exception exception)
             {
-                // Read failures become a licence with Exception status. ValidateLicenseLimits then
+                // Read failures become an Invalid licence carrying the error. ValidateLicenseLimits then
                 // rejects it as not verified.
-                return new Solrovia.Licensing.License() { Status = LicenseStatus.Exception, InvalidStatusError = exception };
+                return new Solrovia.Licensing.License() { Status = LicenseStatus.Invalid, InvalidStatusError = exception };
             }
         }
 
@@ -66,7 +66,7 @@ namespace WELNETEC.Licensing
         {
             byte[] licenseFileDta = null;
             Solrovia.Licensing.License license =
-                new Solrovia.Licensing.License( LicenseType.Trial ); //Init clean license file in case of error
+                new Solrovia.Licensing.License( LicenseType.Demo ); //Init clean license file in case of error
 
             try
             {
@@ -550,7 +550,7 @@ namespace WELNETEC.Licensing
 
                         // This grant happens before the deduction further down. As a result, the
                         // 720 hours may already lose up to one hour in this same pass.
-                        if (isCallingFromSystemDevice && !currentServerGraceStatus.HasOffence && license.Type == LicenseType.ProductionNew) //Prod or Beta 
+                        if (isCallingFromSystemDevice && !currentServerGraceStatus.HasOffence && license.Type == LicenseType.Normal) //Prod or Beta 
                         {
                             bool passedSignaturecheck = license.ServerIDs.Any(id => id.SignatureString == currentServerGraceStatus.ServerSignature);
                             if (passedSignaturecheck)

@@ -135,7 +135,7 @@ namespace Solrovia.Unison.Driver.Core.Licensing
 			}
 
 			return licenseData == null
-				? new License(LicenseType.Trial)
+				? new License(LicenseType.Demo)
 				: LicensingTools.ReadLicense(System.Text.Encoding.UTF8.GetString(licenseData));
 		}
 
@@ -147,7 +147,7 @@ namespace Solrovia.Unison.Driver.Core.Licensing
 			if (currentLicense == null) currentLicense = GetCurrentLicense(dbContext);
 
 			// checking license signatures
-			if (currentLicense.Status != LicenseStatus.Ok)
+			if (currentLicense.Status != LicenseStatus.Verified)
 			{
 				throw new LicenseFileNotVerifiedException();
 			}

@@ -72,7 +72,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     entityUserIdField.InputMask = specialUserFieldSettings[GlobalSettingID.UserField_UserIdFieldInputMask].Value;
                     entityUserIdField.IsUnique = true;
                     entityUserIdField.IsRequired = true;
-                    entityUserIdField.FieldType = UserDataFieldType.String;
+                    entityUserIdField.FieldType = UserDataFieldType.ByMask;
                     entityUserIdField.UserDataFieldID = (Int32)fieldId;
                     entityUserIdField.IsSystemField = true;
                     return entityUserIdField;
@@ -81,7 +81,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     entityFirstNameField.Name = specialUserFieldSettings[GlobalSettingID.UserField_FirstNameFieldName].Value;
                     entityFirstNameField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_FirstNameFieldDesignerGroup].Value;
                     entityFirstNameField.InputMask = specialUserFieldSettings[GlobalSettingID.UserField_FirstNameFieldInputMask].Value;
-                    entityFirstNameField.FieldType = UserDataFieldType.String;
+                    entityFirstNameField.FieldType = UserDataFieldType.ByMask;
                     entityFirstNameField.UserDataFieldID = (Int32)fieldId;
                     entityFirstNameField.IsSystemField = true;
                     return entityFirstNameField;
@@ -90,7 +90,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     entityLastNameField.Name = specialUserFieldSettings[GlobalSettingID.UserField_LastNameFieldName].Value;
                     entityLastNameField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_LastNameFieldDesignerGroup].Value;
                     entityLastNameField.InputMask = specialUserFieldSettings[GlobalSettingID.UserField_LastNameFieldInputMask].Value;
-                    entityLastNameField.FieldType = UserDataFieldType.String;
+                    entityLastNameField.FieldType = UserDataFieldType.ByMask;
                     entityLastNameField.UserDataFieldID = (Int32)fieldId;
                     entityLastNameField.IsSystemField = true;
                     return entityLastNameField;
@@ -98,7 +98,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     TEntity entityValidFromField = new TEntity();
                     entityValidFromField.Name = "Valid from";
                     entityValidFromField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_ValidFromFieldDesignerGroup].Value;
-                    entityValidFromField.FieldType = UserDataFieldType.DateTime;
+                    entityValidFromField.FieldType = UserDataFieldType.DateAndTime;
                     entityValidFromField.UserDataFieldID = (Int32)fieldId;
                     entityValidFromField.IsSystemField = true;
                     return entityValidFromField;
@@ -113,7 +113,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     TEntity entityValidUntilField = new TEntity();
                     entityValidUntilField.Name = "Valid until";
                     entityValidUntilField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_ValidUntilFieldDesignerGroup].Value;
-                    entityValidUntilField.FieldType = UserDataFieldType.DateTime;
+                    entityValidUntilField.FieldType = UserDataFieldType.DateAndTime;
                     entityValidUntilField.DefaultValue = defaultValue;
                     entityValidUntilField.UserDataFieldID = (Int32)fieldId;
                     entityValidUntilField.IsSystemField = true;
@@ -122,7 +122,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     TEntity entityAccessFlagsField = new TEntity();
                     entityAccessFlagsField.Name = "Access flags";
                     entityAccessFlagsField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_AccessFlagsFieldDesignerGroup].Value;
-                    entityAccessFlagsField.FieldType = UserDataFieldType.MultiSelect;
+                    entityAccessFlagsField.FieldType = UserDataFieldType.MultiSelectList;
                     entityAccessFlagsField.UserDataFieldID = (Int32)fieldId;
                     entityAccessFlagsField.IsSystemField = true;
                     return entityAccessFlagsField;
@@ -130,7 +130,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     TEntity entityAllowAutoDelField = new TEntity();
                     entityAllowAutoDelField.Name = "Allow automatic deletion";
                     entityAllowAutoDelField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_AllowAutomaticDeletionFieldDesignerGroup].Value;
-                    entityAllowAutoDelField.FieldType = UserDataFieldType.Bool;
+                    entityAllowAutoDelField.FieldType = UserDataFieldType.Boolean;
                     entityAllowAutoDelField.UserDataFieldID = (Int32)fieldId;
                     entityAllowAutoDelField.IsSystemField = true;
                     return entityAllowAutoDelField;
@@ -144,7 +144,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     entityPinCodeField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_PinCode_DesignerGroup].Value;
                     // The tripled braces emit literal braces around the length.
                     entityPinCodeField.InputMask = $"[0-9]{{{length}}}";
-                    entityPinCodeField.FieldType = UserDataFieldType.String;
+                    entityPinCodeField.FieldType = UserDataFieldType.ByMask;
                     entityPinCodeField.UserDataFieldID = (Int32)fieldId;
                     entityPinCodeField.MinValue = length;
                     entityPinCodeField.MaxValue = length;
@@ -309,7 +309,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     return null;
                 }
 
-                if (fieldType == UserDataFieldType.DateTime)
+                if (fieldType == UserDataFieldType.DateAndTime)
                 {
                     parsed = normal.ToLocalTime();
                 }
@@ -330,7 +330,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                         return null;
                     }
                     return parsed.Value.ToString("d");
-                case UserDataFieldType.DateTime:
+                case UserDataFieldType.DateAndTime:
                     if (!parsed.HasValue)
                     {
                         return null;
@@ -597,10 +597,10 @@ namespace Solrovia.Unison.Abstractions.Extensions
             {
                 case UserDataFieldType.List:
                 case UserDataFieldType.EditList:
-                case UserDataFieldType.Bool:
-                case UserDataFieldType.MultiSelect:
+                case UserDataFieldType.Boolean:
+                case UserDataFieldType.MultiSelectList:
                     return true;
-                case UserDataFieldType.String:
+                case UserDataFieldType.ByMask:
                 case UserDataFieldType.Double:
                 default:
                     return false;
@@ -621,7 +621,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
         {
             switch (fieldType)
             {
-                case UserDataFieldType.String:
+                case UserDataFieldType.ByMask:
                 case UserDataFieldType.EditList:
                 case UserDataFieldType.Double:
                     return true;
@@ -657,8 +657,8 @@ namespace Solrovia.Unison.Abstractions.Extensions
         {
             switch (fieldType)
             {
-                case UserDataFieldType.String:
-                case UserDataFieldType.Int:
+                case UserDataFieldType.ByMask:
+                case UserDataFieldType.Integer:
                 case UserDataFieldType.Double:
                     return true;
             }
@@ -725,7 +725,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
             switch (fieldType)
             {
-                case UserDataFieldType.String:
+                case UserDataFieldType.ByMask:
                     return true;
             }
 
@@ -741,7 +741,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
             switch (fieldType)
             {
-                case UserDataFieldType.Int:
+                case UserDataFieldType.Integer:
                     return true;
             }
 
@@ -757,7 +757,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
             switch (fieldType)
             {
-                case UserDataFieldType.Bool:
+                case UserDataFieldType.Boolean:
                     return true;
             }
 
@@ -789,7 +789,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
             switch (fieldType)
             {
-                case UserDataFieldType.MultiSelect:
+                case UserDataFieldType.MultiSelectList:
                     return true;
             }
 
@@ -839,7 +839,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
             switch (fieldType)
             {
                 case UserDataFieldType.Date:
-                case UserDataFieldType.DateTime:
+                case UserDataFieldType.DateAndTime:
                     return true;
             }
 
@@ -860,7 +860,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
             switch (fieldType)
             {
                 case UserDataFieldType.Date:
-                case UserDataFieldType.DateTime:
+                case UserDataFieldType.DateAndTime:
                     if (String.IsNullOrWhiteSpace(defaultValue))
                     {
                         return UserDataFieldDefaultDateType.None;
@@ -888,11 +888,11 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
             switch (fieldType)
             {
-                case UserDataFieldType.String:
+                case UserDataFieldType.ByMask:
                 case UserDataFieldType.EditList:
-                case UserDataFieldType.Int:
+                case UserDataFieldType.Integer:
                 case UserDataFieldType.Date:
-                case UserDataFieldType.DateTime:
+                case UserDataFieldType.DateAndTime:
                 case UserDataFieldType.Double:
                     return true;
             }
@@ -921,12 +921,12 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
             switch (fieldType)
             {
-                case UserDataFieldType.String:
+                case UserDataFieldType.ByMask:
                 case UserDataFieldType.EditList:
                     return Resources.MinLength;
 
                 case UserDataFieldType.Date:
-                case UserDataFieldType.DateTime:
+                case UserDataFieldType.DateAndTime:
                     return Resources.MinDaysOffset;
             }
 
@@ -942,12 +942,12 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
             switch (fieldType)
             {
-                case UserDataFieldType.String:
+                case UserDataFieldType.ByMask:
                 case UserDataFieldType.EditList:
                     return Resources.MaxLength;
 
                 case UserDataFieldType.Date:
-                case UserDataFieldType.DateTime:
+                case UserDataFieldType.DateAndTime:
                     return Resources.MaxDaysOffset;
             }
 
@@ -963,7 +963,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                 return 4;
             }
 
-            if (fieldType == UserDataFieldType.String || fieldType == UserDataFieldType.EditList)
+            if (fieldType == UserDataFieldType.ByMask || fieldType == UserDataFieldType.EditList)
             {
                 return 0;
             }
@@ -978,7 +978,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
         public static String GetBoolTitle(Boolean? value, List<(String name, String key)> possibleValues, String formatString = null)
         {
             // The caller's list is changed: missing "0" and "1" entries are appended to it.
-            AddDefaultBool(possibleValues, UserDataFieldType.Bool);
+            AddDefaultBool(possibleValues, UserDataFieldType.Boolean);
 
             if (value == null)
             {
@@ -1042,7 +1042,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
         private static void AddDefaultBool(List<(String name, String key)> possibleValues, UserDataFieldType type)
         {
-            if (type != UserDataFieldType.Bool)
+            if (type != UserDataFieldType.Boolean)
             {
                 return;
             }
@@ -1117,7 +1117,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
             switch (userDataField.FieldType)
             {
                 case UserDataFieldType.Date:
-                case UserDataFieldType.DateTime:
+                case UserDataFieldType.DateAndTime:
                     // Offsets are resolved against the current date, so the result changes from
                     // day to day.
                     return UserDataTool.DateOrDateTimeToStringN(GetDateTimeFromSetting(userDataField.DefaultValue, userDataField.FieldType), userDataField.FieldType == UserDataFieldType.Date);
