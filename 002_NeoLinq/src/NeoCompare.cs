@@ -8,7 +8,7 @@ namespace NeoLinq
 		/// <param name="a">Wert A.</param>
 		/// <param name="b">Wert B.</param>
 		/// <returns>True, falls a==b.</returns>
-		public static bool Compare(long? a, long? b)	
+		public static bool Compare(this long? a, long? b)	
         {
             // Both checks are needed so that null and 0 are unequal, while two nulls compare equal
             // because both default to 0.
@@ -18,7 +18,7 @@ namespace NeoLinq
 		/// <param name="a">Wert A.</param>
 		/// <param name="b">Wert B.</param>
 		/// <returns>True, falls a==b.</returns>
-		public static bool Compare(string a, string b)
+		public static bool Compare(this string a, string b)
         {
             return a == b;
         }
@@ -72,7 +72,7 @@ namespace NeoLinq
 		/// <param name="a">Wert A.</param>
 		/// <param name="b">Wert B.</param>
 		/// <returns>True, falls a==b.</returns>
-		public static bool Compare(byte[] a, byte[] b)
+		public static bool Compare(this byte[] a, byte[] b)
         {
             // Two null arrays are equal, and a null array never equals an empty one.
             if (a != null && b == null)
@@ -100,7 +100,7 @@ namespace NeoLinq
 		/// <param name="a">Wert A.</param>
 		/// <param name="b">Wert B.</param>
 		/// <returns>True, falls a==b.</returns>
-		public static bool Compare<T>(T? a, T? b) where T : struct
+		public static bool Compare<T>(this T? a, T? b) where T : struct
         {
             if (!a.HasValue && !b.HasValue)
                 return true;
@@ -111,7 +111,7 @@ namespace NeoLinq
 		/// <param name="a">Wert A.</param>
 		/// <param name="b">Wert B.</param>
 		/// <returns>True, falls a==b.</returns>
-		public static bool Compare<T>(T a, T b)
+		public static bool Compare<T>(this T a, T b)
         {
             // For a non-nullable value type T, a == null is always false, so this falls through to
             // a.Equals(b).

@@ -820,7 +820,7 @@ namespace WELNETEC
                 case LogOperatorAction.Delete:
                     return Resources.OperatorLogAction_Delete;
 
-                case LogOperatorAction.DependencyUpdate:
+                case LogOperatorAction.Dependency:
                     if (bUseDependency)
                     {
                         return Resources.OperatorLogAction_Dependency;
@@ -878,9 +878,9 @@ namespace WELNETEC
                 return LogOperatorAction.Update;
             }
 
-            if (strName == ViewIDTools.GetOperatorLogActionName(LogOperatorAction.DependencyUpdate, true))
+            if (strName == ViewIDTools.GetOperatorLogActionName(LogOperatorAction.Dependency, true))
             {
-                return LogOperatorAction.DependencyUpdate;
+                return LogOperatorAction.Dependency;
             }
 
             if (strName == ViewIDTools.GetOperatorLogActionName(LogOperatorAction.Delete, true))
@@ -941,7 +941,7 @@ namespace WELNETEC
         {
             switch (pEnum)
             {
-                case PresenceZoneAccessType.Entry:
+                case PresenceZoneAccessType.Enter:
                     return Resources.PresenceZoneAccessType_Enter;
 
                 case PresenceZoneAccessType.Exit:

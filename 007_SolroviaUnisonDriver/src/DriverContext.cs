@@ -1,5 +1,4 @@
 using Solrovia.Unison.Model.Entities;
-using Solrovia.Unison.Schema.App.Customer;
 
 namespace Solrovia.Unison.Driver
 {

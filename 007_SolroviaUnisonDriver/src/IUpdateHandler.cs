@@ -39,4 +39,11 @@ namespace Solrovia.Unison.Driver
         bool Update(INodeContext nc, ChangeSet<TChangeType> changeSet);
         
     }
+
+    /// <summary>
+    /// Node type enforcing version of IUpdateHandler&lt;TChangeType&gt;.
+    /// </summary>
+    public interface IUpdateHandler<TNode, TChangeType> : IHandler<TNode>, IUpdateHandler<TChangeType>
+    {
+    }
 }

@@ -26,9 +26,9 @@ namespace Solrovia.Unison.Driver.AccessControl
             get =>
                 base.ChangeType switch
                 {
-                    Core.ChangeType.Added => AccessControlChangeType.Added,
-                    Core.ChangeType.Modified => AccessControlChangeType.Modified,
-                    Core.ChangeType.Removed => AccessControlChangeType.Removed,
+                    Driver.ChangeType.Added => AccessControlChangeType.Added,
+                    Driver.ChangeType.Updated => AccessControlChangeType.Modified,
+                    Driver.ChangeType.Deleted => AccessControlChangeType.Removed,
                     _ => AccessControlChangeType.Removed
                 };
 
@@ -36,10 +36,10 @@ namespace Solrovia.Unison.Driver.AccessControl
             // the same value.
             set => base.ChangeType = value switch
             {
-                AccessControlChangeType.Added => Core.ChangeType.Added,
-                AccessControlChangeType.Modified => Core.ChangeType.Modified,
-                AccessControlChangeType.Removed => Core.ChangeType.Removed,
-                _ => default(Core.ChangeType)
+                AccessControlChangeType.Added => Driver.ChangeType.Added,
+                AccessControlChangeType.Modified => Driver.ChangeType.Updated,
+                AccessControlChangeType.Removed => Driver.ChangeType.Deleted,
+                _ => default(Driver.ChangeType)
             };
         }
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Numerics;
-using Solrovia.Unison.Driver.AccessControl.Model;
+using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Model;
 using Solrovia.Unison.Model.Extensions;
@@ -78,7 +78,7 @@ namespace Solrovia.Unison.Driver.AccessControl
             // below give null instead.
             if (field == null) return string.Empty;
 
-            return CardExtensions.ToByteString(field.InputFormat, field.FieldLength, number);
+            return CardExtensions.ToByteString((Abstractions.Enums.CardProfileFieldInputFormat)field.InputFormat, field.FieldLength, number);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Solrovia.Unison.Driver.AccessControl
             // Works like ToByteString but for values that may not fit in a ulong.
             if (field == null) return string.Empty;
 
-            return CardExtensionsBigInteger.ToByteString(field.InputFormat, field.FieldLength, number);
+            return CardExtensionsBigInteger.ToByteString((Abstractions.Enums.CardProfileFieldInputFormat)field.InputFormat, field.FieldLength, number);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Solrovia.Unison.Driver.AccessControl
         { 
             if (field == null) return null;
 
-            return CardExtensions.FromByteString(field.InputFormat, fieldDetails);
+            return CardExtensions.FromByteString((Abstractions.Enums.CardProfileFieldInputFormat)field.InputFormat, fieldDetails);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Solrovia.Unison.Driver.AccessControl
         {
             if (field == null) return null;
 
-            return CardExtensionsBigInteger.FromByteString(field.InputFormat, fieldDetails);
+            return CardExtensionsBigInteger.FromByteString((Abstractions.Enums.CardProfileFieldInputFormat)field.InputFormat, fieldDetails);
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Solrovia.Unison.Driver.AccessControl.Model;
+using Solrovia.Unison.Model.Entities;
 
 namespace Solrovia.Unison.Driver.AccessControl
 {
@@ -29,5 +29,12 @@ namespace Solrovia.Unison.Driver.AccessControl
     {
         Func<INodeContext, IEnumerable<AccessControlChange>, bool> Synchronize { get; set; }
         Func<INodeContext, AccessControlChangeSet, bool> Update { get; set; }
+    }
+
+    /// <summary>
+    /// Receives the access control changes for nodes of type TNode.
+    /// </summary>
+    public interface IAccessControlChangeHandler<TNode> : IUpdateHandler<TNode, AccessControlChange, AccessControlChangeSet>
+    {
     }
 }

@@ -11,11 +11,11 @@ namespace Solrovia.Unison.Driver.AccessControl
 	/// </summary>
 	public interface IAccessControlInquiry
 	{
-		AccessControlAccessGroup GetPersonalAccess(Model.Card card);
+		AccessControlAccessGroup GetPersonalAccess(Model.Entities.Card card);
 		AccessControlAccessGroup GetPersonalAccess(int cardPk);
-		List<AccessControlAccessGroup> GetAccessGroups(Model.Card card);
+		List<AccessControlAccessGroup> GetAccessGroups(Model.Entities.Card card);
 		List<AccessControlAccessGroup> GetAccessGroups(int cardPk);
-		List<AccessControlAccessGroup> GetAllAccess(Model.Card card);
+		List<AccessControlAccessGroup> GetAllAccess(Model.Entities.Card card);
 		List<AccessControlAccessGroup> GetAllAccess(int cardPk);
 
 		/// <summary>
@@ -35,7 +35,7 @@ namespace Solrovia.Unison.Driver.AccessControl
 		/// <returns>A distinct list of <see cref="AccessControlAccessMember"/> which contain: A unison "node", a schedule,
 		/// and a valid-from + valid-until (time span range). </returns>
 		List<AccessControlAccessMember> GetDistinctAccess(
-			Model.Card card,
+			Model.Entities.Card card,
 			DateTimeOffset limitValidFrom = default(DateTimeOffset),
 			DateTimeOffset limitValidUntil = default(DateTimeOffset));
 

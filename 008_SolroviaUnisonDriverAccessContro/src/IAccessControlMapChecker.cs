@@ -1,4 +1,4 @@
-using Solrovia.Unison.Driver.AccessControl.Model;
+using Solrovia.Unison.Model.Entities;
 
 namespace Solrovia.Unison.Driver.AccessControl
 {

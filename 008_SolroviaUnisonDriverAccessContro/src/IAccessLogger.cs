@@ -12,19 +12,6 @@ namespace Solrovia.Unison.Driver.AccessControl
     {
         void LogAccess(
             Stat.IStatusRecord statusEvent, 
-            Acc.Model.Card card, 
-            Acc.Model.User user, 
-            string message = "");
-
-        void LogAccess(
-            Stat.IStatusRecord statusEvent, 
-            Acc.Model.Card card,
-            Acc.Model.User user,
-            DateTime utcEventTime,
-            string message = "");
-
-        void LogAccess(
-            Stat.IStatusRecord statusEvent, 
             Solrovia.Unison.Model.Entities.Card card, 
             Solrovia.Unison.Model.Entities.User user,
             string message = "");

@@ -1,6 +1,6 @@
 namespace Solrovia.Unison.Driver.AccessControl
 {
-    using Solrovia.Unison.Driver.AccessControl.Model;
+    using Solrovia.Unison.Model.Entities;
     using System;
     using System.Collections.Generic;
     using System.Linq.Expressions;

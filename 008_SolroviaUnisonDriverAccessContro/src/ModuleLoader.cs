@@ -2,7 +2,7 @@ using Autofac;
 using Solrovia.Unison.Driver.AccessControl.AccessLogs;
 using Solrovia.Unison.Driver.AccessControl.Inquiry;
 using Solrovia.Unison.Driver.AccessControl.Manager;
-using Solrovia.Unison.Driver.AccessControl.Model;
+using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Driver.AccessControl.Presence;
 using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Driver.Core.Behaviour;

@@ -6,7 +6,7 @@ using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Common;
 using Solrovia.Unison.Common.Schema;
 using Solrovia.Unison.Common.UserFields;
-using Solrovia.Unison.Driver.AccessControl.Model;
+using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Abstractions.Interfaces;
 using Solrovia.Unison.Model.Interfaces;
@@ -65,14 +65,14 @@ namespace Solrovia.Unison.Driver.AccessControl
                 // unset rather than failing.
                 switch (fieldDefinition.Decoration.FieldType)
                 {
-                    case UserDataFieldType.Bool:
-                    case UserDataFieldType.Int:
+                    case UserDataFieldType.Boolean:
+                    case UserDataFieldType.Integer:
                     case UserDataFieldType.Long:
                     case UserDataFieldType.Date:
-                    case UserDataFieldType.String:
-                    case UserDataFieldType.Enum:
+                    case UserDataFieldType.ByMask:
+                    case UserDataFieldType.List:
                     case UserDataFieldType.ByteArray:
-                    case UserDataFieldType.StringOptions:
+                    case UserDataFieldType.EditList:
                         value = UserDataFieldsConvert.GetFromSQLObjectValue(fieldString, fieldDefinition.Decoration.FieldType);
                         break;
                 }
@@ -99,13 +99,13 @@ namespace Solrovia.Unison.Driver.AccessControl
 
                 if (user != null && udfs != null)
                 {
-                    foreach (var userData in user.UserData)
+                    foreach (var userData in user.UserDatas)
                     {
                         // Each lookup is a separate query against the field set, so a user with N
                         // rows costs N queries.
                         userData.UserDataField = udfs.FirstOrDefault(x => x.Pk == userData.UserDataFieldFk);
                     }
-                    return user.UserData;
+                    return user.UserDatas;
                 }
 
                 return null;
@@ -343,13 +343,13 @@ namespace Solrovia.Unison.Driver.AccessControl
 
         /// <summary>
         /// Returns the value of the first live row that matches the field ID and this driver's
-        /// device type, or null if there is none. Needs user.UserData and each row's UserDataField
+        /// device type, or null if there is none. Needs user.UserDatas and each row's UserDataField
         /// to be loaded.
         /// </summary>
         string ExtractFieldValue(User user, int userDataFieldId)
         {
-            var userDataField = user.UserData.FirstOrDefault(
-                ud => ud.UserDataField.UserDataFieldId == userDataFieldId
+            var userDataField = user.UserDatas.FirstOrDefault(
+                ud => ud.UserDataField.UserDataFieldID == userDataFieldId
                 && ud.UserDataField.DeviceTypeFk == _deviceTypeKey
                 && ud.IsDeleted == false
                 && ud.UserDataField.IsDeleted == false);

@@ -11,4 +11,11 @@ namespace Solrovia.Unison.Driver.Schedules
         Func<INodeContext, IEnumerable<Schedule>, bool> Synchronize { get; set; }
         Func<INodeContext, ScheduleChangeSet, bool> Update { get; set; }
     }
+
+    /// <summary>
+    /// Receives the schedule changes for nodes of type TNode.
+    /// </summary>
+    public interface IScheduleChangeHandler<TNode> : IUpdateHandler<TNode, Schedule>
+    {
+    }
 }

@@ -79,7 +79,7 @@ namespace SSMS.Schema
                      .Property(p => p.SharedFolderPassword)
                         .Detail(d => d.DefaultValue, string.Empty)
                      .Statuses
-                        .Link<GlobalNodeStatuses>(s => s.ComError, GlobalAlarmType.COMError)
+                        .Link<GlobalNodeStatuses>(s => s.ComError, GlobalAlarmType.ComError)
                         .BatchLinkAll<SsmsServerStatuses>()
                             .Include(p => p.ImportationFailure, GlobalAlarmType.NodeBusy)
                             .Include(p => p.DownloadFailure, GlobalAlarmType.NodeBusy)
@@ -87,7 +87,7 @@ namespace SSMS.Schema
                             .Include(p => p.AlarmFailure, GlobalAlarmType.NodeBusy)
                             .Include(p => p.DeviceUnknownError, GlobalAlarmType.NodeBusy)
                             .Include(p => p.GeneralSystemAlarm, GlobalAlarmType.NodeError)
-                            .Include(p => p.ClientServerOffline, GlobalAlarmType.COMError)
+                            .Include(p => p.ClientServerOffline, GlobalAlarmType.ComError)
                      .Commands
                         .Link<ImportSsmsDevices, GlobalNodeStatuses>(s => s.ComError, TermComparator.Equal, 1)
                         .Link<ImportUserAccess, GlobalNodeStatuses>(s => s.ComError, TermComparator.Equal, 1)
@@ -103,7 +103,7 @@ namespace SSMS.Schema
             // overrides, apart from the attribute-driven ones in BuildStatuses.
             writer.NodeType<IntrusionArea>().Details
                             .Detail(d => d.Name, Resource.IntrusionArea)
-                            .Detail(d => d.Category, NodeTypeCategory.Intrusion | NodeTypeCategory.Area)
+                            .Detail(d => d.Category, NodeTypeCategory.Zone)
                             .Detail(d => d.Flags, NodeTypeFlags.MandatoryUnison | NodeTypeFlags.AllowsSelectAll)
                         .Statuses
                             .BatchLinkAll<AreaStatuses>();
@@ -114,7 +114,7 @@ namespace SSMS.Schema
 
             writer.NodeType<Camera>().Details
                             .Detail(d => d.Name, Resource.Camera)
-                            .Detail(d => d.Category, NodeTypeCategory.Outputs | NodeTypeCategory.Eyes)
+                            .Detail(d => d.Category, NodeTypeCategory.Video)
                             .Detail(d => d.Icon, Resource.ImageCamera)
                             .Detail(d => d.Flags, NodeTypeFlags.AllowsSelectAll)
                         .Statuses
@@ -160,7 +160,7 @@ namespace SSMS.Schema
             // once.
             writer.NodeType<AccessCode>().Details
                             .Detail(d => d.Name, Resource.AccessCode)
-                            .Detail(d => d.Category, NodeTypeCategory.Inputs | NodeTypeCategory.Access | NodeTypeCategory.Inputs)
+                            .Detail(d => d.Category, NodeTypeCategory.InputOutput)
                             .Detail(d => d.Icon, Resource.AccessCodeIcon)
                             .Detail(d => d.Flags, NodeTypeFlags.MandatoryUnison | NodeTypeFlags.AllowsSelectAll)
                     ;
@@ -171,7 +171,7 @@ namespace SSMS.Schema
 
             writer.NodeType<Reader>().Details
                             .Detail(d => d.Name, Resource.Reader)
-                            .Detail(d => d.Category, NodeTypeCategory.Readers)
+                            .Detail(d => d.Category, NodeTypeCategory.CardReader)
                             .Detail(d => d.Flags, NodeTypeFlags.AllowsSelectAll)
                         .Statuses
                             .BatchLinkAll<ReaderStatuses>();

@@ -25,7 +25,7 @@ namespace Solrovia.Unison.Common
         /// </summary>
         /// <param name="lambdaExpression">lamba expression eg. x=>x.Property</param>
         /// <returns>The property represented by the lambda expression</returns>
-        public static PropertyInfo FindProperty(LambdaExpression lambdaExpression)
+        public static PropertyInfo FindProperty(this LambdaExpression lambdaExpression)
         {
             PropertyInfo result = FindMemberInfo(lambdaExpression) as PropertyInfo;
             if (result == null)

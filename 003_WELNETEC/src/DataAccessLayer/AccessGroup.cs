@@ -13,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Группа прав для назначения пользователям и АРМам
 	/// </summary>
 	[DataContract]
-	public class AccessGroup : WelnetecEntity, IFolderObject, ISegmentedObject, INamedObject, IDatastoreObject, IAccessGroup
+	public class AccessGroup : WelnetecEntity, IFolderObject, ISegmentedObject, INamedObject, IDatastoreEntity, IAccessGroup
 	{
 		private long _createVersion;
 		private string _description = string.Empty;

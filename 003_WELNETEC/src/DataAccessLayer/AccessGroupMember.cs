@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Runtime.Serialization;
 using NeoLinq;
 
@@ -9,7 +10,7 @@ namespace WELNETEC.DataAccessLayer
     /// validity window kept in UTC.
     /// </summary>
     [DataContract]
-    public class AccessGroupMember : WelnetecEntity, IDatastoreObject, Solrovia.Unison.Abstractions.Interfaces.IAccessGroupMember
+    public class AccessGroupMember : WelnetecEntity, IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IAccessGroupMember
     {
         #region Members
 

@@ -12,7 +12,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Объекты запланированных дат и времени
 	/// </summary>
 	[DataContract]
-	public class AccessGroupUserDate : WelnetecEntity, IDatastoreObject, IAccessGroupUserDate
+	public class AccessGroupUserDate : WelnetecEntity, IDatastoreEntity, IAccessGroupUserDate
 	{
 		/// <summary>
 		/// Not nullable: every scheduled date belongs to exactly one assignment, unlike the

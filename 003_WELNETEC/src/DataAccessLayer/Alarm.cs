@@ -20,17 +20,17 @@ namespace WELNETEC.DataAccessLayer
         /// <summary>
         /// Indicates if the user can acknowledge the alarm.
         /// </summary>
-        public bool IsAckable { get { return UserState == AlarmUserState.BeingActivated; } }
+        public bool IsAckable { get { return UserState == AlarmUserState.New; } }
 
         /// <summary>
         /// Indicates if the user can reset the alarm.
         /// </summary>
-        public bool IsResetable { get { return UserState == AlarmUserState.BeingDeactivated; } }
+        public bool IsResetable { get { return UserState == AlarmUserState.Resettable; } }
 
         /// <summary>
         /// Indicates if the user can close the alarm.
         /// </summary>
-        public bool IsClosable { get { return UserState == AlarmUserState.BeingReset; } }
+        public bool IsClosable { get { return UserState == AlarmUserState.Closable; } }
 
         /// <summary>
         /// Indicates if the user can de-acknowledge the alarm.
@@ -42,9 +42,9 @@ namespace WELNETEC.DataAccessLayer
             // never change the result there. Add parentheses if the grouping is meant to change.
             get
             {
-                return UserState == AlarmUserState.BeingAcknowledged ||
-                       UserState == AlarmUserState.BeingDeactivated &&
-                       UserState != AlarmUserState.BeingReset &&
+                return UserState == AlarmUserState.Acknowledged ||
+                       UserState == AlarmUserState.Resettable &&
+                       UserState != AlarmUserState.Closable &&
                        UserState != AlarmUserState.Closed;
             }
         }
@@ -58,7 +58,7 @@ namespace WELNETEC.DataAccessLayer
         /// <summary>
         /// Indicates if the user can take over the alarm.
         /// </summary>
-        public bool CanTakeOver { get { return UserState != AlarmUserState.BeingActivated && UserState != AlarmUserState.Closed; } }
+        public bool CanTakeOver { get { return UserState != AlarmUserState.New && UserState != AlarmUserState.Closed; } }
         
         /// <summary>
         /// The date the alarm was activated in the local timezone.

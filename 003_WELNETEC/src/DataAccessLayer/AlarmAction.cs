@@ -79,6 +79,12 @@ namespace WELNETEC.DataAccessLayer
       return pDB.AlarmActionParams.Where(p => p.AlarmAction_fk == Pk && !p.IsDeleted).Any();
     }
 
+    public IEnumerable<ParamData> GetParams(WELNETEC4Main pDB)
+    {
+      return pDB.AlarmActionParams.Where(p => p.AlarmAction_fk == Pk && !p.IsDeleted)
+        .Select(p => new ParamData { DescID = p.MethodParamDesc.DescID, Value = p.Value }).ToList();
+    }
+
     public PPageReportLink ReportLink
     {
       get { return new PPageReportLink(this); }

@@ -68,6 +68,12 @@ namespace WELNETEC.DataAccessLayer
       return pDB.AlarmActionParamLogs.Where(p => p.AlarmActionLog_fk == Pk).Any();
     }
 
+    public IEnumerable<ParamData> GetParams(WELNETEC4Main pDB)
+    {
+      return pDB.AlarmActionParamLogs.Where(p => p.AlarmActionLog_fk == Pk)
+        .Join(pDB.MethodParamDescs, p => p.MethodParamDescPK, d => d.Pk, (p, d) => new ParamData { DescID = d.DescID, Value = p.Value }).ToList();
+    }
+
     public bool SupportFlags(ActionFlags eFlags)
     {
       return (eFlags & ActionFlags) > 0;

@@ -12,7 +12,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Параметры действия
 	/// </summary>
 	[DataContract]
-	public class AlarmActionParam : WelnetecEntity, IDatastoreObject, IAlarmActionParam
+	public class AlarmActionParam : WelnetecEntity, IDatastoreEntity, IAlarmActionParam
 	{
 		private int _alarmAction_fk;
 		private long _createVersion;

@@ -144,22 +144,22 @@ namespace WELNETEC.DataAccessLayer
         {
             switch (type)
             {
-                case AlarmDetailLogType.ActivateAlarm:
+                case AlarmDetailLogType.AlarmState:
                     // ActivateAlarm toggles the alarm state, so the previous state is the current
                     // flags with AlarmState inverted.
-                    return flags.HasFlag(AlarmDetailLogFlags.AlarmState) ? GetAlarmDetailFlagsText(flags & ~AlarmDetailLogFlags.AlarmState) : GetAlarmDetailFlagsText(flags | AlarmDetailLogFlags.AlarmState);
+                    return flags.HasFlag(AlarmDetailLogFlags.Active) ? GetAlarmDetailFlagsText(flags & ~AlarmDetailLogFlags.Active) : GetAlarmDetailFlagsText(flags | AlarmDetailLogFlags.Active);
                 // Takeover does not change flags, so the before and after texts are the same.
-                case AlarmDetailLogType.Takeover:       return GetAlarmDetailFlagsText(flags);
-                case AlarmDetailLogType.Acknowledge:    return GetAlarmDetailFlagsText(flags & ~AlarmDetailLogFlags.Acknowledged);
-                case AlarmDetailLogType.Deacknowledge:  return GetAlarmDetailFlagsText(flags | AlarmDetailLogFlags.Acknowledged);
-                case AlarmDetailLogType.Restore:        return GetAlarmDetailFlagsText(flags & ~AlarmDetailLogFlags.Resetted);
+                case AlarmDetailLogType.TakeOver:       return GetAlarmDetailFlagsText(flags);
+                case AlarmDetailLogType.Acknowledge:    return GetAlarmDetailFlagsText(flags & ~AlarmDetailLogFlags.Acked);
+                case AlarmDetailLogType.DeAcknowledge:  return GetAlarmDetailFlagsText(flags | AlarmDetailLogFlags.Acked);
+                case AlarmDetailLogType.Restore:        return GetAlarmDetailFlagsText(flags & ~AlarmDetailLogFlags.Restored);
                 case AlarmDetailLogType.Close:          return GetAlarmDetailFlagsText(flags & ~AlarmDetailLogFlags.Closed);
                 // Started and Cancelled read ActionPlanStatus in opposite directions for the
                 // previous state. The new state reads it the same way for both.
-                case AlarmDetailLogType.ActionPlanStarted:      return string.Format("{0} - {1}", flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus) ? Properties.Resources.AlarmDetails_ActionPlanNotCompleted : Properties.Resources.AlarmDetails_ActionPlanCompleted, comment);
-                case AlarmDetailLogType.ActionPlanCancelled:    return string.Format("{0} - {1}", flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus) ? Properties.Resources.AlarmDetails_ActionPlanCompleted : Properties.Resources.AlarmDetails_ActionPlanNotCompleted, comment);
+                case AlarmDetailLogType.ActionPlanStarted:      return string.Format("{0} - {1}", flags.HasFlag(AlarmDetailLogFlags.Completed) ? Properties.Resources.AlarmDetails_ActionPlanNotCompleted : Properties.Resources.AlarmDetails_ActionPlanCompleted, comment);
+                case AlarmDetailLogType.ActionPlanCancelled:    return string.Format("{0} - {1}", flags.HasFlag(AlarmDetailLogFlags.Completed) ? Properties.Resources.AlarmDetails_ActionPlanCompleted : Properties.Resources.AlarmDetails_ActionPlanNotCompleted, comment);
                 // The previous state is the inverse of the stored execution status.
-                case AlarmDetailLogType.ActionPlanExecuted:     return flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus) ? Properties.Resources.AlarmDetails_ActionPlanNotExecuted : Properties.Resources.AlarmDetails_ActionPlanExecuted;
+                case AlarmDetailLogType.ActionPlanExecuted:     return flags.HasFlag(AlarmDetailLogFlags.Completed) ? Properties.Resources.AlarmDetails_ActionPlanNotExecuted : Properties.Resources.AlarmDetails_ActionPlanExecuted;
                 default: return GetAlarmDetailOperationText(type, flags);
             }
         }
@@ -168,10 +168,10 @@ namespace WELNETEC.DataAccessLayer
         {
             switch (type)
             {
-                case AlarmDetailLogType.ActivateAlarm:
-                case AlarmDetailLogType.Takeover:
+                case AlarmDetailLogType.AlarmState:
+                case AlarmDetailLogType.TakeOver:
                 case AlarmDetailLogType.Acknowledge:
-                case AlarmDetailLogType.Deacknowledge:
+                case AlarmDetailLogType.DeAcknowledge:
                 case AlarmDetailLogType.Restore:
                 case AlarmDetailLogType.Close:
                     // These types store the flags after the change, so the new state is those
@@ -179,8 +179,8 @@ namespace WELNETEC.DataAccessLayer
                     return GetAlarmDetailFlagsText(flags);
                 case AlarmDetailLogType.ActionPlanStarted:
                 case AlarmDetailLogType.ActionPlanCancelled:
-                    return string.Format("{0} - {1}", flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus) ? Properties.Resources.AlarmDetails_ActionPlanCompleted : Properties.Resources.AlarmDetails_ActionPlanNotCompleted, comment);
-                case AlarmDetailLogType.ActionPlanExecuted:     return flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus) ? Properties.Resources.AlarmDetails_ActionPlanExecuted : Properties.Resources.AlarmDetails_ActionPlanNotExecuted;
+                    return string.Format("{0} - {1}", flags.HasFlag(AlarmDetailLogFlags.Completed) ? Properties.Resources.AlarmDetails_ActionPlanCompleted : Properties.Resources.AlarmDetails_ActionPlanNotCompleted, comment);
+                case AlarmDetailLogType.ActionPlanExecuted:     return flags.HasFlag(AlarmDetailLogFlags.Completed) ? Properties.Resources.AlarmDetails_ActionPlanExecuted : Properties.Resources.AlarmDetails_ActionPlanNotExecuted;
                 default: return GetAlarmDetailOperationText(type, flags);
             }
         }
@@ -197,15 +197,15 @@ namespace WELNETEC.DataAccessLayer
             // is added here.
             return type switch
             {
-                AlarmDetailLogType.ActivateAlarm => flags.HasFlag(AlarmDetailLogFlags.AlarmState) ? Properties.Resources.AlarmDetails_AlarmActivated : Properties.Resources.AlarmDetails_AlarmDeactivated,
-                AlarmDetailLogType.Takeover => Properties.Resources.AlarmDetails_TakeOver,
+                AlarmDetailLogType.AlarmState => flags.HasFlag(AlarmDetailLogFlags.Active) ? Properties.Resources.AlarmDetails_AlarmActivated : Properties.Resources.AlarmDetails_AlarmDeactivated,
+                AlarmDetailLogType.TakeOver => Properties.Resources.AlarmDetails_TakeOver,
                 AlarmDetailLogType.Acknowledge => Properties.Resources.AlarmDetails_Acknowledge,
-                AlarmDetailLogType.Deacknowledge => Properties.Resources.AlarmDetails_DeAcknowledge,
+                AlarmDetailLogType.DeAcknowledge => Properties.Resources.AlarmDetails_DeAcknowledge,
                 AlarmDetailLogType.Restore => Properties.Resources.AlarmDetails_Restore,
                 AlarmDetailLogType.Close => Properties.Resources.AlarmDetails_Close,
                 AlarmDetailLogType.ActionPlanStarted or
-                AlarmDetailLogType.ActionPlanCancelled => flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus) ? Properties.Resources.AlarmDetails_ActionPlanCompleted : Properties.Resources.AlarmDetails_ActionPlanNotCompleted,
-                AlarmDetailLogType.ActionPlanExecuted => flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus) ? Properties.Resources.AlarmDetails_ActionPlanExecuted : Properties.Resources.AlarmDetails_ActionPlanNotExecuted,
+                AlarmDetailLogType.ActionPlanCancelled => flags.HasFlag(AlarmDetailLogFlags.Completed) ? Properties.Resources.AlarmDetails_ActionPlanCompleted : Properties.Resources.AlarmDetails_ActionPlanNotCompleted,
+                AlarmDetailLogType.ActionPlanExecuted => flags.HasFlag(AlarmDetailLogFlags.Completed) ? Properties.Resources.AlarmDetails_ActionPlanExecuted : Properties.Resources.AlarmDetails_ActionPlanNotExecuted,
                 _ => string.Empty,
             };
         }
@@ -219,7 +219,7 @@ namespace WELNETEC.DataAccessLayer
         {
             // The order of these checks sets the priority of the states: action plan first, then
             // closed, then closable, then acknowledged or new.
-            if (flags.HasFlag(AlarmDetailLogFlags.ActionPlanStatus))
+            if (flags.HasFlag(AlarmDetailLogFlags.Completed))
             {
                 // The only possible flag along side is 'AlarmState'.
                 return Properties.Resources.AlarmDetails_ActionPlanCompleted;
@@ -231,15 +231,15 @@ namespace WELNETEC.DataAccessLayer
                 return Properties.Resources.AlarmUserState_Closed;
             }
 
-            if (flags.HasFlag(AlarmDetailLogFlags.Closable))
+            if (flags.HasFlag(AlarmDetailLogFlags.Restored))
             {
                 return Properties.Resources.AlarmUserState_Closable;
             }
 
-            if (flags.HasFlag(AlarmDetailLogFlags.Acknowledged) && flags.HasFlag(AlarmDetailLogFlags.AlarmState)) { return $"{Properties.Resources.AlarmUserState_Acknowledged}, {Properties.Resources.AlarmDetails_AlarmActive}"; }
+            if (flags.HasFlag(AlarmDetailLogFlags.Acked) && flags.HasFlag(AlarmDetailLogFlags.Active)) { return $"{Properties.Resources.AlarmUserState_Acknowledged}, {Properties.Resources.AlarmDetails_AlarmActive}"; }
             // Acknowledged without an active alarm is shown as resettable, not as acknowledged.
-            if (flags.HasFlag(AlarmDetailLogFlags.Acknowledged)) { return Properties.Resources.AlarmUserState_Resettable; }
-            if (flags.HasFlag(AlarmDetailLogFlags.AlarmState)) { return $"{Properties.Resources.AlarmUserState_New}, {Properties.Resources.AlarmDetails_AlarmActive}"; }
+            if (flags.HasFlag(AlarmDetailLogFlags.Acked)) { return Properties.Resources.AlarmUserState_Resettable; }
+            if (flags.HasFlag(AlarmDetailLogFlags.Active)) { return $"{Properties.Resources.AlarmUserState_New}, {Properties.Resources.AlarmDetails_AlarmActive}"; }
 
             // No flags means a new alarm that is not active.
             return $"{Properties.Resources.AlarmUserState_New}, {Properties.Resources.AlarmDetails_AlarmInactive}";

@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer
     /// passes through unconverted in both directions.
     /// </summary>
     [System.Runtime.Serialization.DataContract]
-    public class AlarmLog : WelnetecEntity, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatabaseEntity, IDatastoreEntity, INamedEntity, IAlarmLog
+    public class AlarmLog : WelnetecEntity, INamedObject, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatabaseEntity, IDatastoreEntity, INamedEntity, IAlarmLog
     {
         /// <summary>
         /// The name is the alarm type name. Setting it always throws NotSupportedException, so

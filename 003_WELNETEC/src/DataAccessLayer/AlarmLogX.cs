@@ -1,4 +1,3 @@
-using WELNETEC.Common;
 
 namespace WELNETEC.DataAccessLayer
 {

@@ -9,7 +9,7 @@ using Solrovia.Unison.Abstractions.Interfaces;
 namespace WELNETEC.DataAccessLayer
 {
     [DataContract]
-    public class AlarmQueue : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, IAlarmQueue
+    public class AlarmQueue : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, IDatabaseEntity, IDatastoreEntity, IAlarmQueue
     {
         private string _audioFileName = string.Empty;
         private byte[] _audioData;
@@ -44,11 +44,11 @@ namespace WELNETEC.DataAccessLayer
                 // including null or a string from another culture.
                 if (value.Equals(Properties.Resources.PlayAlarmType_Once))
                 {
-                    PlayType = (int)Solrovia.Unison.Abstractions.Enums.PlayAlarmType.PlayOnce;
+                    PlayType = (int)Solrovia.Unison.Abstractions.Enums.PlayAlarmType.Once;
                 }
                 else
                 {
-                    PlayType = (int)Solrovia.Unison.Abstractions.Enums.PlayAlarmType.PlayContinuous;
+                    PlayType = (int)Solrovia.Unison.Abstractions.Enums.PlayAlarmType.Loop;
                 }
             }
         }

@@ -1,5 +1,4 @@
 using System;
-using Buffalo.Kernel;
 using Solrovia.Unison.Abstractions.Enums;
 
 namespace WELNETEC.DataAccessLayer
@@ -57,7 +56,7 @@ namespace WELNETEC.DataAccessLayer
 
             // The last argument is true when override is forced or the operator is an admin, so
             // admins get override rights without setting forceOverride.
-            m_pMainDB.SpAckAlarm(pAlarm.Pk, pAlarm.AlarmType_fk, pAlarm.Term_fk, pAlarm.Term.Node_fk, autoReset, autoClose, pOperator.Pk, pOperator.Name, strSourceIP, Guid.NewGuid(), forceOverride, forceOverride || pOperator.OperatorType == OperatorType.Admin);
+            m_pMainDB.SpAckAlarm(pAlarm.Pk, pAlarm.AlarmType_fk, pAlarm.Term_fk, pAlarm.Term.Node_fk, autoReset, autoClose, pOperator.Pk, pOperator.Name, strSourceIP, Guid.NewGuid(), forceOverride, forceOverride || pOperator.OperatorType == OperatorType.SuperUser);
         }
 
         public void DeAckAlarm(Alarm pAlarm, Operator pOperator, bool forceOverride = false)
@@ -103,7 +102,7 @@ namespace WELNETEC.DataAccessLayer
                 pOperator = Operator.SysOp;
             }
             // Same override rule as acknowledge: forceOverride or an admin operator.
-            m_pMainDB.SpResetAlarm(pAlarm.Pk, pAlarm.AlarmType_fk, pAlarm.Term_fk, pAlarm.Term.Node_fk, autoClose, pOperator.Pk, pOperator.Name, strSourceIp, Guid.NewGuid(), forceOverride, forceOverride || pOperator.OperatorType == OperatorType.Admin);
+            m_pMainDB.SpResetAlarm(pAlarm.Pk, pAlarm.AlarmType_fk, pAlarm.Term_fk, pAlarm.Term.Node_fk, autoClose, pOperator.Pk, pOperator.Name, strSourceIp, Guid.NewGuid(), forceOverride, forceOverride || pOperator.OperatorType == OperatorType.SuperUser);
         }
 
         public void ResetAlarm(Alarm pAlarm, Operator pOperator, string strSourceIp, bool overrideAlarmActions = false)
@@ -130,7 +129,7 @@ namespace WELNETEC.DataAccessLayer
             }
             // Closing uses the same override rule as acknowledge and reset; pAlarm.Term must be
             // loaded to read its node key.
-            m_pMainDB.SpCloseAlarm(pAlarm.Pk, pAlarm.AlarmType_fk, pAlarm.Term_fk, pAlarm.Term.Node_fk, pOperator.Pk, pOperator.Name, strSourceIP, Guid.NewGuid(), forceOverride, forceOverride || pOperator.OperatorType == OperatorType.Admin);
+            m_pMainDB.SpCloseAlarm(pAlarm.Pk, pAlarm.AlarmType_fk, pAlarm.Term_fk, pAlarm.Term.Node_fk, pOperator.Pk, pOperator.Name, strSourceIP, Guid.NewGuid(), forceOverride, forceOverride || pOperator.OperatorType == OperatorType.SuperUser);
         }
 
         public void CloseAlarm(Alarm pAlarm, Operator pOperator)

@@ -9,7 +9,7 @@ using System.Runtime.Serialization;
 namespace WELNETEC.DataAccessLayer
 {
     [DataContract]
-    public class AlarmType : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, IAlarmType
+    public class AlarmType : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, IAlarmType
     {
         private string _description = string.Empty;
         private string _name = string.Empty;

@@ -9,7 +9,7 @@ using System.Runtime.Serialization;
 namespace WELNETEC.DataAccessLayer
 {
     [DataContract]
-    public class AreaOfResponsibility : WelnetecEntity, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatabaseEntity, IDatastoreEntity, INamedEntity, IAreaOfResponsibility
+    public class AreaOfResponsibility : WelnetecEntity, INamedObject, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatabaseEntity, IDatastoreEntity, INamedEntity, IAreaOfResponsibility
     {
         private long _createVersion;
         private bool _isCatchAll;

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Xml.Serialization;
 using System.Linq;
 using System.Linq.Expressions;
@@ -10,7 +11,7 @@ using NeoLinq;
 namespace WELNETEC.DataAccessLayer
 {
 	[DataContract()]
-	public partial class AreaOfResponsibilityExpression : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityExpression
+	public partial class AreaOfResponsibilityExpression : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityExpression
 	{
 		#region Private Fields
 
@@ -107,7 +108,7 @@ namespace WELNETEC.DataAccessLayer
 			{
 				// Setting the key clears the cached reference through the out parameter, so the
 				// AlarmType property reloads from the new key on its next read.
-				SetForeignKey(ref _alarmType_fk, value, out _alarmTypeRef);
+				SetForeignKey(ref _alarmType_fk, value, ref _alarmTypeRef);
 			}
 		}
 
@@ -123,7 +124,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetForeignKey(ref _areaOfResponsibility_fk, value, out _areaOfResponsibilityRef);
+				SetForeignKey(ref _areaOfResponsibility_fk, value, ref _areaOfResponsibilityRef);
 			}
 		}
 
@@ -191,7 +192,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetForeignKey(ref _nodePropertyDefinition_fk, value, out _nodePropertyDefinitionRef);
+				SetForeignKey(ref _nodePropertyDefinition_fk, value, ref _nodePropertyDefinitionRef);
 			}
 		}
 
@@ -207,7 +208,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetForeignKey(ref _parent_fk, value, out _parentRef);
+				SetForeignKey(ref _parent_fk, value, ref _parentRef);
 			}
 		}
 
@@ -273,7 +274,7 @@ namespace WELNETEC.DataAccessLayer
 			{
 				// Assigning the entity also writes the key field, so AlarmType_fk and AlarmType
 				// never point at different rows.
-				SetReference<AlarmType>(out _alarmTypeRef, value, out _alarmType_fk);
+				SetReference<AlarmType>(ref _alarmTypeRef, value, ref _alarmType_fk);
 			}
 		}
 
@@ -285,7 +286,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<AreaOfResponsibility>(out _areaOfResponsibilityRef, value, out _areaOfResponsibility_fk);
+				SetReference<AreaOfResponsibility>(ref _areaOfResponsibilityRef, value, ref _areaOfResponsibility_fk);
 			}
 		}
 
@@ -297,7 +298,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<NodePropertyDefinition>(out _nodePropertyDefinitionRef, value, out _nodePropertyDefinition_fk);
+				SetReference<NodePropertyDefinition>(ref _nodePropertyDefinitionRef, value, ref _nodePropertyDefinition_fk);
 			}
 		}
 
@@ -309,7 +310,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<AreaOfResponsibilityExpression>(out _parentRef, value, out _parent_fk);
+				SetReference<AreaOfResponsibilityExpression>(ref _parentRef, value, ref _parent_fk);
 			}
 		}
 
@@ -322,7 +323,7 @@ namespace WELNETEC.DataAccessLayer
 		{
 			get
 			{
-				return GetCollection<AreaOfResponsibilityExpression, int?>((o) => o.Parent_fk);
+				return GetCollection<AreaOfResponsibilityExpression>((o) => o.Parent_fk);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Xml.Serialization;
 using System.Linq;
 using System.Linq.Expressions;
@@ -10,7 +11,7 @@ using NeoLinq;
 namespace WELNETEC.DataAccessLayer
 {
 	[DataContract()]
-	public partial class AreaOfResponsibilityFailover : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityFailover
+	public partial class AreaOfResponsibilityFailover : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityFailover
 	{
 		#region Private Fields
 
@@ -82,7 +83,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetForeignKey(ref _areaOfResponsibility_fk, value, out _areaOfResponsibilityRef);
+				SetForeignKey(ref _areaOfResponsibility_fk, value, ref _areaOfResponsibilityRef);
 			}
 		}
 
@@ -111,7 +112,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetForeignKey(ref _hostMachine_fk, value, out _hostMachineRef);
+				SetForeignKey(ref _hostMachine_fk, value, ref _hostMachineRef);
 			}
 		}
 
@@ -140,7 +141,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetForeignKey(ref _operatorGroup_fk, value, out _operatorGroupRef);
+				SetForeignKey(ref _operatorGroup_fk, value, ref _operatorGroupRef);
 			}
 		}
 
@@ -194,7 +195,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<AreaOfResponsibility>(out _areaOfResponsibilityRef, value, out _areaOfResponsibility_fk);
+				SetReference<AreaOfResponsibility>(ref _areaOfResponsibilityRef, value, ref _areaOfResponsibility_fk);
 			}
 		}
 
@@ -206,7 +207,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<HostMachine>(out _hostMachineRef, value, out _hostMachine_fk);
+				SetReference<HostMachine>(ref _hostMachineRef, value, ref _hostMachine_fk);
 			}
 		}
 
@@ -218,7 +219,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<OperatorGroup>(out _operatorGroupRef, value, out _operatorGroup_fk);
+				SetReference<OperatorGroup>(ref _operatorGroupRef, value, ref _operatorGroup_fk);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using Solrovia.Unison.Abstractions.Enums;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.ComponentModel;
 using System.Data.Linq;
@@ -8,7 +9,7 @@ using System.Xml.Serialization;
 namespace WELNETEC.DataAccessLayer
 {
 	[DataContract()]
-	public partial class AreaOfResponsibilityLog : WelnetecEntity, INamedObject, IDatastoreObject, IDatabaseObject, NeoLinq.IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INamedEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityLog
+	public partial class AreaOfResponsibilityLog : WelnetecEntity, INamedObject, NeoLinq.IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INamedEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityLog
 	{
 		#region Private Fields
 
@@ -106,6 +107,16 @@ namespace WELNETEC.DataAccessLayer
 			{
 				SetProperty(ref _areaOfResponsibilityName, value);
 			}
+		}
+
+		/// <summary>
+		/// Name maps to the area of responsibility name; it is changed through
+		/// AreaOfResponsibilityName.
+		/// </summary>
+		public string Name
+		{
+			get { return AreaOfResponsibilityName; }
+			set { throw new NotSupportedException(); }
 		}
 
 		[DataMember()]

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Xml.Serialization;
 using System.Linq;
 using System.Linq.Expressions;
@@ -10,7 +11,7 @@ using NeoLinq;
 namespace WELNETEC.DataAccessLayer
 {
 	[DataContract()]
-	public partial class AreaOfResponsibilityOperator : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityOperator
+	public partial class AreaOfResponsibilityOperator : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityOperator
 	{
 		#region Private Fields
 
@@ -73,7 +74,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetForeignKey(ref _areaOfResponsibility_fk, value, out _areaOfResponsibilityRef);
+				SetForeignKey(ref _areaOfResponsibility_fk, value, ref _areaOfResponsibilityRef);
 			}
 		}
 
@@ -149,7 +150,7 @@ namespace WELNETEC.DataAccessLayer
 			{
 				// Setting the key clears the cached Subscriber, so the next read of Subscriber
 				// loads the row for the new key.
-				SetForeignKey(ref _subscriber_fk, value, out _subscriberRef);
+				SetForeignKey(ref _subscriber_fk, value, ref _subscriberRef);
 			}
 		}
 
@@ -174,7 +175,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<AreaOfResponsibility>(out _areaOfResponsibilityRef, value, out _areaOfResponsibility_fk);
+				SetReference<AreaOfResponsibility>(ref _areaOfResponsibilityRef, value, ref _areaOfResponsibility_fk);
 			}
 		}
 
@@ -186,7 +187,7 @@ namespace WELNETEC.DataAccessLayer
 			}
 			set
 			{
-				SetReference<Subscriber>(out _subscriberRef, value, out _subscriber_fk);
+				SetReference<Subscriber>(ref _subscriberRef, value, ref _subscriber_fk);
 			}
 		}
 

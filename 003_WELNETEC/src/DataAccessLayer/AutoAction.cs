@@ -63,6 +63,12 @@ namespace WELNETEC.DataAccessLayer
             return pDB.AutoActionParams.Where(p => p.AutoAction_fk == Pk && !p.IsDeleted).Any();
         }
 
+        public IEnumerable<ParamData> GetParams(WELNETEC4Main pDB)
+        {
+            return pDB.AutoActionParams.Where(p => p.AutoAction_fk == Pk && !p.IsDeleted)
+                .Join(pDB.MethodParamDescs, p => p.MethodParamDesc_fk, d => d.Pk, (p, d) => new ParamData { DescID = d.DescID, Value = p.Value }).ToList();
+        }
+
         public PPageReportLink ReportLink
         {
             get
@@ -101,7 +107,7 @@ namespace WELNETEC.DataAccessLayer
             {
                 return false;
             }
-            else if (TriggerCode == ActionTriggerCode.ManualAction ||
+            else if (TriggerCode == ActionTriggerCode.Manual ||
                 TriggerCode == ActionTriggerCode.ManualOverrideOff ||
                 TriggerCode == ActionTriggerCode.ManualOverrideOn ||
                 TriggerCode == ActionTriggerCode.ManualResetTimeExtension ||

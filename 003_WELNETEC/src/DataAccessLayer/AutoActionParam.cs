@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Linq.Expressions;
 using System.ComponentModel;
 using Solrovia.Unison.Abstractions.Enums;
@@ -13,7 +14,7 @@ namespace WELNETEC.DataAccessLayer
     /// only the entity itself (through EntityId or Refresh) changes them.
     /// </summary>
     [DataContract()]
-    public class AutoActionParam : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.IAutoActionParam
+    public class AutoActionParam : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.IAutoActionParam
     {
 
         #region Privates

@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Linq.Expressions;
 using System.ComponentModel;
 using Solrovia.Unison.Abstractions.Enums;
@@ -12,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
     /// calendar that applies by default.
     /// </summary>
     [DataContract()]
-    public class Calendar : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.INamedEntity, global::Solrovia.Unison.Abstractions.Interfaces.ICalendar
+    public class Calendar : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.INamedEntity, global::Solrovia.Unison.Abstractions.Interfaces.ICalendar
     {
 
         #region Privates

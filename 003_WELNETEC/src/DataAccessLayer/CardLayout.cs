@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Linq.Expressions;
 using System.ComponentModel;
 using Solrovia.Unison.Abstractions.Enums;
@@ -12,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
     /// optional folder and an optional segmentation profile.
     /// </summary>
     [DataContract()]
-    public class CardLayout : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.INamedEntity, global::Solrovia.Unison.Abstractions.Interfaces.ICardLayout
+    public class CardLayout : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.INamedEntity, global::Solrovia.Unison.Abstractions.Interfaces.ICardLayout
     {
 
         #region Privates

@@ -14,7 +14,7 @@ namespace WELNETEC.DataAccessLayer
 	/// position and length.
 	/// </summary>
 	[DataContract]
-	public class CardProfile : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, IDatastoreObject, IDatabaseObject, NeoLinq.IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ICardProfile
+	public class CardProfile : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, NeoLinq.IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ICardProfile
 	{
 		private long _createVersion;
 		private int? _folder_fk;

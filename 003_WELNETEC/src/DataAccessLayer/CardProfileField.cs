@@ -10,7 +10,7 @@ namespace WELNETEC.DataAccessLayer
     /// One field of a card profile: data, type and input format placed at StartPos for FieldLength.
     /// </summary>
     [DataContract]
-    public class CardProfileField : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, NeoLinq.IContextEntity, IDatabaseEntity, IDatastoreEntity, ICardProfileField
+    public class CardProfileField : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, NeoLinq.IContextEntity, IDatabaseEntity, IDatastoreEntity, ICardProfileField
     {
         private int _cardProfile_fk;
         private long _createVersion;

@@ -1,5 +1,3 @@
-using Buffalo.Kernel;
-using Buffalo.Kernel.Collections;
 using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Abstractions.Interfaces;
 using Solrovia.Unison.Common.Logic;

@@ -41,7 +41,7 @@ namespace WELNETEC.DataAccessLayer
             // Numbers are parsed as BigInteger because card fields can be wider than 64 bits.
             CardNumber = GetNumber(methodParams, CardWizardParam.CardNumber);
             SystemNumber = GetNumber(methodParams, CardWizardParam.SystemNumber);
-            VersionNumber = GetNumber(methodParams, CardWizardParam.IssueLevel);
+            VersionNumber = GetNumber(methodParams, CardWizardParam.VersionNumber);
             MiscNumber = GetNumber(methodParams, CardWizardParam.MiscNumber);
         }
 
@@ -90,7 +90,7 @@ namespace WELNETEC.DataAccessLayer
             {
                 case CardProfileFieldInputFormat.Decimal:
                     return number.Value.ToString(CultureInfo.InvariantCulture);
-                case CardProfileFieldInputFormat.HexadecimalBytes:
+                case CardProfileFieldInputFormat.Hex:
                     // Zero keeps its single "0"; any other value has leading zeros trimmed, for
                     // example 255 gives "0FF" and then "FF".
                     return number.Value == 0 ? number.Value.ToString("X", CultureInfo.InvariantCulture) : number.Value.ToString("X", CultureInfo.InvariantCulture).TrimStart(new char[] { '0' });

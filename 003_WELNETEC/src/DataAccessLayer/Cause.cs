@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Linq.Expressions;
 using System.ComponentModel;
 using Solrovia.Unison.Abstractions.Enums;
@@ -11,7 +12,7 @@ namespace WELNETEC.DataAccessLayer
     /// Entity for an event cause, named and typed, that method calls refer to through Cause_fk.
     /// </summary>
     [DataContract()]
-    public class Cause : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.INamedEntity, global::Solrovia.Unison.Abstractions.Interfaces.ICause
+    public class Cause : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.INamedEntity, global::Solrovia.Unison.Abstractions.Interfaces.ICause
     {
 
         #region Privates

@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Linq.Expressions;
 using System.ComponentModel;
 using Solrovia.Unison.Abstractions.Enums;
@@ -12,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
     /// group or a group member; all three links are nullable, so any of them may be left unset.
     /// </summary>
     [DataContract()]
-    public class ClientConfig : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.IClientConfig
+    public class ClientConfig : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, global::Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, global::Solrovia.Unison.Abstractions.Interfaces.IClientConfig
     {
 
         #region Privates

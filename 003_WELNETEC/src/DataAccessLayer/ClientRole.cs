@@ -13,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
     /// it is shared.
     /// </summary>
     [DataContract]
-    public class ClientRole : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, ISegmentedObject, INamedObject, IDatastoreObject, IDatabaseObject, NeoLinq.IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, IClientRole
+    public class ClientRole : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, ISegmentedObject, INamedObject, NeoLinq.IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, IClientRole
     {
         private Guid _clientID;
         private long _createVersion;

@@ -1,5 +1,4 @@
 using WELNETEC.Support.DatabaseConnection;
-using WELNETEC.Support.UI.FormDataExpression;
 using System;
 using System.Data.SqlClient;
 

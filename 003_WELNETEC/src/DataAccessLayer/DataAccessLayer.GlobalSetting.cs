@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Configuration;
 using WELNETEC;
 using WELNETEC.Properties;
 
@@ -239,15 +238,15 @@ namespace WELNETEC.DataAccessLayer
         {
             switch (eSetting)
             {
-                case GlobalSettingID.KAI_CONST_ID_MASK:
+                case GlobalSettingID.UserIDMask:
                     {
                         return Resources.GlobalSetting_IDMask;
                     }
-                case GlobalSettingID.KAI_CONST_FIRSTNAME_MASK:
+                case GlobalSettingID.UserFirstNameMask:
                     {
                         return Resources.GlobalSetting_FirstNameMask;
                     }
-                case GlobalSettingID.KAI_CONST_LASTNAME_MASK:
+                case GlobalSettingID.UserLastNameMask:
                     {
                         return Resources.GlobalSetting_LastNameMask;
                     }

@@ -13,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Object added for memory usage reduction of graphic map screens.
 	/// </summary>
 	[DataContract]
-	public class GraphicObject : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, IGraphicObject
+	public class GraphicObject : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, IDatabaseEntity, IDatastoreEntity, IGraphicObject
 	{
 		/// <summary>
 		/// Not serialized: these hold the node and term a template object is currently showing,

@@ -5,18 +5,13 @@ using System.Data.Linq.Mapping;
 using System.Linq;
 using System.Linq.Expressions;
 using Microsoft.Extensions.Logging;
-using WELNETEC.Helpers;
-using WELNETEC.Helpers.Extensions;
 using NeoLinq;
 using Solrovia.Unison.Abstractions.Extensions;
 using Solrovia.Unison.Abstractions.Interfaces;
-using Solrovia.Unison.DatabasePatterns;
-using Solrovia.Unison.Core;
-using Solrovia.Unison.Diagnostics;
 
 namespace WELNETEC.DataAccessLayer
 {
-    public class DatastoreTable<T> : DatabaseTable<T>, IDatastore where T : class, IContextEntity, IDatastoreObject
+    public class DatastoreTable<T> : DatabaseTable<T>, IDatastore, IInternalUnisonTable where T : class, IContextEntity, IDatastoreEntity
     {
         #region Properties & Fields
 
@@ -111,7 +106,7 @@ namespace WELNETEC.DataAccessLayer
         {
         }
 
-        IQueryable<IDatastoreObject> IDatastore.GetChangedEntities(Int64 fromVersion)
+        IQueryable<IDatastoreEntity> IDatastore.GetChangedEntities(Int64 fromVersion)
         {
             return this.Where(o => o.Version > fromVersion);
         }
@@ -120,7 +115,7 @@ namespace WELNETEC.DataAccessLayer
         /// This is an iterator, so nothing is refreshed, attached or cached until the caller
         /// enumerates the result.
         /// </summary>
-        IEnumerable<IDatastoreObject> IDatastore.BeginUpdate(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities)
+        IEnumerable<IDatastoreEntity> IDatastore.BeginUpdate(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities)
         {
             bool hasEntityEvents = AnyOnObjectActionSubscription;
             foreach (T changedEntity in changedEntities)
@@ -176,12 +171,12 @@ namespace WELNETEC.DataAccessLayer
             CallDBNotify(fromSafeVersion, toSafeVersion);
         }
 
-        void IDatastore.SendEntityEvents(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreObject> changedEntities)
+        void IDatastore.SendEntityEvents(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities)
         {
             CallObjectActions(fromSafeVersion, toSafeVersion, changedEntities);
             if (_OnObjectAction != null)
             {
-                foreach (IDatastoreObject changedEntity in changedEntities)
+                foreach (IDatastoreEntity changedEntity in changedEntities)
                 {
                     CallObjectAction(fromSafeVersion, toSafeVersion, changedEntity);
                 }
@@ -192,9 +187,9 @@ namespace WELNETEC.DataAccessLayer
         /// Deleted entities are detached only after the entity events have run, so handlers still
         /// receive them while they are attached.
         /// </summary>
-        void IDatastore.EndUpdate(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreObject> changedEntities)
+        void IDatastore.EndUpdate(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities)
         {
-            foreach (IDatastoreObject changedEntity in changedEntities)
+            foreach (IDatastoreEntity changedEntity in changedEntities)
             {
                 if (changedEntity.IsDeleted)
                 {
@@ -211,7 +206,7 @@ namespace WELNETEC.DataAccessLayer
                 handler(fromSafeVersion, toSafeVersion);
             }
         }
-        private void CallObjectActions(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreObject> changedEntities)
+        private void CallObjectActions(Int64 fromSafeVersion, Int64 toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities)
         {
             var notifyAction = _OnDbNotifyObjectAction;
             if (notifyAction != null)
@@ -220,7 +215,7 @@ namespace WELNETEC.DataAccessLayer
             }
         }
 
-        private void CallObjectAction(Int64 fromSafeVersion, Int64 toSafeVersion, IDatastoreObject changedEntity)
+        private void CallObjectAction(Int64 fromSafeVersion, Int64 toSafeVersion, IDatastoreEntity changedEntity)
         {
             var action = _OnObjectAction;
             if (action != null)

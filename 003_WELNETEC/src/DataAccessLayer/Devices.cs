@@ -8,7 +8,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Microsoft.Extensions.Logging;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Abstractions.HandlerArgs;
 using Solrovia.Unison.Abstractions.Interfaces;
 using Solrovia.Unison.Common.Logging;
 using Solrovia.Unison.Common.Versioning;

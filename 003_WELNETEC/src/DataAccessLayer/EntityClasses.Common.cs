@@ -5,7 +5,6 @@ using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Abstractions.Interfaces;
 using NeoLinq;
 using WELNETEC.Support;
-using WELNETEC.IO;
 using Solrovia.Unison.Support;
 
 namespace WELNETEC.DataAccessLayer
@@ -634,7 +633,7 @@ namespace WELNETEC.DataAccessLayer
 		{
 			// MainDB must be set here; unlike PinCodeForReports this path does not check it for
 			// null.
-			int settingValue = MainDB.GlobalSettings.GetSettingInt(GlobalSettingID.PinCodeLength);
+			int settingValue = MainDB.GlobalSettings.GetSettingInt(GlobalSettingID.UserPinCodeLength);
 
 			if (string.IsNullOrWhiteSpace(PinCode))
 			{
@@ -724,13 +723,13 @@ namespace WELNETEC.DataAccessLayer
 
 		/// <summary>
 		/// Shows "-" instead of the PIN when there is no MainDB or the PIN code status setting is
-		/// not Active, so reports only reveal PINs while the feature is on.
+		/// not Visible, so reports only reveal PINs while the feature is on.
 		/// </summary>
 		public string PinCodeForReports
 		{
 			get
 			{
-				if (MainDB == null || MainDB.GlobalSettings.GetSettingInt(GlobalSettingID.PinCodeStatus) != (int)PinCodeStatus.Active)
+				if (MainDB == null || MainDB.GlobalSettings.GetSettingInt(GlobalSettingID.UserPinCodeVisible) != (int)PinCodeVisibility.Visible)
 				{
 					return "-";
 				}

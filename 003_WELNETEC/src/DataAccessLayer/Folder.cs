@@ -52,9 +52,8 @@ namespace WELNETEC.DataAccessLayer
                 else if (dbTreeObject == string.Empty)
                 {
                     // Every segment must parse as an int, or Convert.ToInt32 throws.
-                    // bLoadOnlyIfMissing is false, so the lookup may go to the store even when the
-                    // folder is already loaded.
-                    var folder = pDB.Folders.FindEntityById(Convert.ToInt32(strFolderID), bLoadOnlyIfMissing: false);
+                    // onlyCached is false, so a folder that is not loaded yet is read from the store.
+                    var folder = pDB.Folders.FindEntityById(Convert.ToInt32(strFolderID), onlyCached: false);
 
                     // If TreePath lists this folder's own id, that segment is skipped, because the
                     // name is appended once at the end.
@@ -66,7 +65,7 @@ namespace WELNETEC.DataAccessLayer
 
                 else
                 {
-                    var folder = pDB.Folders.FindEntityById(Convert.ToInt32(strFolderID), bLoadOnlyIfMissing: false);
+                    var folder = pDB.Folders.FindEntityById(Convert.ToInt32(strFolderID), onlyCached: false);
 
                     if (folder != this)
                     {

@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -224,12 +225,12 @@ namespace WELNETEC.DataAccessLayer
 
         public static string CreateRandomPinCode(WELNETEC4Main pContext)
         {
-            return CreateRandomPinCode(pContext.GlobalSettings.GetSettingInt(GlobalSettingID.PinCodeLength));
+            return CreateRandomPinCode(pContext.GlobalSettings.GetSettingInt(GlobalSettingID.UserPinCodeLength));
         }
 
         public static string CreateRandomUniquePinCode(WELNETEC4Main pContext)
         {
-            int pinCodeLength = pContext.GlobalSettings.GetSettingInt(GlobalSettingID.PinCodeLength);
+            int pinCodeLength = pContext.GlobalSettings.GetSettingInt(GlobalSettingID.UserPinCodeLength);
             List<string> availablePinCodes = pContext.Users.Where(a => !a.IsDeleted).Select(b => b.PinCode).ToList();
 
             // For up to 6 digits, every free code is listed and one is picked, so a free code is
@@ -321,7 +322,7 @@ namespace WELNETEC.DataAccessLayer
         public static User CreateUser(WELNETEC4Main pContext, Dictionary<int, string> dictDatas,
             bool retain = false, SegmentationProfile profile = null)
         {
-            bool uniquePinCode = pContext.GlobalSettings.GetSettingBool(GlobalSettingID.GeneratePinCodeDefaultToUnique);
+            bool uniquePinCode = pContext.GlobalSettings.GetSettingBool(GlobalSettingID.UserPinCodeUnique);
             string rndPinCode = string.Empty;
             string strFirstName = string.Empty;
             string strLastName = string.Empty;
@@ -342,7 +343,7 @@ namespace WELNETEC.DataAccessLayer
         }
 
         public static Expression<Func<T, bool>> BuildOrPredicate<T>(IEnumerable<Expression<Func<T, bool>>> pExpressions)
-            where T : class, IDatabaseObject
+            where T : class, IDatabaseEntity
         {
             // Starts from false so that an empty input matches nothing. Each term is invoked on
             // the shared parameter and joined with a non-short-circuit Or.
@@ -358,7 +359,7 @@ namespace WELNETEC.DataAccessLayer
         }
 
         public static Expression<Func<T, bool>> BuildAndPredicate<T>(IEnumerable<Expression<Func<T, bool>>> pExpressions)
-            where T : class, IDatabaseObject
+            where T : class, IDatabaseEntity
         {
             // Starts from true so that an empty input matches everything.
             Expression<Func<T, bool>> result = f => true;
@@ -403,9 +404,9 @@ namespace WELNETEC.DataAccessLayer
         {
             switch (comparator)
             {
-                case TermComparator.False:
+                case TermComparator.NotEqual:
                     return controlEventValue != constant;
-                case TermComparator.True:
+                case TermComparator.Equal:
                     return controlEventValue == constant;
                 case TermComparator.GreaterThan:
                     return controlEventValue > constant;

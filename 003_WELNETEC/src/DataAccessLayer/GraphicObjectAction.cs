@@ -1,5 +1,4 @@
 using NeoLinq;
-using Solrovia.Unison.Abstractions.Common;
 using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Abstractions.Interfaces;
 
@@ -16,7 +15,7 @@ namespace WELNETEC.DataAccessLayer;
     /// versioned by Version and CreateVersion.
     /// </summary>
     [DataContract]
-    public class GraphicObjectAction : WelnetecEntity, IMethodAction, IPPageObject, IGraphicObjectAction, IDatastoreObject
+    public class GraphicObjectAction : WelnetecEntity, IMethodAction, IPPageObject, IGraphicObjectAction, IDatastoreEntity
     {
         #region Private Vars
         /// <summary>
@@ -51,6 +50,12 @@ namespace WELNETEC.DataAccessLayer;
             return pDB.GraphicObjectActionParams
                 .Where(p => (p.Action_fk == Pk) && (p.IsDeleted == false))
                 .Any();
+        }
+
+        public IEnumerable<ParamData> GetParams(WELNETEC4Main pDB)
+        {
+            return pDB.GraphicObjectActionParams.Where(p => (p.Action_fk == Pk) && (p.IsDeleted == false))
+                .Select(p => new ParamData { DescID = p.MethodParamDesc.DescID, Value = p.Value }).ToList();
         }
 
 
@@ -127,20 +132,20 @@ namespace WELNETEC.DataAccessLayer;
             var freshObject = (GraphicObjectAction)freshEntity;
             // In auto-sync-only mode, only the server-maintained columns (CreateVersion, Pk,
             // Version) are merged. Every editable field is skipped.
-            if (!bAutoSyncOnly && Compare(ActionFlags, originalObject.ActionFlags)) ActionFlags = freshObject.ActionFlags;
-            if (Compare(CreateVersion, originalObject.CreateVersion)) CreateVersion = freshObject.CreateVersion;
-            if (!bAutoSyncOnly && Compare(DelaySeconds, originalObject.DelaySeconds)) DelaySeconds = freshObject.DelaySeconds;
-            if (!bAutoSyncOnly && Compare(GraphicObject_fk, originalObject.GraphicObject_fk)) GraphicObject_fk = freshObject.GraphicObject_fk;
-            if (!bAutoSyncOnly && Compare(IsDeleted, originalObject.IsDeleted)) IsDeleted = freshObject.IsDeleted;
-            if (!bAutoSyncOnly && Compare(Method_fk, originalObject.Method_fk)) Method_fk = freshObject.Method_fk;
-            if (!bAutoSyncOnly && Compare(Name, originalObject.Name)) Name = freshObject.Name;
-            if (!bAutoSyncOnly && Compare(Node_fk, originalObject.Node_fk)) Node_fk = freshObject.Node_fk;
+            if (!bAutoSyncOnly && NeoCompare.Compare(ActionFlags, originalObject.ActionFlags)) ActionFlags = freshObject.ActionFlags;
+            if (NeoCompare.Compare(CreateVersion, originalObject.CreateVersion)) CreateVersion = freshObject.CreateVersion;
+            if (!bAutoSyncOnly && NeoCompare.Compare(DelaySeconds, originalObject.DelaySeconds)) DelaySeconds = freshObject.DelaySeconds;
+            if (!bAutoSyncOnly && NeoCompare.Compare(GraphicObject_fk, originalObject.GraphicObject_fk)) GraphicObject_fk = freshObject.GraphicObject_fk;
+            if (!bAutoSyncOnly && NeoCompare.Compare(IsDeleted, originalObject.IsDeleted)) IsDeleted = freshObject.IsDeleted;
+            if (!bAutoSyncOnly && NeoCompare.Compare(Method_fk, originalObject.Method_fk)) Method_fk = freshObject.Method_fk;
+            if (!bAutoSyncOnly && NeoCompare.Compare(Name, originalObject.Name)) Name = freshObject.Name;
+            if (!bAutoSyncOnly && NeoCompare.Compare(Node_fk, originalObject.Node_fk)) Node_fk = freshObject.Node_fk;
             // Pk and the version columns always merge, whatever the mode, so the record keeps
             // tracking its database row.
-            if (Compare(Pk, originalObject.Pk)) Pk = freshObject.Pk;
-            if (!bAutoSyncOnly && Compare(RequireConfirmation, originalObject.RequireConfirmation)) RequireConfirmation = freshObject.RequireConfirmation;
-            if (!bAutoSyncOnly && Compare(TriggerCode, originalObject.TriggerCode)) TriggerCode = freshObject.TriggerCode;
-            if (Compare(Version, originalObject.Version)) Version = freshObject.Version;
+            if (NeoCompare.Compare(Pk, originalObject.Pk)) Pk = freshObject.Pk;
+            if (!bAutoSyncOnly && NeoCompare.Compare(RequireConfirmation, originalObject.RequireConfirmation)) RequireConfirmation = freshObject.RequireConfirmation;
+            if (!bAutoSyncOnly && NeoCompare.Compare(TriggerCode, originalObject.TriggerCode)) TriggerCode = freshObject.TriggerCode;
+            if (NeoCompare.Compare(Version, originalObject.Version)) Version = freshObject.Version;
         }
 
         [DataMember]
@@ -184,7 +189,7 @@ namespace WELNETEC.DataAccessLayer;
         public Node Node { get => GetReference(ref _nodeRef, _node_fk); set => SetReference(ref _nodeRef, value, ref _node_fk); }
 
         [IgnoreDataMember]
-        public NeoEntityCollection<GraphicObjectActionParam> ActionGraphicObjectActionParams { get => GetCollection(o => o.Action_fk); }
+        public NeoEntityCollection<GraphicObjectActionParam> ActionGraphicObjectActionParams { get => GetCollection<GraphicObjectActionParam>(o => o.Action_fk); }
 
         /// <summary>
         /// Setting goes through Pk so the change is raised via SetProperty; reading uses the field

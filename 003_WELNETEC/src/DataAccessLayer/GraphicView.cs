@@ -115,21 +115,21 @@ namespace WELNETEC.DataAccessLayer;
             var freshObject = (GraphicView)freshEntity;
             // BinDataLen and TreePath are always merged along with the key and versions. Both have
             // private setters and are maintained by the database.
-            if (Compare(BinDataLen, originalObject.BinDataLen)) BinDataLen = freshObject.BinDataLen;
-            if (Compare(CreateVersion, originalObject.CreateVersion)) CreateVersion = freshObject.CreateVersion;
-            if (!bAutoSyncOnly && Compare(Folder_fk, originalObject.Folder_fk)) Folder_fk = freshObject.Folder_fk;
-            if (!bAutoSyncOnly && Compare(IsDeleted, originalObject.IsDeleted)) IsDeleted = freshObject.IsDeleted;
-            if (!bAutoSyncOnly && Compare(IsTemplate, originalObject.IsTemplate)) IsTemplate = freshObject.IsTemplate;
-            if (!bAutoSyncOnly && Compare(Name, originalObject.Name)) Name = freshObject.Name;
-            if (!bAutoSyncOnly && Compare(Parent_fk, originalObject.Parent_fk)) Parent_fk = freshObject.Parent_fk;
-            if (Compare(Pk, originalObject.Pk)) Pk = freshObject.Pk;
+            if (NeoCompare.Compare(BinDataLen, originalObject.BinDataLen)) BinDataLen = freshObject.BinDataLen;
+            if (NeoCompare.Compare(CreateVersion, originalObject.CreateVersion)) CreateVersion = freshObject.CreateVersion;
+            if (!bAutoSyncOnly && NeoCompare.Compare(Folder_fk, originalObject.Folder_fk)) Folder_fk = freshObject.Folder_fk;
+            if (!bAutoSyncOnly && NeoCompare.Compare(IsDeleted, originalObject.IsDeleted)) IsDeleted = freshObject.IsDeleted;
+            if (!bAutoSyncOnly && NeoCompare.Compare(IsTemplate, originalObject.IsTemplate)) IsTemplate = freshObject.IsTemplate;
+            if (!bAutoSyncOnly && NeoCompare.Compare(Name, originalObject.Name)) Name = freshObject.Name;
+            if (!bAutoSyncOnly && NeoCompare.Compare(Parent_fk, originalObject.Parent_fk)) Parent_fk = freshObject.Parent_fk;
+            if (NeoCompare.Compare(Pk, originalObject.Pk)) Pk = freshObject.Pk;
             // For byte arrays, Compare decides whether the screenshot counts as unchanged. If that
             // comparison is by reference, an edit made in place on the existing array looks
             // untouched.
-            if (!bAutoSyncOnly && Compare(ScreenShot, originalObject.ScreenShot)) ScreenShot = freshObject.ScreenShot;
-            if (!bAutoSyncOnly && Compare(SegmentationProfile_fk, originalObject.SegmentationProfile_fk)) SegmentationProfile_fk = freshObject.SegmentationProfile_fk;
-            if (Compare(TreePath, originalObject.TreePath)) TreePath = freshObject.TreePath;
-            if (Compare(Version, originalObject.Version)) Version = freshObject.Version;
+            if (!bAutoSyncOnly && NeoCompare.Compare(ScreenShot, originalObject.ScreenShot)) ScreenShot = freshObject.ScreenShot;
+            if (!bAutoSyncOnly && NeoCompare.Compare(SegmentationProfile_fk, originalObject.SegmentationProfile_fk)) SegmentationProfile_fk = freshObject.SegmentationProfile_fk;
+            if (NeoCompare.Compare(TreePath, originalObject.TreePath)) TreePath = freshObject.TreePath;
+            if (NeoCompare.Compare(Version, originalObject.Version)) Version = freshObject.Version;
         }
 
         #endregion Public Methods
@@ -178,27 +178,27 @@ namespace WELNETEC.DataAccessLayer;
         public long Version { get => _version; private set => SetProperty(ref _version, value); }
 
         [IgnoreDataMember]
-        public NeoEntityCollection<GraphicObject> GraphicObjects { get => GetCollection(o => o.GraphicView_fk); }
+        public NeoEntityCollection<GraphicObject> GraphicObjects { get => GetCollection<GraphicObject>(o => o.GraphicView_fk); }
 
         public Folder Folder { get => GetReference(ref _folderRef, _folder_fk); set => SetReference(ref _folderRef, value, ref _folder_fk); }
         public GraphicView Parent { get => GetReference(ref _parentRef, _parent_fk); set => SetReference(ref _parentRef, value, ref _parent_fk); }
 
         [IgnoreDataMember]
-        public NeoEntityCollection<GraphicView> ChildGraphicViews { get => GetCollection(o => o.Parent_fk); }
+        public NeoEntityCollection<GraphicView> ChildGraphicViews { get => GetCollection<GraphicView>(o => o.Parent_fk); }
 
         public SegmentationProfile SegmentationProfile { get => GetReference(ref _segmentationProfileRef, _segmentationProfile_fk); set => SetReference(ref _segmentationProfileRef, value, ref _segmentationProfile_fk); }
 
         [IgnoreDataMember]
-        public NeoEntityCollection<GraphicViewPropertyData> GraphicViewPropertyDatas { get => GetCollection(o => o.GraphicView_fk); }
+        public NeoEntityCollection<GraphicViewPropertyData> GraphicViewPropertyDatas { get => GetCollection<GraphicViewPropertyData>(o => o.GraphicView_fk); }
 
         [IgnoreDataMember]
-        public NeoEntityCollection<Node> Nodes { get => GetCollection(o => o.GraphicView_fk); }
+        public NeoEntityCollection<Node> Nodes { get => GetCollection<Node>(o => o.GraphicView_fk); }
 
         [IgnoreDataMember]
-        public NeoEntityCollection<NodeDefaultObject> NodeDefaultObjects { get => GetCollection(o => o.GraphicView_fk); }
+        public NeoEntityCollection<NodeDefaultObject> NodeDefaultObjects { get => GetCollection<NodeDefaultObject>(o => o.GraphicView_fk); }
 
         [IgnoreDataMember]
-        public NeoEntityCollection<OperatorGroupGraphic> OperatorGroupGraphics { get => GetCollection(o => o.GraphicView_fk); }
+        public NeoEntityCollection<OperatorGroupGraphic> OperatorGroupGraphics { get => GetCollection<OperatorGroupGraphic>(o => o.GraphicView_fk); }
         /// <summary>
         /// Setting goes through Pk so the change is raised via SetProperty; reading uses the field
         /// directly.

@@ -35,16 +35,16 @@ namespace WELNETEC.DataAccessLayer;
         {
             var originalObject = (GraphicViewPropertyData)originalEntity;
             var freshObject = (GraphicViewPropertyData)freshEntity;
-            if (Compare(CreateVersion, originalObject.CreateVersion)) CreateVersion = freshObject.CreateVersion;
-            if (!bAutoSyncOnly && Compare(GraphicView_fk, originalObject.GraphicView_fk)) GraphicView_fk = freshObject.GraphicView_fk;
+            if (NeoCompare.Compare(CreateVersion, originalObject.CreateVersion)) CreateVersion = freshObject.CreateVersion;
+            if (!bAutoSyncOnly && NeoCompare.Compare(GraphicView_fk, originalObject.GraphicView_fk)) GraphicView_fk = freshObject.GraphicView_fk;
             // IntValue has a private setter and merges in every mode, so it follows the database
             // even while Value keeps a local edit. The two can then disagree until the next save.
-            if (Compare(IntValue, originalObject.IntValue)) IntValue = freshObject.IntValue;
-            if (!bAutoSyncOnly && Compare(IsDeleted, originalObject.IsDeleted)) IsDeleted = freshObject.IsDeleted;
-            if (Compare(Pk, originalObject.Pk)) Pk = freshObject.Pk;
-            if (!bAutoSyncOnly && Compare(PropertyDefinition_fk, originalObject.PropertyDefinition_fk)) PropertyDefinition_fk = freshObject.PropertyDefinition_fk;
-            if (!bAutoSyncOnly && Compare(Value, originalObject.Value)) Value = freshObject.Value;
-            if (Compare(Version, originalObject.Version)) Version = freshObject.Version;
+            if (NeoCompare.Compare(IntValue, originalObject.IntValue)) IntValue = freshObject.IntValue;
+            if (!bAutoSyncOnly && NeoCompare.Compare(IsDeleted, originalObject.IsDeleted)) IsDeleted = freshObject.IsDeleted;
+            if (NeoCompare.Compare(Pk, originalObject.Pk)) Pk = freshObject.Pk;
+            if (!bAutoSyncOnly && NeoCompare.Compare(PropertyDefinition_fk, originalObject.PropertyDefinition_fk)) PropertyDefinition_fk = freshObject.PropertyDefinition_fk;
+            if (!bAutoSyncOnly && NeoCompare.Compare(Value, originalObject.Value)) Value = freshObject.Value;
+            if (NeoCompare.Compare(Version, originalObject.Version)) Version = freshObject.Version;
         }
 
         [DataMember]

@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -11,7 +12,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Represents information for the host machine that is running Enterprise Agent or Enterprise Client
 	/// </summary>
 	[DataContract]
-	public class HostMachine : WelnetecEntity, IComparable, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IHostMachine
+	public class HostMachine : WelnetecEntity, IComparable, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IHostMachine
 	{
 		private bool _allowClient;
 		private bool _allowServer;

@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         /// <param name="fromVersion">Specifies the version number from which to retreive changed data</param>
         /// <returns>An IQueryable object of changed entities</returns>
-        IQueryable<IDatastoreObject> GetChangedEntities(long fromVersion);
+        IQueryable<IDatastoreEntity> GetChangedEntities(long fromVersion);
 
         /// <summary>
         /// The first method in a change event. Called to signal the datastore that the version specified should be frozen. Update the datastore cache
@@ -24,7 +24,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="fromSafeVersion">The start of the changed version range.</param>
         /// <param name="toSafeVersion">The end of the changed version range.</param>
         /// <param name="changedEntities">The changed entities.</param>
-        IEnumerable<IDatastoreObject> BeginUpdate(long fromSafeVersion, long toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities);
+        IEnumerable<IDatastoreEntity> BeginUpdate(long fromSafeVersion, long toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities);
         
         /// <summary>
         /// Sends the notify event of a change event. This is the step in the change event when objects query datastore for changed objects.
@@ -39,7 +39,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="fromSafeVersion">The start of the changed version range.</param>
         /// <param name="toSafeVersion">The end of the changed version range.</param>
         /// <param name="changedEntities">The changed entities.</param>
-        void SendEntityEvents(long fromSafeVersion, long toSafeVersion, IReadOnlyCollection<IDatastoreObject> changedEntities);
+        void SendEntityEvents(long fromSafeVersion, long toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities);
 
         /// <summary>
         /// The last method in the change event.
@@ -47,7 +47,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="fromSafeVersion">The start of the changed version range.</param>
         /// <param name="toSafeVersion">The end of the changed version range.</param>
         /// <param name="changedEntities">The changed entities.</param>
-        void EndUpdate(long fromSafeVersion, long toSafeVersion, IReadOnlyCollection<IDatastoreObject> changedEntities);
+        void EndUpdate(long fromSafeVersion, long toSafeVersion, IReadOnlyCollection<IDatastoreEntity> changedEntities);
 
         /// <summary>
         /// Indicates if an entity is cached by the datastore

@@ -1,13 +1,9 @@
-using System.Collections.Generic.Extensions;
 using System.Data;
 using System.Linq.Expressions;
 using Microsoft.Extensions.Logging;
 using NeoLinq;
-using NeoLinq.Execute;
 using Solrovia.Unison.Abstractions.Interfaces;
 using Solrovia.Unison.Common;
-using Solrovia.Unison.Common.Debugging;
-using Solrovia.Unison.Licensing;
 
 namespace WELNETEC.DataAccessLayer
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.Generic.Extensions;
 using Solrovia.Unison.Abstractions.Enums;
 
 namespace WELNETEC.DataAccessLayer

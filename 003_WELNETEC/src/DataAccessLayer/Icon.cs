@@ -1,4 +1,5 @@
 using WELNETEC.Support;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.Serialization;
@@ -10,7 +11,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Represents information for an icon for various devices
 	/// </summary>
 	[DataContract]
-	public class Icon : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IIcon
+	public class Icon : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.IIcon
 	{
 		/// <summary>
 		/// Image of the Icon

@@ -1,4 +1,5 @@
 using WELNETEC.Support;
+using Solrovia.Unison.Abstractions.Interfaces;
 using Solrovia.Unison.Support;
 using System;
 using System.ComponentModel;
@@ -12,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Query to be used to search for Events in the Log
 	/// </summary>
 	[DataContract]
-	public class LogQuery : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INamedEntity, Solrovia.Unison.Abstractions.Interfaces.ILogQuery
+	public class LogQuery : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IFolderObject, ISegmentedObject, INamedObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INamedEntity, Solrovia.Unison.Abstractions.Interfaces.ILogQuery
 	{
 		private long _createVersion;
 		private DateTime _dateFrom;

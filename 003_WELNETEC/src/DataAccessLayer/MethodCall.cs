@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.Runtime.Serialization;
 using NeoLinq;
-using NewtonsoftSerializationHelper;
-using NewtonsoftSerializationHelper.CustomAttributes;
-using Common.Extensions;
 using Solrovia.Unison.Abstractions.Interfaces;
 using Solrovia.Unison.Abstractions.Enums;
 
@@ -109,6 +106,12 @@ namespace WELNETEC.DataAccessLayer
         public bool HasPPageData(WELNETEC4Main pDB)
         {
             return pDB.MethodCallParams.Where(p => p.MethodCall_fk == this.Pk).Any();
+        }
+
+        public IEnumerable<ParamData> GetParams(WELNETEC4Main pDB)
+        {
+            return pDB.MethodCallParams.Where(p => p.MethodCall_fk == this.Pk)
+                .Select(p => new ParamData { DescID = p.MethodParamDesc.DescID, Value = p.Value }).ToList();
         }
 
         /// <summary>

@@ -146,7 +146,7 @@ namespace WELNETEC.DataAccessLayer
 
             // Progress responses are never logged, and methods flagged DisableSelfLogging are
             // never logged either.
-            if ((method.MethodFlags & MethodFlags.DisableSelfLogging) == MethodFlags.None && eStatus != MethodResponseStatus.Progress)
+            if ((method.MethodFlags & MethodFlags.NoLog) == MethodFlags.None && eStatus != MethodResponseStatus.Progress)
             {
                 Node node = Node;
                 Alarm alarm = Alarm;
@@ -277,6 +277,11 @@ namespace WELNETEC.DataAccessLayer
         public bool HasPPageData(WELNETEC4Main pDB)
         {
             return Method.HasPPageData(pDB);
+        }
+
+        public IEnumerable<ParamData> GetParams(WELNETEC4Main pDB)
+        {
+            return m_pCachedParams;
         }
 
         public PPageReportLink ReportLink

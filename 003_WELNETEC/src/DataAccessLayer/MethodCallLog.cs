@@ -1,10 +1,9 @@
 using System;
 using System.Data.Linq.Mapping;
 using System.Runtime.Serialization;
-using WELNETEC.Server;
 using NeoLinq;
 using Solrovia.Unison.Abstractions.Enums;
-using ViewIDTools = WELNETEC.Server.ViewIDTools;
+using ViewIDTools = WELNETEC.ViewIDTools;
 
 namespace WELNETEC.DataAccessLayer
 {

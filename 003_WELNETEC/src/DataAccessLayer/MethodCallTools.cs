@@ -6,7 +6,6 @@ using System.Net.NetworkInformation;
 using System.Transactions;
 using Newtonsoft.Json.Linq;
 using Solrovia.Unison.Abstractions.Enums;
-using WELNETEC.BusinessClasses;
 using WELNETEC.DebugTools;
 
 namespace WELNETEC.DataAccessLayer
@@ -178,7 +177,7 @@ namespace WELNETEC.DataAccessLayer
                 Alarm pCallingInstance, Operator pOperator, string strSourceIp,
                 Cause pCallingCause, string strCauseText, int iDelay,
                 Subscriber pResponseSubscriber, string strCookie, Guid? sequenceId,
-                MethodCallLogType logType = MethodCallLogType.Default, string logName = null, int? sourceUserPk = null)
+                MethodCallLogType logType = MethodCallLogType.None, string logName = null, int? sourceUserPk = null)
         {
             // if no source ip specified, use our local ip
             if (string.IsNullOrEmpty(strSourceIp))
@@ -396,7 +395,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="logType"></param>
         /// <param name="logName"></param>
         /// <returns> The pk field of the method call (always >= 1)</returns>
-        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, Operator pOperator, string strSourceIP, Cause pCallingCause, string strCauseText, int iDelay, Subscriber pResponseSubscriber, string strCookie, MethodCallLogType logType = MethodCallLogType.Default, string logName = null)
+        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, Operator pOperator, string strSourceIP, Cause pCallingCause, string strCauseText, int iDelay, Subscriber pResponseSubscriber, string strCookie, MethodCallLogType logType = MethodCallLogType.None, string logName = null)
         {
             // A fresh sequence ID is generated for each call made through this overload, and no
             // alarm is linked.
@@ -423,7 +422,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="logType"></param>
         /// <param name="logName"></param>
         /// <returns> The pk field of the method call (always >= 1)</returns>
-        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, Operator pOperator, Cause pCallingCause, string strCauseText, int iDelay, Subscriber pResponseSubscriber, string strCookie, MethodCallLogType logType = MethodCallLogType.Default, string logName = null)
+        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, Operator pOperator, Cause pCallingCause, string strCauseText, int iDelay, Subscriber pResponseSubscriber, string strCookie, MethodCallLogType logType = MethodCallLogType.None, string logName = null)
         {
             // The empty source IP is replaced by the local host name in the full overload.
             return MakeMethodCall(pNode, pMethod, pData, null, pOperator, "", pCallingCause, strCauseText, iDelay, pResponseSubscriber, strCookie, Guid.NewGuid(), logType, logName);
@@ -468,7 +467,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="logType"></param>
         /// <param name="logName"></param>
         /// <returns> The pk field of the method call (always >= 1)</returns>
-        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, Operator pOperator, int iDelay, Subscriber pResponseSubscriber, Alarm pCallingInstance, string strCookie, MethodCallLogType logType = MethodCallLogType.Default, string logName = null)
+        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, Operator pOperator, int iDelay, Subscriber pResponseSubscriber, Alarm pCallingInstance, string strCookie, MethodCallLogType logType = MethodCallLogType.None, string logName = null)
         {
             // This is the only shorter overload that links an alarm. Its source user then comes
             // from that alarm, because sourceUserPk is not passed.
@@ -492,7 +491,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="logType"></param>
         /// <param name="logName"></param>
         /// <returns> The pk field of the method call (always >= 1)</returns>
-        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, int iDelay, Subscriber pResponseSubscriber, string strCookie, MethodCallLogType logType = MethodCallLogType.Default, string logName = null)
+        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, int iDelay, Subscriber pResponseSubscriber, string strCookie, MethodCallLogType logType = MethodCallLogType.None, string logName = null)
         {
             // Creates the call with no operator and no cause. It forwards to the overload that
             // generates a new sequence ID.
@@ -503,7 +502,7 @@ namespace WELNETEC.DataAccessLayer
         {
             // No response subscriber or cookie is passed, so any responses are not tied to a
             // session.
-            return MakeMethodCall(pNode, pMethod, pData, null, null, "", iDelay, null, null, MethodCallLogType.Default, logName);
+            return MakeMethodCall(pNode, pMethod, pData, null, null, "", iDelay, null, null, MethodCallLogType.None, logName);
         }
 
         /// <summary>
@@ -521,7 +520,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="logType"></param>
         /// <param name="logName"></param>
         /// <returns> The pk field of the method call (always >= 1)</returns>
-        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, int iDelay, MethodCallLogType logType = MethodCallLogType.Default, string logName = null)
+        public int MakeMethodCall(Node pNode, Method pMethod, PPageData pData, int iDelay, MethodCallLogType logType = MethodCallLogType.None, string logName = null)
         {
             // Same as the overload above, but without a response subscriber, so any responses are
             // not tied to a session.

@@ -1,7 +1,6 @@
 using System.Data.Linq.Mapping;
 using System.Linq;
 using System.Runtime.Serialization;
-using WELNETEC.Server;
 using NeoLinq;
 using Solrovia.Unison.Abstractions.Enums;
 

@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 using WELNETEC.Support;
@@ -16,18 +17,14 @@ namespace WELNETEC.DataAccessLayer
 	using Solrovia.Unison.Abstractions.Enums;
 
 	using NeoLinq;
-	using NeoLinq.Extensions;
-	using NeoLinq.Utilities;
 
-	using static NeoLinq.NeoDatabase;
 
-	using PResourceStrings = Solrovia.Unison.Abstractions.Resources.ResourceStrings;
 
 	[DataContract]
 	public class Node : WelnetecEntity, IPPageObject, IComparable,
 		Solrovia.Unison.Abstractions.Interfaces.IAreaOfResponsibilityObject,
 		INotifyPropertyChanging, INotifyPropertyChanged,
-		IFolderObject, ISegmentedObject, INamedObject, IDatastoreObject, IDatabaseObject,
+		IFolderObject, ISegmentedObject, INamedObject,
 		IContextEntity,
 		Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity,
 		Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity,
@@ -589,7 +586,7 @@ namespace WELNETEC.DataAccessLayer
 				{
 					var RootNode = MainDB.Nodes.GetReservedRoot();
 
-					m_TemplateRootNodeTree = MainDB.Nodes.FindNodesByTypes(RootNode, false, MainDB.NodeTypes.GetNodeTypeByID(WELNETEC.Devices.Reserved.ReservedNodeType.TemplateRootNode)).FirstOrDefault();
+					m_TemplateRootNodeTree = MainDB.Nodes.FindNodesByTypes(RootNode, false, MainDB.NodeTypes.GetNodeTypeByID(WELNETEC.Devices.Reserved.ReservedNodeType.GraphicTemplateRootFolder)).FirstOrDefault();
 					if (m_TemplateRootNodeTree == null)
 					{
 						return false;

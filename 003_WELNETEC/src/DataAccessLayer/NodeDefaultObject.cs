@@ -1,4 +1,5 @@
 using NeoLinq;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
@@ -10,7 +11,7 @@ namespace WELNETEC.DataAccessLayer
 	/// and Refresh can pull values in from a newer copy of the same row.
 	/// </summary>
 	[DataContract]
-	public class NodeDefaultObject : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeDefaultObject
+	public class NodeDefaultObject : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeDefaultObject
 	{
 
 		#region Fields

@@ -1,4 +1,5 @@
 using NeoLinq;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
@@ -10,7 +11,7 @@ namespace WELNETEC.DataAccessLayer
 	/// describes the parameter.
 	/// </summary>
 	[DataContract]
-	public class NodeParam : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeParam
+	public class NodeParam : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeParam
 	{
 
 		#region Fields

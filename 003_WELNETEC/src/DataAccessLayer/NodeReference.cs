@@ -1,4 +1,5 @@
 using NeoLinq;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
@@ -11,7 +12,7 @@ namespace WELNETEC.DataAccessLayer
 	/// that row.
 	/// </summary>
 	[DataContract]
-	public class NodeReference : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeReference
+	public class NodeReference : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeReference
 	{
 
 		#region Fields

@@ -1,4 +1,5 @@
 using NeoLinq;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
@@ -10,7 +11,7 @@ namespace WELNETEC.DataAccessLayer
 	/// its own key field and cached reference.
 	/// </summary>
 	[DataContract]
-	public class NodeRelation : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeRelation
+	public class NodeRelation : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeRelation
 	{
 
 		#region Fields

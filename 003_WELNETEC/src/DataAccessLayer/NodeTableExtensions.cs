@@ -1,4 +1,3 @@
-using Solrovia.Unison.Abstractions.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +22,14 @@ namespace WELNETEC.DataAccessLayer
             // Deleted roots are skipped; if several live roots exist for the device, whichever the
             // query returns first wins.
             return pTable.Where(n => n.Device == pDevice && n.Parent == null && !n.IsDeleted).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The root node of the reserved device.
+        /// </summary>
+        public static Node GetReservedRoot(this DatabaseTable<Node> pTable)
+        {
+            return pTable.FindRootNode(((WELNETEC4Main)pTable.Context).Devices.GetReservedDevice());
         }
 
         /// <summary>
@@ -285,7 +292,7 @@ namespace WELNETEC.DataAccessLayer
             if (pOwnerNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.AccessZone)
                 throw (new Exception("pOwnerNode is not a Zone"));
 
-            return pThis.GetNodeRelations(pOwnerNode, Abstractions.Enums.RelationGlobalType.TargetIsMemberOfOwnerZone).Select(nr => nr.TargetNode);
+            return pThis.GetNodeRelations(pOwnerNode, Abstractions.Enums.RelationGlobalType.ZoneMember).Select(nr => nr.TargetNode);
         }
         public static IQueryable<Node> GetInversedZoneMembers(this DatabaseTable<Node> pThis, Node pTargetNode)
         {
@@ -294,7 +301,7 @@ namespace WELNETEC.DataAccessLayer
             if (pTargetNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.AccessZone)
                 throw (new Exception("pTargetNode is not a Zone"));
 
-            return pThis.GetNodeRelationsFromTarget(pTargetNode, null, Abstractions.Enums.RelationGlobalType.TargetIsMemberOfOwnerZone).Select(nr => nr.OwnerNode);
+            return pThis.GetNodeRelationsFromTarget(pTargetNode, null, Abstractions.Enums.RelationGlobalType.ZoneMember).Select(nr => nr.OwnerNode);
         }
         public static NodeRelation SetZoneMember(this DatabaseTable<Node> pThis, Node pOwnerNode, Node pMember, string strSettings = "")
         {
@@ -306,13 +313,13 @@ namespace WELNETEC.DataAccessLayer
             WELNETEC4Main context = (WELNETEC4Main)pThis.Context;
             // Looked up directly by owner and member rather than via GetNodeRelation, so a zone
             // can hold many members, one relation per member.
-            NodeRelation relation = context.NodeRelations.Where(nr => nr.OwnerNode == pOwnerNode && nr.TargetNode == pMember && nr.GlobalType == Abstractions.Enums.RelationGlobalType.TargetIsMemberOfOwnerZone).NotDeleted().FirstOrDefault();
+            NodeRelation relation = context.NodeRelations.Where(nr => nr.OwnerNode == pOwnerNode && nr.TargetNode == pMember && nr.GlobalType == Abstractions.Enums.RelationGlobalType.ZoneMember).NotDeleted().FirstOrDefault();
             if (relation == null)
             {
                 relation = new NodeRelation();
                 relation.OwnerNode = pOwnerNode;
                 relation.TargetNode = pMember;
-                relation.GlobalType = Abstractions.Enums.RelationGlobalType.TargetIsMemberOfOwnerZone;
+                relation.GlobalType = Abstractions.Enums.RelationGlobalType.ZoneMember;
                 relation.LocalType = 0;
                 context.NodeRelations.InsertOnSubmit(relation);
             }
@@ -327,7 +334,7 @@ namespace WELNETEC.DataAccessLayer
                 throw (new Exception("pOwnerNode is not a Zone"));
 
             WELNETEC4Main context = (WELNETEC4Main)pThis.Context;
-            NodeRelation relation = context.NodeRelations.Where(nr => nr.OwnerNode == pOwnerNode && nr.TargetNode == pMember && nr.GlobalType == Abstractions.Enums.RelationGlobalType.TargetIsMemberOfOwnerZone).NotDeleted().FirstOrDefault();
+            NodeRelation relation = context.NodeRelations.Where(nr => nr.OwnerNode == pOwnerNode && nr.TargetNode == pMember && nr.GlobalType == Abstractions.Enums.RelationGlobalType.ZoneMember).NotDeleted().FirstOrDefault();
             if (relation != null)
             {
                 context.NodeRelations.DeleteOnSubmit(relation);
@@ -336,7 +343,7 @@ namespace WELNETEC.DataAccessLayer
         }
         public static IQueryable<Node> GetZonesByMember(this DatabaseTable<Node> pThis, Node pMember, Node pParentRoot = null)
         {
-            IQueryable<NodeRelation> query = ((WELNETEC4Main)pThis.Context).NodeRelations.Where(nr => nr.TargetNode == pMember && nr.GlobalType == Abstractions.Enums.RelationGlobalType.TargetIsMemberOfOwnerZone);
+            IQueryable<NodeRelation> query = ((WELNETEC4Main)pThis.Context).NodeRelations.Where(nr => nr.TargetNode == pMember && nr.GlobalType == Abstractions.Enums.RelationGlobalType.ZoneMember);
             if (pParentRoot != null)
             {
                 // Limits the zones found to those inside the given root's branch.

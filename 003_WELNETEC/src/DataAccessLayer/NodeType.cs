@@ -8,7 +8,6 @@ using Microsoft.Extensions.Logging;
 
 using WELNETEC.Devices.Reserved;
 using WELNETEC.Support;
-using WELNETEC.Collections;
 
 using NeoLinq;
 using Solrovia.Unison.Abstractions.Interfaces;
@@ -289,8 +288,8 @@ namespace WELNETEC.DataAccessLayer
 		public static IReadOnlyCollection<NodeType> GetRootNodes(this DatastoreTable<NodeType> table)
 		{
 			return table.GetFromElementCollectionCache(
-				queryKey: RootNodeTypesCacheKey,
-				fetch: () => FindAllRootNodeTypesQuery(table).ToList());
+				cacheKey: RootNodeTypesCacheKey,
+				elementFactory: () => FindAllRootNodeTypesQuery(table).ToList());
 		}
 
 		/// <summary>
@@ -372,8 +371,8 @@ namespace WELNETEC.DataAccessLayer
 		public static IReadOnlyCollection<NodeType> GetAccessPointNodeTypes(this DatastoreTable<NodeType> table)
 		{
 			return table.GetFromElementCollectionCache(
-				queryKey: AccessPointsCacheKey,
-				fetch: () => GetAccessPointNodeTypesQuery(table).ToList());
+				cacheKey: AccessPointsCacheKey,
+				elementFactory: () => GetAccessPointNodeTypesQuery(table).ToList());
 		}
 
 		/// <summary>

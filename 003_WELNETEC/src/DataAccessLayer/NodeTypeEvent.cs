@@ -1,4 +1,5 @@
 using NeoLinq;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
@@ -9,7 +10,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Links a node type to an event it offers, with one foreign key to NodeType and one to Event.
 	/// </summary>
 	[DataContract]
-	public class NodeTypeEvent : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeTypeEvent
+	public class NodeTypeEvent : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.INodeTypeEvent
 	{
 
 		#region Fields

@@ -6,6 +6,8 @@ using System.Runtime.Serialization;
 using System.Data.Linq;
 using Solrovia.Unison.Abstractions.Interfaces;
 using NeoLinq;
+using System.Linq;
+using WELNETEC.Support;
 
 namespace WELNETEC.DataAccessLayer
 {
@@ -163,5 +165,21 @@ namespace WELNETEC.DataAccessLayer
         }
 
 		#endregion
+	}
+
+	public static class NodeTypeParamDescTableExtensions
+	{
+		public static NodeTypeParamDesc GetNodeTypeParamDescByID(this DatastoreTable<NodeTypeParamDesc> pTable, NodeType pNodeType, Enum eDescID, bool bIncludeDeleted = false)
+		{
+			return GetNodeTypeParamDescByID(pTable, pNodeType, Tools.GetEnumValue(eDescID), bIncludeDeleted);
+		}
+
+		/// <summary>
+		/// The description of the node type with the given DescID; deleted ones only when asked.
+		/// </summary>
+		public static NodeTypeParamDesc GetNodeTypeParamDescByID(this DatastoreTable<NodeTypeParamDesc> pTable, NodeType pNodeType, int iDescID, bool bIncludeDeleted)
+		{
+			return pTable.Where(d => d.NodeType_fk == pNodeType.Pk && d.DescID == iDescID && (bIncludeDeleted || !d.IsDeleted)).FirstOrDefault();
+		}
 	}
 }

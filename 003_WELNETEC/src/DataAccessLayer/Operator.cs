@@ -218,7 +218,7 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         public static Operator GetAdminOperator(this DatastoreTable<Operator> pTable)
         {
-            return pTable.Where(o => o.OperatorType == OperatorType.Admin && !o.IsDeleted).FirstOrDefault();
+            return pTable.Where(o => o.OperatorType == OperatorType.SuperUser && !o.IsDeleted).FirstOrDefault();
         }
     }
 }

@@ -31,7 +31,7 @@ namespace WELNETEC.DataAccessLayer
         /// Groups built without an explicit type are subgroups, so a super group only comes from
         /// the typed constructor or from a refresh.
         /// </summary>
-        public OperatorGroup() : this(OperatorGroupType.SubGroup)
+        public OperatorGroup() : this(OperatorGroupType.Normal)
         {
         }
 
@@ -353,7 +353,7 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         public static OperatorGroup GetSuperGroup(this DatastoreTable<OperatorGroup> pThis)
         {
-            return pThis.Where(opg => !opg.IsDeleted && opg.GroupType == OperatorGroupType.SuperGroup).FirstOrDefault();
+            return pThis.Where(opg => !opg.IsDeleted && opg.GroupType == OperatorGroupType.SuperUsers).FirstOrDefault();
         }
     }
 }

@@ -1,4 +1,3 @@
-using WELNETEC.DataAccessLayer.Enums;
 using Solrovia.Unison.Abstractions.Interfaces;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;

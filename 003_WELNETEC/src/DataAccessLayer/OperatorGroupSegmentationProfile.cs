@@ -51,7 +51,7 @@ namespace WELNETEC.DataAccessLayer
                 }
                 else
                 {
-                    this.Option = Solrovia.Unison.Abstractions.Enums.SegmentationProfileOption.Optional;
+                    this.Option = Solrovia.Unison.Abstractions.Enums.SegmentationProfileOption.ActiveByDefault;
                 }
             }
         }

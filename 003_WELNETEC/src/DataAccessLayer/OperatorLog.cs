@@ -5,7 +5,6 @@ namespace WELNETEC.DataAccessLayer
     using System.Linq.Expressions;
     using System.Runtime.Serialization;
     using WELNETEC.Support;
-    using WELNETEC.Support.DatabaseSupport;
     using Solrovia.Unison.Abstractions.Enums;
     using NeoLinq;
 

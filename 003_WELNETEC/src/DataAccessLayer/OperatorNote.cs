@@ -1,5 +1,4 @@
 using NeoLinq;
-using WELNETEC.DataAccessLayer.Enums;
 using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -259,13 +259,13 @@ namespace WELNETEC.DataAccessLayer
             {
                 throw new ENIMException("Invalid property page owner");
             }
-            if (m_pOwner is IDatastoreObject)
+            if (m_pOwner is IDatastoreEntity)
             {
-                if (((IDatastoreObject)m_pOwner).IsDeleted)
+                if (((IDatastoreEntity)m_pOwner).IsDeleted)
                 {
                     throw new ENIMException("Can not save ppage data with deleted owner");
                 }
-                if (((IDatastoreObject)m_pOwner).Pk == 0)
+                if (((IDatastoreEntity)m_pOwner).Pk == 0)
                 {
                     throw new ENIMException("Can not save ppage data with unsaved owner");
                 }
@@ -447,8 +447,8 @@ namespace WELNETEC.DataAccessLayer
         {
             switch (eType)
             {
-                case ParamDescType.Int:
-                case ParamDescType.ID:
+                case ParamDescType.Integer:
+                case ParamDescType.NodePK:
                     // Convert.ToInt32 of null gives 0; non-numeric text throws FormatException.
                     // Float parsing uses the current culture.
                     return Convert.ToInt32(strValue);
@@ -459,13 +459,13 @@ namespace WELNETEC.DataAccessLayer
                 case ParamDescType.Float:
                     return Convert.ToDouble(strValue);
 
-                case ParamDescType.Bool:
+                case ParamDescType.Boolean:
                     // Only "0" means false; any other text, including empty, means true.
                     return (strValue == "0") ? false : true;
 
                 // Serialized objects keep no parsed form here; the default is always an empty
                 // string.
-                case ParamDescType.SerializedObject:
+                case ParamDescType.Placeholder:
                     return String.Empty;
 
                 default:
@@ -479,7 +479,7 @@ namespace WELNETEC.DataAccessLayer
 
         internal static string ConvertToString(ParamDescType eType, Object Value)
         {
-            if (eType == ParamDescType.Bool)
+            if (eType == ParamDescType.Boolean)
             {
                 // Bool is handled before the null check, so a null value with Bool type throws on
                 // the cast.
@@ -504,7 +504,7 @@ namespace WELNETEC.DataAccessLayer
             // already serialized text.
             if (
                 (Value == null && m_pDescs[iDescID].DataType == ParamDescType.String) ||
-                (m_pDescs[iDescID].DataType == ParamDescType.SerializedObject)
+                (m_pDescs[iDescID].DataType == ParamDescType.Placeholder)
                 )
             {
                 return;
@@ -517,8 +517,8 @@ namespace WELNETEC.DataAccessLayer
 
             switch (m_pDescs[iDescID].DataType)
             {
-                case ParamDescType.ID:
-                case ParamDescType.Int:
+                case ParamDescType.NodePK:
+                case ParamDescType.Integer:
                     // Exact type checks, so boxed long, short or decimal values are rejected as
                     // invalid.
                     if (Value.GetType() == typeof(int))
@@ -549,7 +549,7 @@ namespace WELNETEC.DataAccessLayer
                     }
                     break;
 
-                case ParamDescType.Bool:
+                case ParamDescType.Boolean:
                     if (Value.GetType() == typeof(bool))
                     {
                         return;

@@ -3,11 +3,6 @@ using Solrovia.Unison.Common;
 using NeoLinq.Backends;
 using Solrovia.Unison.Abstractions;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Common.Enums;
-using Solrovia.Unison.Abstractions.Helpers;
-using Solrovia.Unison.Common.Helpers;
-using Solrovia.Unison.DataAccessLayer.Helpers;
-using WELNETEC.LocalObjects.ControlObjects;
 
 namespace WELNETEC.DataAccessLayer
 {

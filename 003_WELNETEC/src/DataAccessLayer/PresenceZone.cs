@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer
     /// Rejecting and TimeOutSeconds.
     /// </summary>
     [DataContract]
-    public class PresenceZone : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, IPresenceZone
+    public class PresenceZone : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, IDatabaseEntity, IDatastoreEntity, IPresenceZone
     {
         #region Fields
 

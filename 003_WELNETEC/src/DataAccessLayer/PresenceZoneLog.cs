@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer
     /// cannot be resolved.
     /// </summary>
     [DataContract]
-    public class PresenceZoneLog : WelnetecEntity, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatabaseEntity, IDatastoreEntity, INamedEntity, IPresenceZoneLog
+    public class PresenceZoneLog : WelnetecEntity, INamedObject, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatabaseEntity, IDatastoreEntity, INamedEntity, IPresenceZoneLog
     {
         #region Fields
 

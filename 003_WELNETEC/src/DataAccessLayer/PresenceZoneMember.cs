@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer
 	/// SetProperty and the foreign key helpers.
 	/// </summary>
 	[DataContract]
-	public class PresenceZoneMember : WelnetecEntity, IPresenceZoneMember, IDatastoreObject 
+	public class PresenceZoneMember : WelnetecEntity, IPresenceZoneMember, IDatastoreEntity 
 	{
 		#region Constructors
 

@@ -13,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
 	/// entry. It is tracked and serialized in the same way as the other entities.
 	/// </summary>
 	[DataContract]
-	public class PresenceZoneUser : WelnetecEntity, IPresenceZoneUser, IDatastoreObject 
+	public class PresenceZoneUser : WelnetecEntity, IPresenceZoneUser, IDatastoreEntity 
 	{
 		#region Constructors
 

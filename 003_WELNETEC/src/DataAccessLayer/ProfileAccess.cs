@@ -13,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
     /// key is required. Profile and term keys are nullable, so either may be absent.
     /// </summary>
     [DataContract]
-    public class ProfileAccess : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, IProfileAccess
+    public class ProfileAccess : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, IDatabaseEntity, IDatastoreEntity, IProfileAccess
     {
         #region Fields
 

@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using NeoLinq;
 using Solrovia.Unison.Abstractions.Interfaces;
 
 namespace WELNETEC.DataAccessLayer
 {
     public static class QueryExtensions
     {
-        public static Folder CreateFolder<T>(this DatastoreTable<T> pTable, Guid ViewID) where T : class, IFolderObject
+        public static Folder CreateFolder<T>(this DatastoreTable<T> pTable, Guid ViewID) where T : class, IContextEntity, IDatastoreEntity, IFolderObject
         {
             // The folder is only constructed, not saved; its ObjectType is taken from the table
             // name.
@@ -17,12 +18,12 @@ namespace WELNETEC.DataAccessLayer
             return newFolder;
         }
 
-        public static IQueryable<T> Or<T>(this IQueryable<T> pQuery, IEnumerable<Expression<Func<T, bool>>> pExpressions) where T : class, IDatabaseObject
+        public static IQueryable<T> Or<T>(this IQueryable<T> pQuery, IEnumerable<Expression<Func<T, bool>>> pExpressions) where T : class, IDatabaseEntity
         {
             return pQuery.Where(GlobalTools.BuildOrPredicate<T>(pExpressions));
         }
 
-        public static IQueryable<T> And<T>(this IQueryable<T> pQuery, IEnumerable<Expression<Func<T, bool>>> pExpressions) where T : class, IDatabaseObject
+        public static IQueryable<T> And<T>(this IQueryable<T> pQuery, IEnumerable<Expression<Func<T, bool>>> pExpressions) where T : class, IDatabaseEntity
         {
             return pQuery.Where(GlobalTools.BuildAndPredicate(pExpressions));
         }
@@ -35,7 +36,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="keySelector"></param>
         /// <param name="pValues"></param>
         /// <returns></returns>
-        public static IQueryable<T> InList<T,TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, IEnumerable<TKey> pValues) where T : class, IDatabaseObject
+        public static IQueryable<T> InList<T,TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, IEnumerable<TKey> pValues) where T : class, IDatabaseEntity
         {
             //Build expression list
             Expression? predicate = null;
@@ -70,7 +71,7 @@ namespace WELNETEC.DataAccessLayer
 
         }
 
-        public static IQueryable<T> In<T, TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, params TKey[] pValues) where T : class, IDatabaseObject
+        public static IQueryable<T> In<T, TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, params TKey[] pValues) where T : class, IDatabaseEntity
         {
             return pQuery.InList<T, TKey>(keySelector, pValues );
         }
@@ -83,7 +84,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="keySelector"></param>
         /// <param name="pValues"></param>
         /// <returns></returns>
-        public static IQueryable<T> NotInList<T,TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, IEnumerable<TKey> pValues) where T : class, IDatabaseObject
+        public static IQueryable<T> NotInList<T,TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, IEnumerable<TKey> pValues) where T : class, IDatabaseEntity
         {
             //Build expression list
             Expression? predicate = null;
@@ -117,7 +118,7 @@ namespace WELNETEC.DataAccessLayer
 
         }
 
-        public static IQueryable<T> NotIn<T, TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, params TKey[] pValues) where T : class, IDatabaseObject
+        public static IQueryable<T> NotIn<T, TKey>(this IQueryable<T> pQuery, Expression<Func<T, TKey>> keySelector, params TKey[] pValues) where T : class, IDatabaseEntity
         {
             return pQuery.NotInList<T, TKey>(keySelector, pValues);
         }
@@ -237,11 +238,11 @@ namespace WELNETEC.DataAccessLayer
         /// Keeps elements of pThis that also appear in pOther; duplicates in pThis are kept rather
         /// than merged.
         /// </summary>
-        public static IQueryable<T> IntersectAll<T>(this IQueryable<T> pThis,IQueryable<T> pOther) where T : class, IDatabaseObject => pThis.Where(elem => pOther.Contains(elem) );
+        public static IQueryable<T> IntersectAll<T>(this IQueryable<T> pThis,IQueryable<T> pOther) where T : class, IDatabaseEntity => pThis.Where(elem => pOther.Contains(elem) );
 
-        public static IQueryable<T> ExceptAll<T>(this IQueryable<T> pThis, IQueryable<T> pOther) where T : class, IDatabaseObject => pThis.Where(elem => !pOther.Contains(elem));
+        public static IQueryable<T> ExceptAll<T>(this IQueryable<T> pThis, IQueryable<T> pOther) where T : class, IDatabaseEntity => pThis.Where(elem => !pOther.Contains(elem));
 
-        public static IQueryable<T> NotDeleted<T>(this IQueryable<T> pThis) where T : class, IDatastoreObject => pThis.Where(o => !o.IsDeleted);
+        public static IQueryable<T> NotDeleted<T>(this IQueryable<T> pThis) where T : class, IDatastoreEntity => pThis.Where(o => !o.IsDeleted);
 
         /// <summary>
         /// Specify a start version and this filters out deleted items that are older than this.
@@ -250,7 +251,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="pThis"></param>
         /// <param name="iStartVersion"></param>
         /// <returns></returns>
-        public static IQueryable<T> Recent<T>(this IQueryable<T> pThis, long iStartVersion) where T : class, IDatastoreObject => pThis.Where(  o => !o.IsDeleted || o.Version >= iStartVersion );
+        public static IQueryable<T> Recent<T>(this IQueryable<T> pThis, long iStartVersion) where T : class, IDatastoreEntity => pThis.Where(  o => !o.IsDeleted || o.Version >= iStartVersion );
 
         /// <summary>
         /// Filters out old items that were deleted. Will not filter these out if we're in a history batch.
@@ -258,7 +259,7 @@ namespace WELNETEC.DataAccessLayer
         /// <typeparam name="T"></typeparam>
         /// <param name="pThis"></param>
         /// <returns></returns>
-        public static IQueryable<T> Recent<T>(this IQueryable<T> pThis) where T : class, IDatastoreObject
+        public static IQueryable<T> Recent<T>(this IQueryable<T> pThis) where T : class, IDatastoreEntity
         {
             // Only works when the query comes from a NeoLinq provider whose context is WELNETEC4Main;
             // any other provider fails the cast.
@@ -318,7 +319,7 @@ namespace WELNETEC.DataAccessLayer
         /// Loads rows whose Pk is in the given set, 2000 keys per query, and returns a materialised
         /// list. Duplicate keys are removed first, so each row is fetched at most once.
         /// </summary>
-        public static List<TSource> WherePkIn<TSource>(this IQueryable<TSource> source, IEnumerable<int> comparerCollection, Expression<Func<TSource, bool>>? additionalWhereClause = null ) where TSource : IDatabaseObject
+        public static List<TSource> WherePkIn<TSource>(this IQueryable<TSource> source, IEnumerable<int> comparerCollection, Expression<Func<TSource, bool>>? additionalWhereClause = null ) where TSource : IDatabaseEntity
         {
             var membersToCompare = comparerCollection.ToHashSet();
 

@@ -14,7 +14,7 @@ namespace WELNETEC.DataAccessLayer
 	/// content is held as XML text in XmlData.
 	/// </summary>
 	[DataContract]
-	public class Report : WelnetecEntity, IReport, INamedObject, ISegmentedObject, IFolderObject, IDatastoreObject 
+	public class Report : WelnetecEntity, IReport, INamedObject, ISegmentedObject, IFolderObject, IDatastoreEntity 
 	{
 		#region Constructors
 

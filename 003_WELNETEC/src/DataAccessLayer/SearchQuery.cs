@@ -13,7 +13,7 @@ namespace WELNETEC.DataAccessLayer
 	/// and no segmentation link.
 	/// </summary>
 	[DataContract]
-	public class SearchQuery : WelnetecEntity, ISearchQuery, INamedObject, IDatastoreObject 
+	public class SearchQuery : WelnetecEntity, ISearchQuery, INamedObject, IDatastoreEntity 
 	{
 		#region Constructors
 

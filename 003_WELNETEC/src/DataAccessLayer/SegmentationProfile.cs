@@ -14,7 +14,7 @@ namespace WELNETEC.DataAccessLayer
 	/// whose key points at it.
 	/// </summary>
 	[DataContract]
-	public class SegmentationProfile : WelnetecEntity, ISegmentationProfile, INamedObject, IDatastoreObject 
+	public class SegmentationProfile : WelnetecEntity, ISegmentationProfile, INamedObject, IDatastoreEntity 
 	{
 		#region Constructors
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WELNETEC.WCF;
 
 namespace WELNETEC.DataAccessLayer
 {

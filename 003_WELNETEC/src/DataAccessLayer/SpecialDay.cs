@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer {
 	/// optional.
 	/// </summary>
 	[DataContract]
-		public class SpecialDay: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ISpecialDay { 
+		public class SpecialDay: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ISpecialDay { 
 
 			private int? _calendar_fk;
 			private long _createVersion;

@@ -27,16 +27,16 @@ namespace WELNETEC.DataAccessLayer
                 case SpecialDayRecurringType.Monthly:
                     return dtPreviousDate.AddMonths(1);
 
-                case SpecialDayRecurringType.Annually:
+                case SpecialDayRecurringType.Yearly:
                     return dtPreviousDate.AddYears(1);
 
                 case SpecialDayRecurringType.Easter:
                     return GetNextEaster(dtPreviousDate);
 
-                case SpecialDayRecurringType.Midsummer:
+                case SpecialDayRecurringType.MidSummer:
                     return GetNextMidsummer(dtPreviousDate);
 
-                case SpecialDayRecurringType.AllSaint:
+                case SpecialDayRecurringType.AllSaints:
                     return GetNextAllSaint(dtPreviousDate);
 
                 default:
@@ -51,10 +51,10 @@ namespace WELNETEC.DataAccessLayer
                 case SpecialDayRecurringType.Easter:
                     return GetNextEaster(date);
 
-                case SpecialDayRecurringType.Midsummer:
+                case SpecialDayRecurringType.MidSummer:
                     return GetNextMidsummer(date);
 
-                case SpecialDayRecurringType.AllSaint:
+                case SpecialDayRecurringType.AllSaints:
                     return GetNextAllSaint(date);
 
                 default:
@@ -69,10 +69,10 @@ namespace WELNETEC.DataAccessLayer
                 case SpecialDayRecurringType.Easter:
                     return GetPrevEaster(date);
 
-                case SpecialDayRecurringType.Midsummer:
+                case SpecialDayRecurringType.MidSummer:
                     return GetPrevMidsummer(date);
 
-                case SpecialDayRecurringType.AllSaint:
+                case SpecialDayRecurringType.AllSaints:
                     return GetPrevAllSaint(date);
 
                 default:
@@ -92,7 +92,7 @@ namespace WELNETEC.DataAccessLayer
                 case SpecialDayRecurringType.Monthly:
                     return date.AddMonths(step);
 
-                case SpecialDayRecurringType.Annually:
+                case SpecialDayRecurringType.Yearly:
                     return date.AddYears(step);
 
                 default:
@@ -214,13 +214,13 @@ namespace WELNETEC.DataAccessLayer
                 yield return specialDay.NextDate;
             }
 
-            if (specialDay.Recurring == SpecialDayRecurringType.None)
+            if (specialDay.Recurring == SpecialDayRecurringType.Never)
             {
                 yield break;
             }
 
             if ((specialDay.Recurring == SpecialDayRecurringType.Monthly)
-                || (specialDay.Recurring == SpecialDayRecurringType.Annually))
+                || (specialDay.Recurring == SpecialDayRecurringType.Yearly))
             
             {
                 var step = 0;

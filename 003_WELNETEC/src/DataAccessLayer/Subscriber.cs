@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Linq;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
@@ -8,7 +9,6 @@ using System.Data;
 using System.Linq.Expressions;
 using NeoLinq;
 using Solrovia.Unison.Abstractions.Enums;
-using WELNETEC.Support.Attributes;
 using System.Runtime.Serialization;
 
 namespace WELNETEC.DataAccessLayer
@@ -19,7 +19,7 @@ namespace WELNETEC.DataAccessLayer
     /// through the factories and Refresh.
     /// </summary>
     [DataContract]
-    public class Subscriber : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.ISubscriber
+    public class Subscriber : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.ISubscriber
     {
         public long LastVersion { get; internal set; }
         /// <summary>
@@ -461,7 +461,7 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         static public Subscriber GetSubscriber(this DatastoreTable<Subscriber> pThis, Device pDevice)
         {
-            return (from s in pThis where s.Device == pDevice && s.State < SubscriberState.Stopped select s).NotDeleted().FirstOrDefault();
+            return (from s in pThis where s.Device == pDevice && s.State < SubscriberState.Terminated select s).NotDeleted().FirstOrDefault();
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         static public Subscriber GetSubscriber(this DatastoreTable<Subscriber> pThis, Node pNode)
         {
-            return (from s in pThis where s.Node == pNode && s.State < SubscriberState.Stopped select s).NotDeleted().FirstOrDefault();
+            return (from s in pThis where s.Node == pNode && s.State < SubscriberState.Terminated select s).NotDeleted().FirstOrDefault();
         }
 
         /// <summary>
@@ -478,7 +478,7 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         public static IQueryable<Subscriber> GetAttendingSubscribers(this DatastoreTable<Subscriber> profiles)
         {
-            return profiles.Where(s => s.IsPrimary && s.OperatorGroup.GroupType != OperatorGroupType.Coordination && !s.IsDeleted && s.State < SubscriberState.Stopped);
+            return profiles.Where(s => s.IsPrimary && s.OperatorGroup.GroupType != OperatorGroupType.Coordination && !s.IsDeleted && s.State < SubscriberState.Terminated);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace WELNETEC.DataAccessLayer
         /// <param name="pSubscriber">Subscriber to initialize</param>
         /// <param name="bReset">Should the subscriber be reset</param>
         /// <returns>Last version of the subscriber</returns>
-        public long InitSubscriberStatus(Subscriber pSubscriber, bool bReset)
+        public long InitSubscriberStatus(Subscriber pSubscriber, bool bReset = false)
         {
             // No result row means the subscriber can't be initialized, and this is reported as
             // unsynchronized history.

@@ -14,7 +14,7 @@ namespace WELNETEC.DataAccessLayer
     /// SyncVersion number.
     /// </summary>
     [DataContract]
-    public class Subscriber_DbSnapshot : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatabaseObject, IContextEntity, IDatabaseEntity, ISubscriber_DbSnapshot
+    public class Subscriber_DbSnapshot : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, IDatabaseEntity, ISubscriber_DbSnapshot
     {
         private int _databaseServer_fk;
         private int _pk;

@@ -14,7 +14,7 @@ namespace WELNETEC.DataAccessLayer
     /// deleted flag and LastVersion.
     /// </summary>
     [DataContract]
-    public class Subscriber_DbState : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, ISubscriber_DbState
+    public class Subscriber_DbState : WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, IDatabaseEntity, IDatastoreEntity, ISubscriber_DbState
     {
         private long _createVersion;
         private int _databaseServer_fk;

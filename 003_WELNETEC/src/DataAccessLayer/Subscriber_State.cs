@@ -1,4 +1,5 @@
 using System;
+using Solrovia.Unison.Abstractions.Interfaces;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using System.ComponentModel;
@@ -15,7 +16,7 @@ namespace WELNETEC.DataAccessLayer
     /// its last version.
     /// </summary>
     [DataContract]
-    public class Subscriber_State : WelnetecEntity, IDatastoreObject, IDatabaseObject, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.ISubscriber_State
+    public class Subscriber_State : WelnetecEntity, IContextEntity, INotifyPropertyChanging, INotifyPropertyChanged, Solrovia.Unison.Abstractions.Interfaces.IDatabaseEntity, Solrovia.Unison.Abstractions.Interfaces.IDatastoreEntity, Solrovia.Unison.Abstractions.Interfaces.ISubscriber_State
     {
         /// <summary>
         /// Always false here. Setting it throws, so deletion flags cannot be applied to this type.

@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer {
 	/// format value.
 	/// </summary>
 	[DataContract]
-		public class Symbol: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ISymbol { 
+		public class Symbol: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ISymbol { 
 
 			private long _createVersion;
 			private byte[] _data;

@@ -14,7 +14,7 @@ namespace WELNETEC.DataAccessLayer {
 	/// Data-contract entity for a named tag; nodes are linked to it through NodeTag rows.
 	/// </summary>
 	[DataContract]
-		public class Tag: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ITag { 
+		public class Tag: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, INamedObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, INamedEntity, ITag { 
 
 			private long _createVersion;
 			private bool _isDeleted;

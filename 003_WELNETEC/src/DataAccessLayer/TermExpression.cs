@@ -15,7 +15,7 @@ namespace WELNETEC.DataAccessLayer {
 	/// have a parent expression.
 	/// </summary>
 	[DataContract]
-		public class TermExpression: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IDatastoreObject, IDatabaseObject, IContextEntity, IDatabaseEntity, IDatastoreEntity, ITermExpression { 
+		public class TermExpression: WelnetecEntity, INotifyPropertyChanging, INotifyPropertyChanged, IContextEntity, IDatabaseEntity, IDatastoreEntity, ITermExpression { 
 
 			private long _createVersion;
 			private bool _isDeleted;

@@ -10,7 +10,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Object model representing the 'UserBitmaps' table
 	/// </summary>
 	[DataContract]
-	public class UserBitmap : WelnetecEntity, IDatastoreObject, IUserBitmap
+	public class UserBitmap : WelnetecEntity, IDatastoreEntity, IUserBitmap
 		{
 		#region Members
 		private long _createVersion;

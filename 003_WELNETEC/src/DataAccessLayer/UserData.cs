@@ -10,7 +10,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Object model representing the 'UserData' table
 	/// </summary>
 	[DataContract]
-	public class UserData : WelnetecEntity, IDatastoreObject, IUserData
+	public class UserData : WelnetecEntity, IDatastoreEntity, IUserData
 		{
 		#region Members
 		private long _createVersion;

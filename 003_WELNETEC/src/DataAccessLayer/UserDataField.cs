@@ -1,5 +1,4 @@
 using NeoLinq;
-using WELNETEC.Support.UI.FormDataExpression;
 using Solrovia.Unison.Abstractions.Interfaces;
 using System;
 using System.Runtime.Serialization;
@@ -11,7 +10,7 @@ namespace WELNETEC.DataAccessLayer
 	/// Object model representing the 'UserDataFields' table
 	/// </summary>
 	[DataContract]
-	public class UserDataField : WelnetecEntity, INamedObject, IDatastoreObject, IUserDataField
+	public class UserDataField : WelnetecEntity, INamedObject, IDatastoreEntity, IUserDataField
 	{
 		#region Members
 		private long _createVersion;

@@ -1,5 +1,4 @@
 using NeoLinq;
-using WELNETEC.Support.UI.FormDataExpression;
 using System;
 using System.Collections.Generic;
 using System.Linq;

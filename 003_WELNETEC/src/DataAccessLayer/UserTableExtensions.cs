@@ -1,4 +1,3 @@
-using WELNETEC.Support.UI.FormDataExpression;
 using System;
 using System.Linq;
 using System.Linq.Expressions;

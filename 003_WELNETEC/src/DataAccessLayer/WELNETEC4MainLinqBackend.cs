@@ -1,14 +1,5 @@
 using NeoLinq.Backends;
-using NeoLinq.Contexts;
-using NeoLinq.Helpers;
-using Solrovia.Unison.Abstractions.Config;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Abstractions.Helpers;
-using Solrovia.Unison.Common.Enums;
-using Solrovia.Unison.Common.Helpers;
-using Solrovia.Unison.DataAccessLayer.Helpers;
-using Solrovia.Unison.Licensing;
-using Solrovia.Unison.Licensing.Trial;
 using Solrovia.Unison.Abstractions;
 using Solrovia.Unison.Common;
 using System;

@@ -6,11 +6,8 @@ using System.Data.SqlTypes;
 using System.Data.SqlClient;
 using System.Runtime.Serialization;
 using NeoLinq;
-using NewtonsoftSerializationHelper;
-using NewtonsoftSerializationHelper.CustomAttributes;
 using Solrovia.Unison.Abstractions.Interfaces;
 using Solrovia.Unison.Abstractions.Enums;
-using Common.Extensions;
 
 namespace WELNETEC.DataAccessLayer
 {

@@ -1,5 +1,4 @@
 using NeoLinq;
-using WELNETEC.Support.UI.FormDataExpression;
 using Solrovia.Unison.Abstractions.Interfaces;
 using System.Runtime.Serialization;
 using Unison = Solrovia.Unison;

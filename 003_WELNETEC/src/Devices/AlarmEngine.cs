@@ -306,7 +306,7 @@ namespace WELNETEC.Devices
                             //add jitter to avoid event bursts trying to write to the db at the same time
                             int waitMilliseconds = random.Next(WAIT_LOWER_LIMIT_MS, WAIT_UPPER_LIMIT_MS);
 
-                            WELNETEC.DebugTools.DebugTools.DebugLog(DebugLevel.Detailed, string.Format("Deadlock occured in SpSetNodeEventValue while trying to set event={0} with value={1} on node={2}... Attempt:{3}, Retrying in {4}ms...",
+                            WELNETEC.DebugTools.DebugTools.DebugLog(DebugLevel.Debug, string.Format("Deadlock occured in SpSetNodeEventValue while trying to set event={0} with value={1} on node={2}... Attempt:{3}, Retrying in {4}ms...",
                                 pEvent.Name ?? string.Empty,
                                 iStatus,
                                 pNode.Name ?? string.Empty,
@@ -501,7 +501,7 @@ namespace WELNETEC.Devices
             
             // Only a change from normal to alarm uses IncDelay. Every other direction, including
             // none, uses DecDelay.
-            if (pStatus.LastChangeDir != StatusChangeDirection.NORMAL_TO_ALARM)
+            if (pStatus.LastChangeDir != EventValueChangeDir.Increase)
             {
                 return pEventDelayCacheItem.DecDelay;
             }

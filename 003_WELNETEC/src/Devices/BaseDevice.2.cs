@@ -361,7 +361,7 @@ namespace WELNETEC.Devices
 
             try
             {
-                DebugLog(string.Format("Received method call {0} on '{1}' --> '{2}'", pMethodCallData.MethodCallPK, pMethodCallData.Node.Name, pMethodCallData.Method.Name), DebugLevel.Detail);
+                DebugLog(string.Format("Received method call {0} on '{1}' --> '{2}'", pMethodCallData.MethodCallPK, pMethodCallData.Node.Name, pMethodCallData.Method.Name), DebugLevel.Debug);
 
                 if (pMethodCallData.Node.IsDeleted)
                 {
@@ -383,7 +383,7 @@ namespace WELNETEC.Devices
                                       t.Expression == null &&
                                       !t.IsDeleted &&
                                       !ntm.IsDeleted
-                                select t.Id
+                                select t.Pk
                 ).Any();
 
                 if (isHidden)
@@ -483,7 +483,7 @@ namespace WELNETEC.Devices
         /// </summary>
         public static Int32 LaunchDeviceHandler<T>(Guid TypeId, String[] args) where T : BaseDevice<NT, E, M, I>, new()
         {
-            return LaunchDeviceHandler<T>(TypeId, args, DeviceTypeClass.Device);
+            return LaunchDeviceHandler<T>(TypeId, args, DeviceTypeClass.Normal);
         }
 
         public static Int32 LaunchDeviceHandler<T>(Guid TypeId, String[] args, DeviceTypeClass eTypeClass) where T : BaseDevice<NT, E, M, I>, new()
@@ -571,7 +571,7 @@ namespace WELNETEC.Devices
                 var bSetupOnly = ContainsCommandLineArgument("--setup");
 
                 var supervisor_ = CreateSupervisor<T>(TypeId, eTypeClass, pCulture, bLogSql, bSetupOnly);
-                supervisor_.DebugLog($"Launching Supervisor for {supervisor_.GetDeviceTypeName()} v{GetDeviceTypeVersion()} ({GetCommandLineString()})", DebugLevel.Detail);
+                supervisor_.DebugLog($"Launching Supervisor for {supervisor_.GetDeviceTypeName()} v{GetDeviceTypeVersion()} ({GetCommandLineString()})", DebugLevel.Debug);
 
                 // --setup registers types before any run. --sprocsonly and --force are passed
                 // through to SetupBaseDevice.
@@ -591,9 +591,9 @@ namespace WELNETEC.Devices
             catch (Exception e)
             {
                 Console.Error.WriteLine(e.ToString());
-                // Thread.CurrentThread.Name is used as a receiver here, so it can be null when no
+                // Thread.CurrentThread.Name names the supervisor here, so it can be null when no
                 // thread name was set.
-                Thread.CurrentThread.Name.DriverSupervisor().LogUnhandledException(e, "Supervisor terminated by unhandled exception.", sMethodName: "LaunchDeviceHandler");
+                UnisonLog.DriverSupervisor(Thread.CurrentThread.Name).LogUnhandledException(e, "Supervisor terminated by unhandled exception.", memberName: "LaunchDeviceHandler");
                 return 9;
             }
         }
@@ -664,7 +664,7 @@ namespace WELNETEC.Devices
         /// </summary>
         protected override void CheckRegistration()
         {
-            DebugLog("Verifying Device Registration...", DebugLevel.Detail);
+            DebugLog("Verifying Device Registration...", DebugLevel.Debug);
 
             var pNodeTypeVal = new List<NT>();
             foreach (NT eVal in Enum.GetValues(typeof(NT)))
@@ -902,7 +902,7 @@ namespace WELNETEC.Devices
         /// </summary>
         protected NodeTypeParamDesc RegisterNodeTypeParamDescNodePK(NT eNodeTypeID, Enum eDescID)
         {
-            return RegisterNodeTypeParamDesc(eNodeTypeID, eDescID, ParamDescType.NodePk, "0");
+            return RegisterNodeTypeParamDesc(eNodeTypeID, eDescID, ParamDescType.NodePK, "0");
         }
 
         protected NodeTypeParamDesc RegisterNodeTypeParamDesc(NT eNodeTypeID, Enum eDescID, Int32 iDefaultValue)
@@ -917,7 +917,7 @@ namespace WELNETEC.Devices
 
         protected NodeTypeParamDesc RegisterNodeTypeParamDesc(NT eNodeTypeID, Enum eDescID, Single fDefaultValue)
         {
-            return RegisterNodeTypeParamDesc(eNodeTypeID, eDescID, ParamDescType.Single, PPageData.ConvertToString(ParamDescType.Single, fDefaultValue));
+            return RegisterNodeTypeParamDesc(eNodeTypeID, eDescID, ParamDescType.Float, PPageData.ConvertToString(ParamDescType.Float, fDefaultValue));
         }
 
         protected NodeTypeParamDesc RegisterNodeTypeParamDesc(NT eNodeTypeID, Enum eDescID, Boolean bDefaultValue)
@@ -951,12 +951,12 @@ namespace WELNETEC.Devices
 
         protected NodeTypeMethod RegisterNodeTypeMethod(NT eNodeTypeID, M eMethodID)
         {
-            return RegisterNodeTypeMethod(GetNodeType(eNodeTypeID), GetMethod(eMethodID), null, TermComparator.Eq, 0);
+            return RegisterNodeTypeMethod(GetNodeType(eNodeTypeID), GetMethod(eMethodID), null, TermComparator.Equal, 0);
         }
 
         protected NodeTypeMethod RegisterNodeTypeMethod(NT eNodeTypeID, ReservedMethod eMethod)
         {
-            return RegisterNodeTypeMethod(GetNodeType(eNodeTypeID), MainDB.Methods.GetReservedMethod(eMethod), null, TermComparator.Eq, 0);
+            return RegisterNodeTypeMethod(GetNodeType(eNodeTypeID), MainDB.Methods.GetReservedMethod(eMethod), null, TermComparator.Equal, 0);
         }
 
         public NodeTypeMethod RegisterNodeTypeMethod(NT eNodeTypeID, M eMethodID, E eControlEvent, TermComparator eComparator, Int32 iConstant)
@@ -1157,7 +1157,7 @@ namespace WELNETEC.Devices
 
         protected MethodParamDesc RegisterMethodParamDescNodePK(M eMethodID, Enum eDescID)
         {
-            return RegisterMethodParamDesc(eMethodID, eDescID, ParamDescType.NodePk, "0");
+            return RegisterMethodParamDesc(eMethodID, eDescID, ParamDescType.NodePK, "0");
         }
 
         /// <summary>
@@ -1204,7 +1204,7 @@ namespace WELNETEC.Devices
 
         protected MethodParamDesc RegisterMethodParamDesc(M eMethodID, Enum eDescID, Single fDefaultValue)
         {
-            return RegisterMethodParamDesc(eMethodID, eDescID, ParamDescType.Single, PPageData.ConvertToString(ParamDescType.Single, fDefaultValue));
+            return RegisterMethodParamDesc(eMethodID, eDescID, ParamDescType.Float, PPageData.ConvertToString(ParamDescType.Float, fDefaultValue));
         }
 
         protected MethodParamDesc RegisterMethodParamDesc(M eMethodID, Enum eDescID, Boolean bDefaultValue)
@@ -1240,22 +1240,22 @@ namespace WELNETEC.Devices
         /// disarm and Enable for disable, each controlled by HWOffline with the given comparator
         /// and constant. A node type with neither mode is added to m_pRegIgnoreBlockForNodeTypeID.
         /// </summary>
-        protected void RegisterStandardHWBlock(NT eNodeTypeID, Boolean bDisarm, Boolean bDisable, TermComparator eDisarmControllingComparator = TermComparator.Eq, int iDisarmConstant = 1)
+        protected void RegisterStandardHWBlock(NT eNodeTypeID, Boolean bDisarm, Boolean bDisable, TermComparator eDisarmControllingComparator = TermComparator.Equal, int iDisarmConstant = 1)
         {
             if (bDisarm || bDisable)
             {
-                RegisterNodeTypeEvent(eNodeTypeID, ReservedEvent.HWOffline);
-                RegisterNodeTypeMethod(eNodeTypeID, ReservedMethod.Block, ReservedEvent.HWOffline, TermComparator.Eq, 0);
+                RegisterNodeTypeEvent(eNodeTypeID, ReservedEvent.Blocked);
+                RegisterNodeTypeMethod(eNodeTypeID, ReservedMethod.Block, ReservedEvent.Blocked, TermComparator.Equal, 0);
             }
             if (bDisarm)
             {
-                RegisterNodeTypeEvent(eNodeTypeID, ReservedEvent.Disarm);
-                RegisterNodeTypeMethod(eNodeTypeID, ReservedMethod.Arm, ReservedEvent.HWOffline, eDisarmControllingComparator, iDisarmConstant);
+                RegisterNodeTypeEvent(eNodeTypeID, ReservedEvent.Disarmed);
+                RegisterNodeTypeMethod(eNodeTypeID, ReservedMethod.Arm, ReservedEvent.Blocked, eDisarmControllingComparator, iDisarmConstant);
             }
             if (bDisable)
             {
-                RegisterNodeTypeEvent(eNodeTypeID, ReservedEvent.Disable);
-                RegisterNodeTypeMethod(eNodeTypeID, ReservedMethod.Enable, ReservedEvent.HWOffline, TermComparator.Eq, 2);
+                RegisterNodeTypeEvent(eNodeTypeID, ReservedEvent.Disabled);
+                RegisterNodeTypeMethod(eNodeTypeID, ReservedMethod.Enable, ReservedEvent.Blocked, TermComparator.Equal, 2);
             }
             if (!bDisarm && !bDisable)
             {
@@ -1322,7 +1322,7 @@ namespace WELNETEC.Devices
         /// </summary>
         protected void RunSupervisor<T>(Int32 iServerPK, ServerDatabaseConnectionInfo connectionInfo, Boolean bSingleThreaded, Boolean bDebugSQL, Int32 iParentProcessID, CultureInfo pCulture) where T : BaseDevice<NT, E, M, I>, new()
         {
-            DebugLog("Starting driver supervisor", DebugLevel.Detail);
+            DebugLog("Starting driver supervisor", DebugLevel.Debug);
 
             // This flag is passed to KillDeviceInstance as bExitPing when the supervisor exits.
             // Only the fatal SqlException path clears it, so the exit ping is skipped when the
@@ -1345,9 +1345,9 @@ namespace WELNETEC.Devices
             //get my server from database
             var pServer = MainDB.DeviceServers.FindEntityById(iServerPK, false);
 
-            DebugLog("Starting driver history manager", DebugLevel.Detail);
+            DebugLog("Starting driver history manager", DebugLevel.Debug);
             var pHistoryThread = DbHistoryThread.StartHistoryManagerThread(MainDB, this, 200, true);
-            DebugLog("Driver history manager started", DebugLevel.Detail);
+            DebugLog("Driver history manager started", DebugLevel.Debug);
 
             try
             {
@@ -1368,7 +1368,7 @@ namespace WELNETEC.Devices
                         // The finally block still kills the instances and sends their exit pings.
                         if (!String.IsNullOrEmpty(strMaintenanceMode))
                         {
-                            DebugLog("Database is in maintenance mode: " + strMaintenanceMode, DebugLevel.FatalError);
+                            DebugLog("Database is in maintenance mode: " + strMaintenanceMode, DebugLevel.Critical);
                             return;
                         }
 
@@ -1413,7 +1413,7 @@ namespace WELNETEC.Devices
                         // exception.
                         if (e.Class > 19)
                         {
-                            DebugLog(String.Format("Sql Server is dead, aborting driver. (Class={0}, Error={1}, Message={2})", e.Class, e.ErrorCode, e.Message), DebugLevel.FatalError);
+                            DebugLog(String.Format("Sql Server is dead, aborting driver. (Class={0}, Error={1}, Message={2})", e.Class, e.ErrorCode, e.Message), DebugLevel.Critical);
                             bAbortedDueToDBError = false;
                             return;
                         }
@@ -1451,7 +1451,7 @@ namespace WELNETEC.Devices
         private void StartDeviceInstance<T>(Dictionary<Node, T> pDeviceInstances, DeviceServer pServer, Node pRootNode, ServerDatabaseConnectionInfo connectionInfo, bool bDebugSQL, CultureInfo pCulture)
         where T : BaseDevice<NT, E, M, I>, new()
         {
-            DebugLog(String.Format("Starting driver instance '{0}' ({1})...", pRootNode.Name, pRootNode.Pk), DebugLevel.Detail);
+            DebugLog(String.Format("Starting driver instance '{0}' ({1})...", pRootNode.Name, pRootNode.Pk), DebugLevel.Debug);
 
             T pDevice = new T();
             // The type id and class come from the supervisor, which set them in
@@ -1523,7 +1523,7 @@ namespace WELNETEC.Devices
             // is not in the dictionary and the next pass tries to start it again.
             pDeviceInstances.Add(pRootNode, pDevice);
 
-            DebugLog(String.Format("Driver instance '{0}' ({1}) started", pRootNode.Name, pRootNode.Pk), DebugLevel.Detail);
+            DebugLog(String.Format("Driver instance '{0}' ({1}) started", pRootNode.Name, pRootNode.Pk), DebugLevel.Debug);
 
             //sleep for 5 secs to avoid exception when new instance is inserted to table NodeStatus in the db
             Thread.Sleep(5 * 1000);
@@ -1536,7 +1536,7 @@ namespace WELNETEC.Devices
         private void KillDeviceInstance<T>(Int32 iServerPK, T pDeviceInstance, Boolean bExitPing)
         where T : BaseDevice<NT, E, M, I>, new()
         {
-            DebugLog("Killing driver instance '" + pDeviceInstance.RootNode.Name + "'...", DebugLevel.Detail);
+            DebugLog("Killing driver instance '" + pDeviceInstance.RootNode.Name + "'...", DebugLevel.Debug);
 
             //kill thread
             pDeviceInstance.ExitThread();
@@ -1553,7 +1553,7 @@ namespace WELNETEC.Devices
                 OnUnhandledException(e, "KillDeviceInstance");
             }
 
-            DebugLog("Driver instance " + pDeviceInstance.RootNode.Name + " killed", DebugLevel.Detail);
+            DebugLog("Driver instance " + pDeviceInstance.RootNode.Name + " killed", DebugLevel.Debug);
         }
 
         /// <summary>
@@ -1573,7 +1573,7 @@ namespace WELNETEC.Devices
 
             //no subscriber?
             var pSubscriber = MainDB.Subscribers.GetSubscriber(pRootNode.Device);
-            if (pSubscriber == null || pSubscriber.State == SubscriberState.SubscriberStopped)
+            if (pSubscriber == null || pSubscriber.State == SubscriberState.Terminated)
             {
                 DebugLog("Driver instance '" + pDeviceInstance.RootNode.Name + "' is dead!", DebugLevel.Warning);
                 return true;

@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 
 using NeoLinq;
 
-using WELNETEC.AlarmQueue;
 using WELNETEC.BaseDevice;
 using WELNETEC.DataAccessLayer;
 using WELNETEC.DebugTools;
@@ -27,7 +26,6 @@ using WELNETEC.Threading;
 using Solrovia.Licensing;
 using Solrovia.Unison.Abstractions.Client;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Common.Exceptions;
 using Solrovia.Unison.Common.FileSystem;
 using Solrovia.Unison.Common.Logging;
 using Solrovia.Unison.Common.Logic;
@@ -387,7 +385,7 @@ namespace WELNETEC.Devices
       if (bTestMode)
         strLog += " [Test]";
 
-      DebugLog(strLog, DebugLevel.Verbose);
+      DebugLog(strLog, DebugLevel.Trace);
     }
 
     /// <summary>
@@ -607,14 +605,14 @@ namespace WELNETEC.Devices
       {
         // Each member counts as at most one enter or one exit for a given direction. Entry wins
         // when both apply.
-        if (bEnter && (pMember.InFunction == PresenceZoneMemberType.Entry || pMember.InFunction == PresenceZoneMemberType.EntryMandatory) ||
-            !bEnter && (pMember.OutFunction == PresenceZoneMemberType.Entry || pMember.OutFunction == PresenceZoneMemberType.EntryMandatory))
+        if (bEnter && (pMember.InFunction == PresenceZoneMemberType.Entrance || pMember.InFunction == PresenceZoneMemberType.EntranceWithAP) ||
+            !bEnter && (pMember.OutFunction == PresenceZoneMemberType.Entrance || pMember.OutFunction == PresenceZoneMemberType.EntranceWithAP))
         {
           PresenceZone pZone = pMember.PresenceZone;
           pResult.EnterZones.Add(pZone);
         }
-        else if (bEnter && (pMember.InFunction == PresenceZoneMemberType.Exit || pMember.InFunction == PresenceZoneMemberType.ExitMandatory) ||
-                 !bEnter && (pMember.OutFunction == PresenceZoneMemberType.Exit || pMember.OutFunction == PresenceZoneMemberType.ExitMandatory))
+        else if (bEnter && (pMember.InFunction == PresenceZoneMemberType.Exit || pMember.InFunction == PresenceZoneMemberType.ExitWithAP) ||
+                 !bEnter && (pMember.OutFunction == PresenceZoneMemberType.Exit || pMember.OutFunction == PresenceZoneMemberType.ExitWithAP))
         {
           PresenceZone pZone = pMember.PresenceZone;
           pResult.ExitZones.Add(pZone);
@@ -1165,7 +1163,7 @@ namespace WELNETEC.Devices
     /// </summary>
     public void HWBlock(BlockMethodType eType, Node pNode, bool bDisarm = true, bool bDisable = true, string strControlEventText = null, string strBlockEventText = null)
     {
-      Event pControllingEvent = MainDB.Events.GetReservedEvent(ReservedEvent.HWBlocked);
+      Event pControllingEvent = MainDB.Events.GetReservedEvent(ReservedEvent.Blocked);
       Event pDisarmedEvent = null;
       if (bDisarm)
         pDisarmedEvent = MainDB.Events.GetReservedEvent(ReservedEvent.Disarmed);
@@ -1355,7 +1353,7 @@ namespace WELNETEC.Devices
 
           // we expect the HWArm method to rearm the pData.Created when it is sent the block command.  If not send it now as it could take a long time for it to time-out
           if (!pKeyValue.Value.Pending)
-            MainDB.MethodCallTools.MakeMethodCall(pKeyValue.Key, pKeyValue.Value.ArmMethod, null, 0, MethodCallLogType.Normal, null);
+            MainDB.MethodCallTools.MakeMethodCall(pKeyValue.Key, pKeyValue.Value.ArmMethod, null, 0, MethodCallLogType.None, null);
         }
 
       foreach (Node pNode in pUnblocks)
@@ -1396,7 +1394,7 @@ namespace WELNETEC.Devices
     /// </summary>
     private void HandleTermChange(long fromVersion)
     {
-      Event pUndef = MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode);
+      Event pUndef = MainDB.Events.GetReservedEvent(ReservedEvent.Undefined);
 
       // Select new terms which are not pUndef with nodes belonging to this device
       var pChangedTerms = from t in MainDB.Terms
@@ -1552,13 +1550,13 @@ namespace WELNETEC.Devices
       if (pObject.Device != DeviceObject)
         return;
 
-      DebugLog(string.Format("Received node action on {0} ({1})", pObject.Name, eAction), DebugLevel.Verbose);
+      DebugLog(string.Format("Received node action on {0} ({1})", pObject.Name, eAction), DebugLevel.Trace);
 
       // Init new nodes
       bool bInitNeeded = false;
       // A node that has not been initialized is initialized on any insert or update. bInitNeeded
       // is then passed to StartNode as bSkipMethodCalls.
-      if (!pObject.Init && eAction != DatabaseAction.DELETE)
+      if (!pObject.Init && eAction != DatabaseAction.Delete)
       {
         InitNode(pObject, false);
         bInitNeeded = true;
@@ -1566,20 +1564,20 @@ namespace WELNETEC.Devices
 
 
       // Restart nodes on enable
-      if (eAction == DatabaseAction.INSERT || eAction == DatabaseAction.UPDATE)
+      if (eAction == DatabaseAction.Insert || eAction == DatabaseAction.Update)
         if (pObject.Enabled)
           StartNode(pObject, true, false, bInitNeeded, false, false);
 
 
       // Stop nodes on disable
-      if (eAction == DatabaseAction.DELETE || !pObject.Enabled)
+      if (eAction == DatabaseAction.Delete || !pObject.Enabled)
         StopNode(pObject);
 
 
       // End process on root delete
-      if (eAction == DatabaseAction.DELETE && pObject == RootNode)
+      if (eAction == DatabaseAction.Delete && pObject == RootNode)
       {
-        DebugLog("Root deleted. Quitting...", DebugLevel.Minimal);
+        DebugLog("Root deleted. Quitting...", DebugLevel.Info);
         Quit();
       }
 
@@ -1616,7 +1614,7 @@ namespace WELNETEC.Devices
     /// Create instance, setup log
     /// </summary>
     protected BaseDevice()
-      : base()
+      : base(null)
     {
       m_pStartedNodes         = new Dictionary<int, Node>();
       NoStartNodeList         = new List<Node>();
@@ -1627,7 +1625,7 @@ namespace WELNETEC.Devices
       if (!m_bCheckMaintenance)
         return;
 
-      DebugLog("Checking if Unison Database is in Maintenance Mode...", DebugLevel.Minimal);
+      DebugLog("Checking if Unison Database is in Maintenance Mode...", DebugLevel.Info);
       // Any non-empty MaintenanceMode value stops the device. The flag stays set when this throws,
       // so every later call checks again.
       if (!String.IsNullOrEmpty(MainDB.MaintenanceMode))
@@ -1637,7 +1635,7 @@ namespace WELNETEC.Devices
         throw new EMaintenanceMode(MainDB.MaintenanceMode);
       }
       m_bCheckMaintenance = false;
-      DebugLog("Unison Database Maintenance Mode check OK", DebugLevel.Minimal);
+      DebugLog("Unison Database Maintenance Mode check OK", DebugLevel.Info);
     }
 
     /// <summary>
@@ -1726,7 +1724,7 @@ namespace WELNETEC.Devices
       // Client wants to know about unsyncronized history
       if (bSubNeedsInit)
       {
-        DebugLog("Calling OnHistoryUnsyncronized()", DebugLevel.Verbose);
+        DebugLog("Calling OnHistoryUnsyncronized()", DebugLevel.Trace);
         OnHistoryUnsyncronized();
       }
 
@@ -1741,7 +1739,7 @@ namespace WELNETEC.Devices
       // The license is checked once right after start. After that the hourly timer takes over.
       CheckLicense();
 
-      DebugLog("OnStartThread() done", DebugLevel.Verbose);
+      DebugLog("OnStartThread() done", DebugLevel.Trace);
     }
 
     /// <summary>
@@ -1754,7 +1752,7 @@ namespace WELNETEC.Devices
         var license = WELNETEC.Licensing.UnisonLicensingTools.GetLicense(MainDB);
         var serverIds = license.ServerIDs.Select(serverId => serverId.SignatureString).ToList();
         string serverIdsString = serverIds.Any() ? string.Join(",", serverIds) : string.Empty;
-        DebugTools.DebugTools.DebugLog(DebugLevel.Verbose, $"License was updated! Licensed product version: {license.ProductVersion}, server ids: {serverIdsString}");
+        DebugTools.DebugTools.DebugLog(DebugLevel.Trace, $"License was updated! Licensed product version: {license.ProductVersion}, server ids: {serverIdsString}");
       }
     }
 
@@ -1907,6 +1905,80 @@ namespace WELNETEC.Devices
     }
 
     /// <summary>
+    /// Creates the missing terms of the node's events from this device's term template. Returns
+    /// the node's existing terms of events that the template does not configure.
+    /// </summary>
+    private IEnumerable<Term> SetupAlarmTerms(Node pNode)
+    {
+      List<Term> pTerms = MainDB.Terms.Where(t => t.Node_fk == pNode.Pk && t.Expression_fk == null && !t.IsDeleted).ToList();
+      List<Term> pUndefinedTerms = new List<Term>();
+      foreach (NodeTypeEvent pNodeTypeEvent in MainDB.NodeTypeEvents.Where(e => e.NodeType_fk == pNode.NodeType_fk && !e.IsDeleted).ToList())
+      {
+        Term pTerm = pTerms.FirstOrDefault(t => t.Event_fk == pNodeTypeEvent.Event_fk);
+        TermTemplateConfig pConfig = GetTermTemplateConfig(pNodeTypeEvent.Event_fk, pNode.NodeType_fk);
+        if (pConfig == null)
+        {
+          if (pTerm != null)
+            pUndefinedTerms.Add(pTerm);
+          continue;
+        }
+        if (pTerm != null)
+          continue;
+
+        pTerm = new Term();
+        pTerm.Node           = pNode;
+        pTerm.Event          = pNodeTypeEvent.Event;
+        pTerm.AlarmType      = pConfig.AlarmType;
+        pTerm.Comparator     = pConfig.Comparator;
+        pTerm.Constant       = pConfig.Constant;
+        pTerm.DecDelay       = pConfig.DecDelay;
+        pTerm.IncDelay       = pConfig.IncDelay;
+        pTerm.Log            = pConfig.Log;
+        pTerm.ShowInGraphics = pConfig.ShowInGraphics;
+        pTerm.ShowInMap      = pConfig.ShowInMap;
+        pTerm.Priority       = pConfig.Priority;
+        pTerm.SymbolID       = pConfig.SymbolID;
+        MainDB.Terms.InsertOnSubmit(pTerm);
+      }
+      return pUndefinedTerms;
+    }
+
+    /// <summary>
+    /// Gives the node a term for every control event its node type's methods are bound to, with
+    /// the method's comparator and constant, unless the node already has one among its terms that
+    /// no template configures.
+    /// </summary>
+    private void SetupControlEventTerms(Node pNode, IEnumerable<Term> pUndefinedTerms)
+    {
+      foreach (NodeTypeMethod pNodeTypeMethod in MainDB.NodeTypeMethods.Where(m => m.NodeType_fk == pNode.NodeType_fk && m.ControlEvent_fk != null && !m.IsDeleted).ToList())
+      {
+        if (pUndefinedTerms.Any(t => t.Event_fk == pNodeTypeMethod.ControlEvent_fk))
+          continue;
+        if (GetTermTemplateConfig(pNodeTypeMethod.ControlEvent_fk.Value, pNode.NodeType_fk) != null)
+          continue;
+
+        Term pTerm = new Term();
+        pTerm.Node       = pNode;
+        pTerm.Event      = pNodeTypeMethod.ControlEvent;
+        pTerm.Comparator = pNodeTypeMethod.Comparator;
+        pTerm.Constant   = pNodeTypeMethod.Constant;
+        MainDB.Terms.InsertOnSubmit(pTerm);
+        pUndefinedTerms = pUndefinedTerms.Concat(new[] { pTerm });
+      }
+    }
+
+    /// <summary>
+    /// Finds the first node below pParent whose parameter eDescID holds strValue, whatever its
+    /// node type of this device.
+    /// </summary>
+    protected Node FindAnyNodeByPPageData(Node pParent, bool bRecursive, Enum eDescID, string strValue)
+    {
+      int iDescID = Tools.GetEnumValue(eDescID);
+      NodeTypeParamDesc[] pDescs = MainDB.NodeTypeParamDescs.Where(d => d.DescID == iDescID && d.NodeType.DeviceType_fk == DeviceTypeObject.Pk && !d.IsDeleted).ToArray();
+      return MainDB.Nodes.FindNodesByPPageData(pParent, bRecursive, strValue, pDescs).Where(n => !n.IsDeleted).FirstOrDefault();
+    }
+
+    /// <summary>
     /// Initializes a node, applying term templates to all node events defined for the node
     /// </summary>
     /// <param name="pNode">The node to initialize</param>
@@ -1921,7 +1993,7 @@ namespace WELNETEC.Devices
       if (pNode.Parent != null && pNode.Parent.IsDeleted)
         return;
 
-      DebugLog(string.Format("Init node {0}", pNode.Name), DebugLevel.Verbose);
+      DebugLog(string.Format("Init node {0}", pNode.Name), DebugLevel.Trace);
 
       // Allow device code to do initialization
       HandleOnInitNode(pNode, bInBatch);
@@ -1955,7 +2027,7 @@ namespace WELNETEC.Devices
     /// Start a node
     /// </summary>
     /// <param name="eNode">Node to start</param>
-    internal void StartNode(Node pNode, bool bRoot, bool bSkipSync, bool bSkipMethodCalls, bool bNoNotification, bool bIgnoreChildren)
+    internal void StartNode(Node pNode, bool bRoot, bool bSkipSync, bool bSkipMethodCalls = false, bool bNoNotification = false, bool bIgnoreChildren = false)
     {
       // A node that is already started is skipped. Together with the parent check below, this
       // means a child never starts before its parent.
@@ -1974,7 +2046,7 @@ namespace WELNETEC.Devices
           if (IsNodeSyncing(pNode))
           {
             // Undefine the node while its parent is not started
-            Event pUndef = MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode);
+            Event pUndef = MainDB.Events.GetReservedEvent(ReservedEvent.Undefined);
             MainDB.SpUndefineNodes(pNode.TreePath, pUndef.Pk, pUndef.ModePriority);
           }
 
@@ -1995,7 +2067,7 @@ namespace WELNETEC.Devices
       // a started parent, and a re-entrant StartNode on this node returns at once.
       m_pStartedNodes.Add(pNode.Pk, pNode);
 
-      DebugLog(String.Format("Starting node '{0}'", pNode.Name), DebugLevel.Verbose);
+      DebugLog(String.Format("Starting node '{0}'", pNode.Name), DebugLevel.Trace);
 
       // Begin sync on sync-roots
       bool bBeginSync = bRoot && !bSkipSync;
@@ -2044,7 +2116,7 @@ namespace WELNETEC.Devices
         }
         else
         {
-          Event pUndefEvent = MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode);
+          Event pUndefEvent = MainDB.Events.GetReservedEvent(ReservedEvent.Undefined);
           // When no resync is needed, the branch is redefined at once instead of waiting for
           // HandleSync.
           MainDB.SpDefineNodes(pNode.TreePath, pUndefEvent.Pk, true, true);
@@ -2096,7 +2168,7 @@ namespace WELNETEC.Devices
       if (!m_pStartedNodes.ContainsKey(pNode.Pk))
         return;
 
-      DebugLog(String.Format("Stopping node '{0}'", pNode.Name), DebugLevel.Verbose);
+      DebugLog(String.Format("Stopping node '{0}'", pNode.Name), DebugLevel.Trace);
 
       // Notify device code about node stopping
       ChildNodeRunMode eChildRunMode = ChildNodeRunMode.OnlyMarkBranch;
@@ -2170,8 +2242,8 @@ namespace WELNETEC.Devices
       // Go offline if it is a root node
       if ((bRoot) && (!pNode.IsDeleted))
       {
-        MainDB.SpResetNodes(pNode.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode).Pk);
-        MainDB.SpUndefineNodes(pNode.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode).Pk, MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode).ModePriority);
+        MainDB.SpResetNodes(pNode.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.Undefined).Pk);
+        MainDB.SpUndefineNodes(pNode.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.Undefined).Pk, MainDB.Events.GetReservedEvent(ReservedEvent.Undefined).ModePriority);
       }
 
       // Clear event status cache
@@ -2216,8 +2288,8 @@ namespace WELNETEC.Devices
     protected bool IsSystemOrGlobal()
     {
       // System and global devices never run the grace-period termination path.
-      return DeviceTypeObject.TypeClass == DeviceTypeClass.GlobalDevice ||
-             DeviceTypeObject.TypeClass == DeviceTypeClass.SystemDevice;
+      return DeviceTypeObject.TypeClass == DeviceTypeClass.Global ||
+             DeviceTypeObject.TypeClass == DeviceTypeClass.System;
     }
 
     /// <summary>
@@ -2238,7 +2310,7 @@ namespace WELNETEC.Devices
       // if this is the system or global device and the first run then clear the grace flag
       if (IsSystemOrGlobal() && _isInitalLaunch)
       {
-        DebugLog("Inital grace reset on system device.", DebugLevel.Minimal);
+        DebugLog("Inital grace reset on system device.", DebugLevel.Info);
         GraceStatus.ClearIsGraceActiveFlag(MainDB);
 
         if (!isValidLicense)
@@ -2301,7 +2373,7 @@ namespace WELNETEC.Devices
       }
 
       string LogFolderPath = UnisonFileSystem.GetLogsFolderPath();
-      DebugLog(string.Format("LogCleanerTask Searching {0} for files with pk [{1}]", LogFolderPath, RootNode.Pk), DebugLevel.Minimal);
+      DebugLog(string.Format("LogCleanerTask Searching {0} for files with pk [{1}]", LogFolderPath, RootNode.Pk), DebugLevel.Info);
 
       if (!Directory.Exists(LogFolderPath))
       {
@@ -2325,7 +2397,7 @@ namespace WELNETEC.Devices
           // ten days ago is deleted, and one dated exactly 7 days ago is kept.
           if ((DateTime.Now - fileDateTime).Days > daysLogs)
           {
-            DebugLog(string.Format("LogCleanerTask Deleting {0}", file), DebugLevel.Minimal);
+            DebugLog(string.Format("LogCleanerTask Deleting {0}", file), DebugLevel.Info);
             try
             {
               File.Delete(file);
@@ -2342,7 +2414,7 @@ namespace WELNETEC.Devices
 
     private void DoDetailedLicenseCheck(string strSign, GraceStatus pStatus)
     {
-      DebugLog("Invalid license detected, proceed with detailed license check!", DebugLevel.Verbose);
+      DebugLog("Invalid license detected, proceed with detailed license check!", DebugLevel.Trace);
 
       if (pStatus == null)
       {
@@ -2463,12 +2535,12 @@ namespace WELNETEC.Devices
     {
       switch (pData.MethodID)
       {
-        case ReservedMethod.ResetDevice:
-          DebugLog("Restart device requested. Quitting...", DebugLevel.Minimal);
+        case ReservedMethod.RestartDevice:
+          DebugLog("Restart device requested. Quitting...", DebugLevel.Info);
           Quit();
           return true;
 
-        case ReservedMethod.GetEventStatusList:
+        case ReservedMethod.GetEventStatus:
           StringBuilder pStatusList = new StringBuilder();
 
           foreach (NodeTypeEvent pNodeTypeEvent in pData.Node.NodeType.NodeTypeEvents)
@@ -2488,11 +2560,11 @@ namespace WELNETEC.Devices
           pData.MakeHandledResponse(pStatusList.ToString(), false);
           return true;
 
-        case ReservedMethod.GetBlockState:
+        case ReservedMethod.GetBlockStatus:
           pData.MakeHandledResponse(GetBlockStatusResponse(pData.Node), false);
           return true;
 
-        case ReservedMethod.CreateNodeTest:
+        case ReservedMethod.NodeCreateRequest:
           PPageData<int> pCreatePage = pData.GetPropertyPageData<int>(MainDB);
           NodeType pTestNodeType = MainDB.NodeTypes.FindEntityById((int)pCreatePage[0], false);
           if (pTestNodeType != null)
@@ -2504,20 +2576,20 @@ namespace WELNETEC.Devices
             pData.MakeCanceledResponse(false);
           return true;
 
-        case ReservedMethod.BlockRootNode:
+        case ReservedMethod.SystemBlock:
           HandleSystemBlock(pData.Node);
           pData.MakeHandledResponse(true);
           return true;
 
-        case ReservedMethod.UnBlockRootNode:
+        case ReservedMethod.SystemUnblock:
           HandleSystemUnBlock(pData.Node);
           return true;
 
         case ReservedMethod.CustomBlock:
           {
             PPageData<CustomBlockParam> pPage = pData.GetPropertyPageData<CustomBlockParam>(MainDB);
-            string strSelectedEventsForBlock = (string)pPage[CustomBlockParam.EventList];
-            string strUntilTime = (string)pPage[CustomBlockParam.UntilDatetime];
+            string strSelectedEventsForBlock = (string)pPage[CustomBlockParam.EventPKList];
+            string strUntilTime = (string)pPage[CustomBlockParam.UntilDate];
 
             DateTime? pSelectedDateForBlock = null;
             bool bHandled = true;
@@ -2550,7 +2622,7 @@ namespace WELNETEC.Devices
 
         case ReservedMethod.DisarmToTime:
           {
-            string strUntilTime = (string)pData.GetPropertyPageData<BlockParam>(MainDB)[BlockParam.UntilDatetime];
+            string strUntilTime = (string)pData.GetPropertyPageData<BlockParam>(MainDB)[BlockParam.UntilDate];
 
             DateTime? pSelectedDateForBlock = null;
             if (!String.IsNullOrEmpty(strUntilTime))
@@ -2570,7 +2642,7 @@ namespace WELNETEC.Devices
 
         case ReservedMethod.DisableToTime:
           {
-            string strUntilTime = (string)pData.GetPropertyPageData<BlockParam>(MainDB)[BlockParam.UntilDatetime];
+            string strUntilTime = (string)pData.GetPropertyPageData<BlockParam>(MainDB)[BlockParam.UntilDate];
 
             DateTime? pSelectedDateForBlock = null;
             if (!String.IsNullOrEmpty(strUntilTime))
@@ -2596,11 +2668,11 @@ namespace WELNETEC.Devices
           }
 
 
-        case ReservedMethod.CheckAlarmTypeSet:
+        case ReservedMethod.EventAlarmChangeRequest:
           {
             PPageData<EventAlarmChangeRequestParams> pParams = pData.GetPropertyPageData<EventAlarmChangeRequestParams>(MainDB);
             string strMaintain = HandleCheckAlarmTypeSet(pData.Node,
-                                                         SerializationTools.DeserializeString<Dictionary<int, int>>(pParams.GetString(EventAlarmChangeRequestParams.EventAlarmTypes)),
+                                                         SerializationTools.DeserializeString<Dictionary<int, int>>(pParams.GetString(EventAlarmChangeRequestParams.Dictionary)),
                                                          SerializationTools.DeserializeString<List<int>>(pParams.GetString(EventAlarmChangeRequestParams.VisibleEvents)));
             pData.MakeHandledResponse(strMaintain, false);
 
@@ -2627,19 +2699,19 @@ namespace WELNETEC.Devices
       PPageData<ManageAlarmsParam> page = data.GetPropertyPageData<ManageAlarmsParam>(MainDB);
 
       // Get the parameters from the page
-      List<int> events = page.GetSerializedParam<List<int>>(ManageAlarmsParam.Events);
+      List<int> events = page.GetSerializedParam<List<int>>(ManageAlarmsParam.EventPkList);
       bool takeOver = (bool)page.GetParam(ManageAlarmsParam.TakeOver);
-      bool resetDeAck = (bool)page.GetParam(ManageAlarmsParam.ResetDeAck);
-      bool ack = (bool)page.GetParam(ManageAlarmsParam.Ack);
-      bool resetAck = (bool)page.GetParam(ManageAlarmsParam.ResetAck);
+      bool resetDeAck = (bool)page.GetParam(ManageAlarmsParam.DeAcknowledge);
+      bool ack = (bool)page.GetParam(ManageAlarmsParam.Acknowledge);
+      bool resetAck = (bool)page.GetParam(ManageAlarmsParam.Reset);
       bool close = (bool)page.GetParam(ManageAlarmsParam.Close);
       bool comment = (bool)page.GetParam(ManageAlarmsParam.Comment);
 
       // Find all relevant alarms
       IQueryable<Alarm> alarms = MainDB.Alarms.NotDeleted().Where(a => a.Term.Node_fk == data.Node.Pk && events.Contains(a.Term.Event_fk) && a.CloseDate == null);
 
-      bool takeoverAllowed = MainDB.GlobalSettings.GetSettingBool(GlobalSettingID.AlarmTakeoverAllowed);
-      bool deAckAllowed = MainDB.GlobalSettings.GetSettingBool(GlobalSettingID.DeAckAllowed);
+      bool takeoverAllowed = MainDB.GlobalSettings.GetSettingBool(GlobalSettingID.Enable_TakeOver);
+      bool deAckAllowed = MainDB.GlobalSettings.GetSettingBool(GlobalSettingID.Enable_DeAck);
 
       // For each alarm, perform the selected actions on it
       foreach (var alarm in alarms)
@@ -2981,7 +3053,7 @@ namespace WELNETEC.Devices
 
     protected virtual void SetupBaseDevice(bool bSprocsOnly, bool bForceUpdate)
     {
-      DebugLog("Starting device setup", DebugLevel.Minimal);
+      DebugLog("Starting device setup", DebugLevel.Info);
       // All setup writes happen in one transaction scope. Complete is called only on the
       // sprocs-only path and after a finished upgrade. When the version is unchanged, the scope
       // ends without Complete.
@@ -2991,7 +3063,7 @@ namespace WELNETEC.Devices
 
         if (bSprocsOnly) // Register sprocs only (used in version changes in SprocsOnly mode)
         {
-          DebugLog("Registering SQL schema only. Setup done.", DebugLevel.Minimal);
+          DebugLog("Registering SQL schema only. Setup done.", DebugLevel.Info);
           pScope.Complete(); 
           return;
         }
@@ -3002,17 +3074,17 @@ namespace WELNETEC.Devices
 
         if ((pCurDeviceTypeVersion != pNewDeviceTypeVersion) || bForceUpdate)
         {
-          DebugLog(String.Format("Before device upgrade, {0} to {1}", pDeviceType.ExeVersion, pNewDeviceTypeVersion), DebugLevel.Minimal);
+          DebugLog(String.Format("Before device upgrade, {0} to {1}", pDeviceType.ExeVersion, pNewDeviceTypeVersion), DebugLevel.Info);
           // The stored version is read again for each hook. ExeVersion is only replaced at the
           // end, so every hook sees the same from and to versions.
           BeforeSetupDeviceType(GetStoredDeviceTypeVersion(pDeviceType), GetDeviceTypeVersion());
 
           // Load current config
-          DebugLog("Loading current configuration...", DebugLevel.Verbose);
+          DebugLog("Loading current configuration...", DebugLevel.Trace);
           RecordRegisteredTypes(pDeviceType);
 
           //all these objects have unique names in their tables, so lets rename all their existing items
-          DebugLog("Renaming all objects...", DebugLevel.Minimal);
+          DebugLog("Renaming all objects...", DebugLevel.Info);
           // Names are unique in these tables, so existing rows get random names before
           // SetupDeviceType registers the same names again. Rows that are not re-registered stay
           // in the m_pOldReg lists and are deleted by ClearUnusedRegisteredTypes.
@@ -3028,12 +3100,12 @@ namespace WELNETEC.Devices
           // we need to recreate them - IsDeleted must be altered if items are the same
           // as before, otherwise tables like nodetypes will get many rows for the
           // same nodetype
-          DebugLog("Setting up DeviceType...", DebugLevel.Minimal);
+          DebugLog("Setting up DeviceType...", DebugLevel.Info);
           SetupDeviceType();
           MainDB.SubmitChanges();
 
           // Now allow OnSetupDevice to alter data directly in database before the clear it out
-          DebugLog(String.Format("Starting device upgrade, {0} to {1}", pDeviceType.ExeVersion, pNewDeviceTypeVersion), DebugLevel.Minimal);
+          DebugLog(String.Format("Starting device upgrade, {0} to {1}", pDeviceType.ExeVersion, pNewDeviceTypeVersion), DebugLevel.Info);
           UpgradeDeviceType(GetStoredDeviceTypeVersion(pDeviceType), GetDeviceTypeVersion());
           MainDB.SubmitChanges();
 
@@ -3229,7 +3301,7 @@ namespace WELNETEC.Devices
 
       RegisterNodeTypeEvent(pRootNodeType, MainDB.Events.GetReservedEvent(ReservedEvent.DeviceSystemStatus));
       RegisterNodeTypeEvent(pRootNodeType, MainDB.Events.GetReservedEvent(ReservedEvent.DeviceWarningStatus));
-      RegisterNodeTypeMethod(pRootNodeType, MainDB.Methods.GetReservedMethod(ReservedMethod.ResetDevice), null, TermComparator.Equal, 0);
+      RegisterNodeTypeMethod(pRootNodeType, MainDB.Methods.GetReservedMethod(ReservedMethod.RestartDevice), null, TermComparator.Equal, 0);
       RegisterDefaultEventAlarmType(ReservedEvent.DeviceSystemStatus, GlobalAlarmType.ComError);
       RegisterDefaultEventAlarmType(ReservedEvent.DeviceWarningStatus, GlobalAlarmType.ComWarning);
 
@@ -3593,7 +3665,7 @@ namespace WELNETEC.Devices
       if (!ShouldSync(pRoot))
         return;
 
-      DebugLog(String.Format("Begin Sync on '{0}'", pRoot.Name), DebugLevel.Minimal);
+      DebugLog(String.Format("Begin Sync on '{0}'", pRoot.Name), DebugLevel.Info);
 
       // A root-level sync drops the whole status cache. A branch sync clears only the initialized,
       // enabled nodes in that branch.
@@ -3614,10 +3686,10 @@ namespace WELNETEC.Devices
         CancellationTokenSource cts = new CancellationTokenSource();
         Task.Delay(TimeSpan.FromMinutes(2), cts.Token).ContinueWith((log) =>
         {
-          DebugLog(string.Format("SpUndefineNodes is taking more than two minutes, will stop at 5 mins."), DebugLevel.Verbose);
+          DebugLog(string.Format("SpUndefineNodes is taking more than two minutes, will stop at 5 mins."), DebugLevel.Trace);
         }, cts.Token);
 
-        MainDB.SpUndefineNodes(pRoot.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode).Pk, MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode).ModePriority);
+        MainDB.SpUndefineNodes(pRoot.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.Undefined).Pk, MainDB.Events.GetReservedEvent(ReservedEvent.Undefined).ModePriority);
         cts.Cancel();
       }
       catch (TaskCanceledException) { }
@@ -3633,7 +3705,7 @@ namespace WELNETEC.Devices
     protected void EndSync(Node pRoot, bool bRecursive = true, bool bResetValues = true)
     {
       // Pop new pending events to io
-      MainDB.SpDefineNodes(pRoot.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.UndefinedMode).Pk, bRecursive, bResetValues);
+      MainDB.SpDefineNodes(pRoot.TreePath, MainDB.Events.GetReservedEvent(ReservedEvent.Undefined).Pk, bRecursive, bResetValues);
       
       SyncRootNodes.Remove(pRoot.Pk);
 
@@ -3641,16 +3713,16 @@ namespace WELNETEC.Devices
       // stays syncing until its own EndSync.
       if (!bRecursive) // Resync childs as well?
       {
-        DebugLog(String.Format("End Sync on '{0}' (child nodes not included)", pRoot.Name), DebugLevel.Minimal);
+        DebugLog(String.Format("End Sync on '{0}' (child nodes not included)", pRoot.Name), DebugLevel.Info);
         foreach (Node pNode in pRoot.ChildNodes.NotDeleted())
         {
-          DebugLog(String.Format("Continuing Sync on child node '{0}'", pNode.Name), DebugLevel.Minimal);
+          DebugLog(String.Format("Continuing Sync on child node '{0}'", pNode.Name), DebugLevel.Info);
           SyncRootNodes[pNode.Pk] = pNode;
         }
       }
       else
       {
-        DebugLog(String.Format("End Sync on '{0}'", pRoot.Name), DebugLevel.Minimal);
+        DebugLog(String.Format("End Sync on '{0}'", pRoot.Name), DebugLevel.Info);
       }
     }
 

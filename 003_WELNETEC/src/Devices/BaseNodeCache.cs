@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using WELNETEC;
 using WELNETEC.DataAccessLayer;
-using WELNETEC.DataAccessLayer.Extensions;
 using NeoLinq;
-using Solrovia.Unison.Abstractions.Common;
-using Solrovia.Unison.Abstractions.Devices.Models.Enums;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Abstractions.Utils;
 
 
 namespace WELNETEC.Devices

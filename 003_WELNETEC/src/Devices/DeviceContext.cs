@@ -4,15 +4,9 @@ using System.Transactions;
 using WELNETEC;
 using WELNETEC.Threading;
 using WELNETEC.DataAccessLayer;
-using WELNETEC.EventProcessing;
 using WELNETEC.DebugTools;
-using WELNETEC.ServiceConfiguration;
-using WELNETEC.Drivers.Abstractions;
 using NeoLinq;
-using Solrovia.Unison.Abstractions.Common;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Abstractions.Services;
-using Solrovia.Unison.Abstractions.Plugins.Driver;
 
 
 namespace WELNETEC.Devices

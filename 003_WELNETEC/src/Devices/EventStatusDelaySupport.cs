@@ -1,5 +1,4 @@
 using System;
-using WELNETEC.Database;
 using WELNETEC.DataAccessLayer;
 
 namespace WELNETEC.Devices

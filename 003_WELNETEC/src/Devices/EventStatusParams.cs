@@ -1,6 +1,5 @@
 using System;
 using WELNETEC.DataAccessLayer;
-using WELNETEC.Database;
 using WELNETEC.Devices.Reserved;
 
 namespace WELNETEC.Devices

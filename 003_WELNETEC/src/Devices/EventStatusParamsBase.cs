@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using WELNETEC.Database;
 using WELNETEC.DataAccessLayer;
 
 namespace WELNETEC.Devices

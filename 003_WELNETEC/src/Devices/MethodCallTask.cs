@@ -1,4 +1,5 @@
 using System;
+using WELNETEC.DataAccessLayer;
 
 namespace WELNETEC.Devices
 {

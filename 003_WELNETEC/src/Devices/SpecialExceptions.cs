@@ -1,3 +1,5 @@
+using WELNETEC.DataAccessLayer;
+
 namespace WELNETEC.Devices
 {
     /// <summary>

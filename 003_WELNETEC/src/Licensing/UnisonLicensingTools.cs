@@ -329,7 +329,7 @@ namespace WELNETEC.Licensing
                 {
                     var query = from dt in mainDb.DeviceTypes
                                 where !dt.IsDeleted &&
-                                        dt.TypeClass == DeviceTypeClass.Driver &&
+                                        dt.TypeClass == DeviceTypeClass.Normal &&
                                         dt.Devices.Any(d => !d.IsDeleted && d.Enabled)
                                 select new { dt.DeviceTypeID, dt.Name };
                     foreach (var dt in query)
@@ -813,7 +813,7 @@ namespace WELNETEC.Licensing
         public static bool ValidateStandardLicence(WELNETEC4Main mainDb, DeviceType deviceType, int driverServerPk, string computerSignatureOfDriverServer, ILogger logger)
         {
             // Internal and System drivers are still validated, but their failures are not logged.
-            bool isSysOrInternal = deviceType.TypeClass == DeviceTypeClass.Internal || deviceType.TypeClass == DeviceTypeClass.System;
+            bool isSysOrInternal = deviceType.TypeClass == DeviceTypeClass.Global || deviceType.TypeClass == DeviceTypeClass.System;
 
             try
             {

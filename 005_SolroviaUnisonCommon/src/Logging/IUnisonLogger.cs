@@ -31,5 +31,7 @@ public enum UnisonLogCategory
    [Display(Name = "System")]
    System,    
    [Display(Name = "Access Control")]
-   AccessControl
+   AccessControl,
+   [Display(Name = "Launch Wrapper")]
+   LaunchWrapper
 }

@@ -39,7 +39,7 @@ namespace Solrovia.Unison.Common.Logic
                     case CardProfileFieldType.VersionNumber:
                         result.AppendFormat("{0}, ", card.VersionNumber);
                         break;
-                    case CardProfileFieldType.MiscData:
+                    case CardProfileFieldType.Misc:
                         result.AppendFormat("{0}, ", card.MiscNumber);
                         break;
                 }
@@ -97,10 +97,10 @@ namespace Solrovia.Unison.Common.Logic
                     case CardProfileFieldType.VersionNumber:
                         data = ReplaceBoolArrays(data, BytesToBools(CreateBinaryData(versionNumber, field), GetBitsToSkip(field)), field.StartPos);
                         break;
-                    case CardProfileFieldType.MiscData:
+                    case CardProfileFieldType.Misc:
                         data = ReplaceBoolArrays(data, BytesToBools(CreateBinaryData(miscNumber, field), GetBitsToSkip(field)), field.StartPos);
                         break;
-                    case CardProfileFieldType.Fixed:
+                    case CardProfileFieldType.Static:
                         data = ReplaceBoolArrays(data, BytesToBools(field.FieldData.ToArray(), GetBitsToSkip(field)), field.StartPos);
                         break;
                 }
@@ -108,7 +108,7 @@ namespace Solrovia.Unison.Common.Logic
 
             Dictionary<ICardProfileField, List<ICardProfileField>> crcFieldDependencies = new Dictionary<ICardProfileField, List<ICardProfileField>>();
 
-            sortedFields = fields.Where(c => c.FieldType == CardProfileFieldType.OddParityMask || c.FieldType == CardProfileFieldType.EvenParityMask).OrderBy(field => field.StartPos).ToList();
+            sortedFields = fields.Where(c => c.FieldType == CardProfileFieldType.OddParity || c.FieldType == CardProfileFieldType.EvenParity).OrderBy(field => field.StartPos).ToList();
             foreach (var field in sortedFields)
             {
                 // The mask may not have more bytes than the profile, ceil(profileLength / 8); 26
@@ -143,13 +143,13 @@ namespace Solrovia.Unison.Common.Logic
 
                 switch (pair.Key.FieldType)
                 {
-                    case CardProfileFieldType.OddParityMask:
+                    case CardProfileFieldType.OddParity:
                         // The bytes are rebuilt for every parity bit so that bits set by earlier
                         // parity fields feed later masks.
                         data[pair.Key.StartPos] = EvaluateMaskOdd(BoolsToBytes(data), pair.Key);
                         break;
 
-                    case CardProfileFieldType.EvenParityMask:
+                    case CardProfileFieldType.EvenParity:
                         data[pair.Key.StartPos] = EvaluateMaskEven(BoolsToBytes(data), pair.Key);
                         break;
                 }
@@ -184,7 +184,7 @@ namespace Solrovia.Unison.Common.Logic
                     return DecimalToBytes(value, length);
                 case CardProfileFieldInputFormat.BCD:
                     return BCDToBytes(value, length);
-                case CardProfileFieldInputFormat.Hexadecimal:
+                case CardProfileFieldInputFormat.Hex:
                     return HexToBytes(value, length);
             }
 
@@ -286,7 +286,7 @@ namespace Solrovia.Unison.Common.Logic
                     case CardProfileFieldType.VersionNumber:
                         card.VersionNumber = ExtractFieldData(field, binaryData, profileLength);
                         break;
-                    case CardProfileFieldType.MiscData:
+                    case CardProfileFieldType.Misc:
                         card.MiscNumber = ExtractFieldData(field, binaryData, profileLength);
                         break;
                 }
@@ -329,7 +329,7 @@ namespace Solrovia.Unison.Common.Logic
                     return BoolsToDecimalString(boolData);
                 case CardProfileFieldInputFormat.BCD:
                     return BoolsToBCDString(boolData);
-                case CardProfileFieldInputFormat.Hexadecimal:
+                case CardProfileFieldInputFormat.Hex:
                     return BoolsToHexString(boolData);
             }
 
@@ -348,7 +348,7 @@ namespace Solrovia.Unison.Common.Logic
                     return BoolsToDecimalString(boolData);
                 case CardProfileFieldInputFormat.BCD:
                     return BoolsToBCDString(boolData);
-                case CardProfileFieldInputFormat.Hexadecimal:
+                case CardProfileFieldInputFormat.Hex:
                     return BoolsToHexString(boolData);
             }
 
@@ -429,7 +429,7 @@ namespace Solrovia.Unison.Common.Logic
 
         public static bool IsCalculatedField(ICardProfileField field)
         {
-            return field.FieldType == CardProfileFieldType.EvenParityMask || field.FieldType == CardProfileFieldType.OddParityMask;
+            return field.FieldType == CardProfileFieldType.EvenParity || field.FieldType == CardProfileFieldType.OddParity;
         }
 
         private static byte[] DecimalToBytes(string value, int bitLength)

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Model.Interfaces;
-using Solrovia.Unison.Support.Diagnostics;
 
 namespace Solrovia.Unison.Data.Repositories
 {

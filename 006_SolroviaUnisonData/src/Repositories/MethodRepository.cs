@@ -1,6 +1,5 @@
 using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Model.Interfaces;
-using Solrovia.Unison.Support.Diagnostics;
 
 namespace Solrovia.Unison.Data.Repositories
 {

@@ -32,7 +32,7 @@ namespace Solrovia.Unison.Data.Repositories {
             int? minValue = null,
             int? maxValue = null) {
             // Fields given as a free string of values are stored as the multi-string type.
-            return this.AddAndSaveUserDataField(name, isUnique, isRequired, isHidden, possibleValues, fieldId, UserDataFieldType.PossibleValuesMultiString, deviceType, defaulValue, description, inputMask, minValue, maxValue);
+            return this.AddAndSaveUserDataField(name, isUnique, isRequired, isHidden, possibleValues, fieldId, UserDataFieldType.MultiSelectList, deviceType, defaulValue, description, inputMask, minValue, maxValue);
         }
 
         public UserDataField AddAndSaveUserDataField(
@@ -47,7 +47,7 @@ namespace Solrovia.Unison.Data.Repositories {
             string description) {
             // The list is stored joined with ';', so an item containing ';' would split into two
             // values.
-            return this.AddAndSaveUserDataField(name, isUnique, isRequired, isHidden, string.Join(";", list), fieldId, UserDataFieldType.PossibleValuesList, deviceType, defaulValue, description);
+            return this.AddAndSaveUserDataField(name, isUnique, isRequired, isHidden, string.Join(";", list), fieldId, UserDataFieldType.List, deviceType, defaulValue, description);
         }
 
         private UserDataField AddAndSaveUserDataField(

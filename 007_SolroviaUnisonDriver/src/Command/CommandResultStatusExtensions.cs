@@ -12,7 +12,7 @@ namespace Solrovia.Unison.Driver.Command
             switch (status)
             {
                 case CommandResultStatus.Handled:
-                    return MethodResponseStatus.Complete;
+                    return MethodResponseStatus.Handled;
                 case CommandResultStatus.Canceled:
                     return MethodResponseStatus.Canceled;
             }

@@ -13,3 +13,13 @@ namespace Solrovia.Unison.Driver.Command
         ICommandResult Execute(ICommandContext ctx, TCommand details);
     }
 }
+
+namespace Solrovia.Unison.Driver.Command
+{
+    /// <summary>
+    /// A command handler for nodes of type TNodeType, whatever its command types.
+    /// </summary>
+    public interface ICommandHandler<TNodeType>
+    {
+    }
+}

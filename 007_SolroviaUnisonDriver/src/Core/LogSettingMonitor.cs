@@ -10,6 +10,7 @@ using System.Linq;
 
 namespace Solrovia.Unison.Driver.Core
 {
+    using Node = Solrovia.Unison.Model.Entities.Node;
     /// <summary>
     /// This monitor keeps the registered loggers in line with the root node's
     /// Device.Enabled, Device.DebugLevel and Device.DebugToFile settings

@@ -3,6 +3,7 @@ using System.Linq;
 
 namespace Solrovia.Unison.Driver.Core
 {
+    using Node = Solrovia.Unison.Model.Entities.Node;
     internal class NodeEssence : INodeEssence
     {
         public int Pk { get; set; }

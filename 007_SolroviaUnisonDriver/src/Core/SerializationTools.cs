@@ -8,7 +8,7 @@ namespace Solrovia.Unison.Driver.Core
         /// <summary>
         /// Deserializes a string to an object
         /// </summary>
-        public static T DeserializeString<T>(string strData)
+        public static T DeserializeString<T>(this string strData)
         {
             // Passes straight through to the WELNETEC.Support implementation.
             return global::WELNETEC.Support.SerializationTools.DeserializeString<T>(strData);
@@ -17,7 +17,7 @@ namespace Solrovia.Unison.Driver.Core
         /// <summary>
         /// Serializes an object to a string
         /// </summary>
-        public static string SerializeObject<T>(T pObject)
+        public static string SerializeObject<T>(this T pObject)
         {
             return global::WELNETEC.Support.SerializationTools.SerializeObject<T>(pObject);
         }

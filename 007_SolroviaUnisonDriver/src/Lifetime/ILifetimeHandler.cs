@@ -20,3 +20,13 @@ namespace Solrovia.Unison.Driver.Lifetime
         bool Stop(INodeContext nc);
     }
 }
+
+namespace Solrovia.Unison.Driver.Lifetime
+{
+    /// <summary>
+    /// A lifetime handler for nodes of type TNode.
+    /// </summary>
+    public interface ILifetimeHandler<TNode> : ILifetimeHandler
+    {
+    }
+}

@@ -4,9 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac;
-using WELNETEC.DebugTools;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Abstractions.Extentions;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Driver.Core.Behaviour;
@@ -87,7 +85,7 @@ namespace Solrovia.Unison.Driver.Lifetime
                 }
                 catch (Exception ex)
                 {
-                    DebugTools.DebugLog(DebugLevel.Error, "InitNode error: " + ex.Message);
+                    SupervisorLog.Error("InitNode error: " + ex.Message);
                 }
             }
         }

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
-using Solrovia.Unison.Abstractions.Extentions;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Tasks;
 using Solrovia.Unison.Driver.Core;

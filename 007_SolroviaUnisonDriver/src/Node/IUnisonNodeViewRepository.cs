@@ -9,6 +9,6 @@ namespace Solrovia.Unison.Driver.Node
         /// <summary>
         /// Get a view of UnisonNodes of a given configuration type
         /// </summary>
-        IUnisonNodeView<T> Get<T>(bool includeDeleted);
+        IUnisonNodeView<T> Get<T>(bool includeDeleted = false);
     }
 }

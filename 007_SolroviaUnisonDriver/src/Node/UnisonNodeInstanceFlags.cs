@@ -36,5 +36,9 @@ namespace Solrovia.Unison.Driver.Node
         NoEditLabel = 32,
         UnusedNode = 64,
         NoEditEnabled = 128,
+        // 256 is NodeFlags.DeleteData in the same Node.NodeFlags column, so these go above it.
+        AllowChildGeneration = 512,
+        AllowModify = 1024,
+        ExternallyUpdatePropertyData = 2048,
     }
 }

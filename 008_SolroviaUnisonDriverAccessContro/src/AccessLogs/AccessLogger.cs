@@ -22,36 +22,6 @@ namespace Solrovia.Unison.Driver.AccessControl.AccessLogs
         /// </summary>
         public void LogAccess(
             Stat.IStatusRecord statusEvent, 
-            Acc.Model.Card card, 
-            Acc.Model.User user, 
-            string message = "")
-        {
-            this.LogAccess(statusEvent, card, user, DateTime.UtcNow, message);
-        }
-
-        public void LogAccess(
-            Stat.IStatusRecord statusEvent, 
-            Acc.Model.Card card,
-            Acc.Model.User user, 
-            DateTime utcEventTime, 
-            string message= "")
-        {
-            this._provider.LogAccess(
-                statusEvent.NodePk,
-                statusEvent.NodeName,
-                statusEvent.NodeLabel,
-                card.Pk, 
-                card.Name, 
-                user.Pk, 
-                user.Name, 
-                statusEvent.StatusPk,
-                statusEvent.StatusName,
-                message,
-                utcEventTime);
-        }
-
-        public void LogAccess(
-            Stat.IStatusRecord statusEvent, 
             Solrovia.Unison.Model.Entities.Card card, 
             Solrovia.Unison.Model.Entities.User user, 
             string message = "")

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Solrovia.Unison.Driver.AccessControl.Model;
+using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Driver.Schedules;
 using Solrovia.Unison.Model.Interfaces;
@@ -40,7 +40,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
         /// <summary>
         /// A null card gives null, the same result as an unknown card key.
         /// </summary>
-        public AccessControlAccessGroup GetPersonalAccess(Model.Card card)
+        public AccessControlAccessGroup GetPersonalAccess(Model.Entities.Card card)
         {
             return card == null ? null : GetPersonalAccess(card.Pk);
         }
@@ -62,7 +62,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
                 // A personal group is one whose PrivateUserFk is this user's key. Deleted links,
                 // deleted groups and deleted members are left out.
                 var userAccesses = from agu in user.AccessGroupUsers
-                    where !agu.IsDeleted && agu.AccessGroup.PrivateUserFk == user.Pk && !agu.AccessGroup.IsDeleted
+                    where !agu.IsDeleted && agu.InternalAccessGroup.PrivateUserFk == user.Pk && !agu.InternalAccessGroup.IsDeleted
                     select agu;
 
                 // Only the first matching link is used, so any further personal links for the same
@@ -70,13 +70,13 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
                 var result = userAccesses
                     .Select(agu => new AccessControlAccessGroup
                     {
-                        Name = agu.AccessGroup.Name,
+                        Name = agu.InternalAccessGroup.Name,
                         AccessGroupPk = agu.AccessGroupFk,
                         IsPersonalAccess = true,
                         PersonalAccessUserPk = agu.UserFk,
                         ValidFrom = agu.ValidFromUtc,
                         ValidUntil = agu.ValidUntilUtc,
-                        AccessMembers = agu.AccessGroup.AccessGroupMembers
+                        AccessMembers = agu.InternalAccessGroup.AccessGroupMembers
                             .Where(agm => !agm.IsDeleted)
                             .Select(agm => new AccessControlAccessMember
                             {
@@ -84,8 +84,8 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
                                 NodePk = agm.AccessNodeFk,
                                 ValidFrom = agm.ValidFromUtc,
                                 ValidUntil = agm.ValidUntilUtc,
-                                AccessScheduleInPk = agm.ScheduleInFk,
-                                AccessScheduleOutPk = agm.ScheduleOutFk
+                                AccessScheduleInPk = agm.TimeTableInFk,
+                                AccessScheduleOutPk = agm.TimeTableOutFk
                             })
                             .ToList()
                     })
@@ -102,7 +102,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
         /// <summary>
         /// A null card gives an empty list, while the key overload can return null.
         /// </summary>
-        public List<AccessControlAccessGroup> GetAccessGroups(Model.Card card)
+        public List<AccessControlAccessGroup> GetAccessGroups(Model.Entities.Card card)
         {
             return card == null ? new List<AccessControlAccessGroup>() : GetAccessGroups(card.Pk);
         }
@@ -123,17 +123,17 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
 
                 // Only non-deleted links to non-deleted groups are kept.
                 var userAccesses = from agu in user.AccessGroupUsers
-                    where !agu.IsDeleted && !agu.AccessGroup.PrivateUserFk.HasValue && !agu.AccessGroup.IsDeleted
+                    where !agu.IsDeleted && !agu.InternalAccessGroup.PrivateUserFk.HasValue && !agu.InternalAccessGroup.IsDeleted
                     select agu;
 
                 var result = userAccesses
                     .Select(agu => new AccessControlAccessGroup
                     {
-                        Name = agu.AccessGroup.Name,
+                        Name = agu.InternalAccessGroup.Name,
                         AccessGroupPk = agu.AccessGroupFk,
                         ValidFrom = agu.ValidFromUtc,
                         ValidUntil = agu.ValidUntilUtc,
-                        AccessMembers = agu.AccessGroup.AccessGroupMembers
+                        AccessMembers = agu.InternalAccessGroup.AccessGroupMembers
                             .Where(agm => !agm.IsDeleted)
                             .Select(agm => new AccessControlAccessMember
                             {
@@ -141,8 +141,8 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
                                 NodePk = agm.AccessNodeFk,
                                 ValidFrom = agm.ValidFromUtc,
                                 ValidUntil = agm.ValidUntilUtc,
-                                AccessScheduleInPk = agm.ScheduleInFk,
-                                AccessScheduleOutPk = agm.ScheduleOutFk
+                                AccessScheduleInPk = agm.TimeTableInFk,
+                                AccessScheduleOutPk = agm.TimeTableOutFk
                             })
                             .ToList()
                     })
@@ -154,7 +154,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
             }
         }
 
-        public List<AccessControlAccessGroup> GetAllAccess(Model.Card card)
+        public List<AccessControlAccessGroup> GetAllAccess(Model.Entities.Card card)
         {
             return card == null ? new List<AccessControlAccessGroup>() : GetAllAccess(card.Pk);
         }
@@ -175,7 +175,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
         /// <summary>
         /// A null card gives an empty list.
         /// </summary>
-        public List<AccessControlAccessMember> GetDistinctAccess(Model.Card card, DateTimeOffset limitValidFrom = default(DateTimeOffset), 
+        public List<AccessControlAccessMember> GetDistinctAccess(Model.Entities.Card card, DateTimeOffset limitValidFrom = default(DateTimeOffset), 
             DateTimeOffset limitValidUntil = default(DateTimeOffset))
         {
             return card == null ? 

@@ -7,6 +7,6 @@ namespace Solrovia.Unison.Driver.AccessControl.Presence
     /// </summary>
     public interface IPresenceZoneLogger
     {
-        void LogPresence(int doorPk, Model.Card card, bool inReader, DateTime dateTime);
+        void LogPresence(int doorPk, Model.Entities.Card card, bool inReader, DateTime dateTime);
     }
 }

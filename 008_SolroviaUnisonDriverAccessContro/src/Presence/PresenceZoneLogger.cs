@@ -31,7 +31,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Presence
             this._contextFactory = contextFactory;
         }
 
-        public void LogPresence(int doorPk, Model.Card card, bool inReader, DateTime dateTime)
+        public void LogPresence(int doorPk, Model.Entities.Card card, bool inReader, DateTime dateTime)
         {
             List<PresenceZoneMember> zoneMembers;
             using (var dataContext = this._contextFactory.NewContext())
@@ -48,15 +48,15 @@ namespace Solrovia.Unison.Driver.AccessControl.Presence
                 // OutFunction for the out reader. Entrance is checked first. Functions other than
                 // entrance or exit, such as None, Internal or External, do nothing.
                 if (
-                    (inReader && (member.InFunction == (int)PresenceZoneMemberType.Entrance || member.InFunction == (int)PresenceZoneMemberType.EntranceWithAP))
-                    || (!inReader && (member.OutFunction == (int)PresenceZoneMemberType.Entrance || member.OutFunction == (int)PresenceZoneMemberType.EntranceWithAP))
+                    (inReader && ((int)member.InFunction == (int)PresenceZoneMemberType.Entrance || (int)member.InFunction == (int)PresenceZoneMemberType.EntranceWithAP))
+                    || (!inReader && ((int)member.OutFunction == (int)PresenceZoneMemberType.Entrance || (int)member.OutFunction == (int)PresenceZoneMemberType.EntranceWithAP))
                     )
                 {
                     this.EnterZone(member.PresenceZone_fk, card, dateTime);
                 }
                 else if (
-                    (inReader && (member.InFunction == (int)PresenceZoneMemberType.Exit || member.InFunction == (int)PresenceZoneMemberType.ExitWithAP))
-                    || (!inReader && (member.OutFunction == (int)PresenceZoneMemberType.Exit || member.OutFunction == (int)PresenceZoneMemberType.ExitWithAP))
+                    (inReader && ((int)member.InFunction == (int)PresenceZoneMemberType.Exit || (int)member.InFunction == (int)PresenceZoneMemberType.ExitWithAP))
+                    || (!inReader && ((int)member.OutFunction == (int)PresenceZoneMemberType.Exit || (int)member.OutFunction == (int)PresenceZoneMemberType.ExitWithAP))
                     )
                 {
                     this.ExitZone(member.PresenceZone_fk, card, dateTime);
@@ -64,7 +64,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Presence
             }
         }
 
-        private void EnterZone(int zonePk, Model.Card card, DateTime dateTime)
+        private void EnterZone(int zonePk, Model.Entities.Card card, DateTime dateTime)
         {
             using (var dataContext = _contextFactory.NewContext())
             {
@@ -88,7 +88,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Presence
             }
         }
 
-        private void ExitZone(int zonePk, Model.Card card, DateTime dateTime)
+        private void ExitZone(int zonePk, Model.Entities.Card card, DateTime dateTime)
         {
             using (var dataContext = _contextFactory.NewContext())
             {
@@ -109,7 +109,7 @@ namespace Solrovia.Unison.Driver.AccessControl.Presence
             }
         }
 
-        private PresenceZoneLog GetPresenceLog(PresenceZone zone, Model.Card card, DateTime dateTime)
+        private PresenceZoneLog GetPresenceLog(PresenceZone zone, Model.Entities.Card card, DateTime dateTime)
         {
             // The zone name and user name come from navigation properties, so zone.Node and
             // card.User must be loadable at this point. Operator fields are fixed to 0 and empty

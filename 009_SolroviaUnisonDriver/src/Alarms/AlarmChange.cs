@@ -19,14 +19,14 @@ namespace Solrovia.Unison.Driver.Alarms
         {
             get
             {
-                if (ChangeType == ChangeType.Create)
+                if (ChangeType == ChangeType.Added)
                 {
                     return AlarmChangeType.Create;
                 }
 
                 // Close is checked before Reset and Acknowledge, so a closed or deleted alarm
                 // reports Close even if it was also acknowledged or reset.
-                if (ChangeType == ChangeType.Delete || ChangeData.IsClosed || ChangeData.IsDeleted)
+                if (ChangeType == ChangeType.Deleted || ChangeData.IsClosed || ChangeData.IsDeleted)
                 {
                     return AlarmChangeType.Close;
                 }

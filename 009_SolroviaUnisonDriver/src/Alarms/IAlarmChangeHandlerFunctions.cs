@@ -20,4 +20,11 @@ namespace Solrovia.Unison.Driver.Alarms
 		/// </summary>
 		Func<INodeContext, AlarmChangeSet, bool> Update { get; set; }
 	}
+
+	/// <summary>
+	/// Receives the alarm changes for nodes of type TNode.
+	/// </summary>
+	public interface IAlarmChangeHandler<TNode> : IUpdateHandler<TNode, AlarmInfo, AlarmChangeSet>
+	{
+	}
 }

@@ -19,4 +19,11 @@ namespace Solrovia.Unison.Driver.CardProfiles
         /// </summary>
         Func<INodeContext, CardProfileChangeSet, bool> Update { get; set; }
     }
+
+    /// <summary>
+    /// Receives the card profile changes for nodes of type TNode.
+    /// </summary>
+    public interface ICardProfileChangeHandler<TNode> : IUpdateHandler<TNode, CardProfileInfo>
+    {
+    }
 }

@@ -17,7 +17,7 @@ namespace Solrovia.Unison.Driver.Schedules.Manager
         }
     }
 
-    internal class ScheduleChangeHandlerFunctions : IScheduleChangeHandlerFunctions
+    internal class ScheduleChangeHandlerFunctions : IScheduleChangeHandlerFunctions, IUpdateHandlerFunctions<Schedule>
     {
         /// <summary>
         /// Sets the function to invoke when <see cref="IScheduleChangeHandler.Synchronize"/> is invoked.

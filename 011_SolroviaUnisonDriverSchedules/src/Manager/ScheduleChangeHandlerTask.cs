@@ -103,7 +103,7 @@ namespace Solrovia.Unison.Driver.Schedules.Manager
                     {
                         // Deletion wins over creation; a schedule created after fromVersion is a
                         // create even if it was edited again since.
-                        var ct = scheduleInfo.IsDeleted ? ChangeType.Delete : (scheduleInfo.CreateVersion > fromVersion ? ChangeType.Create : ChangeType.Update);
+                        var ct = scheduleInfo.IsDeleted ? ChangeType.Deleted : (scheduleInfo.CreateVersion > fromVersion ? ChangeType.Added : ChangeType.Updated);
                         ss.Add(new ScheduleChange { ChangeType = ct, ChangeData = scheduleInfo.Schedule });
                     }
                 }
@@ -111,13 +111,13 @@ namespace Solrovia.Unison.Driver.Schedules.Manager
                 // A full synchronisation starts at version zero and must always include the always
                 // schedule as a create.
                 if (fromVersion == 0)
-                    ss.Add(new ScheduleChange { ChangeType = ChangeType.Create, ChangeData = _manager.AlwaysSchedule }); // We always need an AlwaysSchedule when starting.
+                    ss.Add(new ScheduleChange { ChangeType = ChangeType.Added, ChangeData = _manager.AlwaysSchedule }); // We always need an AlwaysSchedule when starting.
                 else
                 {
                     // The always schedule depends on day types, so any day type created or deleted
                     // since fromVersion reports it as updated.
                     if (uow.DayTypes.Any(d => (!d.IsDeleted && d.CreateVersion > fromVersion) || (d.IsDeleted && d.Version > fromVersion)))
-                        ss.Add(new ScheduleChange { ChangeType = ChangeType.Update, ChangeData = _manager.AlwaysSchedule });
+                        ss.Add(new ScheduleChange { ChangeType = ChangeType.Updated, ChangeData = _manager.AlwaysSchedule });
                 }
             }
 

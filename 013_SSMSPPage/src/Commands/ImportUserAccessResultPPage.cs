@@ -95,12 +95,12 @@ public class ImportUserAccessResultPPage : ImportUserAccessResultBase
         var status = Command.Status();
 
         // We have not yet finished
-        if (status == MethodResponseStatus.Pending || status == MethodResponseStatus.Sent)
+        if (status == MethodResponseStatus.None || status == MethodResponseStatus.InProgress)
         {
             return;
         }
 
-        if (status == MethodResponseStatus.Failed)
+        if (status == MethodResponseStatus.Error)
         {
             lblCurrent.Visible = false;
             lblCurrentLabel.Visible = false;

@@ -256,7 +256,7 @@ namespace SSMS.PPage.Controls
         {
             var query = localCardProfileFields.Where(m => m.CardProfile_fk == cardProfilePk);
             // Returns null when the profile has no fields or none of type SystemCardNumber.
-            return query.Count() > 0 ? query.FirstOrDefault(m => m.FieldType == CardProfileFieldType.SystemCardNumber) : null;
+            return query.Count() > 0 ? query.FirstOrDefault(m => m.FieldType == CardProfileFieldType.SystemNumber) : null;
         }
 
         List<CardProfileField> localCardProfileFields;

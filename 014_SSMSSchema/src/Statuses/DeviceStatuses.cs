@@ -26,7 +26,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleActivity(17006)]
         public bool ArmRemoteAreaRequest { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ERROR)]
+        [SsmsAlarmCategory(GlobalAlarmType.SystemError)]
         [SsmsToggleActivity(17007)]
         public bool NodeBufferOverflow { get; set; }
 
@@ -50,7 +50,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleActivity(9769)]
         public bool NodeUnlockPossibleSyncProblems { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ERROR)]
+        [SsmsAlarmCategory(GlobalAlarmType.SystemError)]
         [SsmsToggleActivity(18039)]
         public bool NodeFirmwareError { get; set; }
 
@@ -62,7 +62,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleActivity(18546)]
         public bool AccessRequested { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ERROR)]
+        [SsmsAlarmCategory(GlobalAlarmType.SystemError)]
         [SsmsToggleActivity(18551)]
         public bool NodeHardwareError { get; set; }
 
@@ -73,7 +73,7 @@ namespace SSMS.Schema.Statuses
         /// Set codes 9505 and 20083 pair with clear codes 9504 and 20078; the reserved event ties
         /// this flag to the Tampered global event.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.TAMPER)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsReservedEvent(EventGlobalType.Tampered)]
         [SsmsSetActivity(9505)]
         [SsmsClearActivity(9504)]
@@ -170,7 +170,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleActivity(17530)]
         public bool Card_Identifier_Request { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ERROR)]
+        [SsmsAlarmCategory(GlobalAlarmType.SystemError)]
         [SsmsSetActivity(16742)]
         [SsmsClearActivity(16754)]
         public bool ControllerCommsFailed { get; set; }

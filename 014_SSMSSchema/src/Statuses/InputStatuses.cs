@@ -12,22 +12,22 @@ namespace SSMS.Schema.Statuses
         /// Code 20590 clears CircuitOpen, CircuitShorted and MonitorPointAlarm together, so one
         /// restore activity resets all three.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.TAMPER)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(19567)]
         [SsmsClearActivity(20590)]
         public bool CircuitOpen { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.TAMPER)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(19571)]
         [SsmsClearActivity(20590)]
         public bool CircuitShorted { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.INTRUSION)]
+        [SsmsAlarmCategory(GlobalAlarmType.Intrusion)]
         [SsmsSetActivity(20577)]
         [SsmsClearActivity(20590)]
         public bool MonitorPointAlarm { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.TAMPER)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(21601)]
         [SsmsClearActivity(21618)]
         public bool Tamper { get; set; }
@@ -54,7 +54,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleActivity(31085)]
         public bool BacnetMonitorPointPseudo { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.TAMPER)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(9738)]
         [SsmsClearActivity(9739)]
         public bool MonitorPointTamperAlarm { get; set; }

@@ -9,7 +9,7 @@ namespace SSMS.Schema.Statuses
     [SsmsDeviceTypeStatuses(Nodes.SSMNodeType.READER_GROUP_DEVICE)]
     public class ReaderGroupStatuses : SsmsStatuses
     {
-        [SsmsAlarmCategory(GlobalAlarmType.TAMPER)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsToggleActivity(19041)]
         [SsmsToggleActivity(19054)]
         public bool MonitorPointTamperAlarm { get; set; }

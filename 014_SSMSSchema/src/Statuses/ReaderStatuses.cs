@@ -20,47 +20,47 @@ namespace SSMS.Schema.Statuses
         /// Toggle-access flags carry one event code each and no clear code, so they mark a single
         /// access event rather than a held state.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17012)]
         public bool IdsCodeBlocked { get; set; }
         
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17013)]
         public bool IdsCodeInvalid { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17266)]
         public bool IdsPinBlocked { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17014)]
         public bool LoginDeniedNoAreaRights { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17015)]
         public bool LoginDeniedFullyArmed { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17016)]
         public bool LoginDeniedSystemDisarmed { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17017)]
         public bool LoginDeniedNoScheduledCommands { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17018)]
         public bool LoginDeniedNoAreaRightsPresently { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17217)]
         public bool AntiPassbackHard { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17249)]
         public bool AntiPassbackSoft { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17225)]
         public bool WrongIssueNumber { get; set; }
         /// <summary>
@@ -73,7 +73,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleAccessActivity(17230)]
         public bool DoorNotOpened { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17268)]
         public bool NotYetValid { get; set; }
         /// <summary>
@@ -83,7 +83,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleActivity(18020)]
         public bool NodeLockoutCleared { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleActivity(19568)]
         public bool RequestNodeLockout { get; set; }
 
@@ -103,7 +103,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleAccessActivity(17259)]
         public bool KeycardSetOut { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17242)]
         public bool DeletedForPin { get; set; }
 
@@ -111,15 +111,15 @@ namespace SSMS.Schema.Statuses
         public bool FloorAccess { get; set; }
         [SsmsToggleAccessActivity(17232)]
         public bool WrongPin { get; set; }
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17236)]
         public bool AtWrongTime { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17239)]
         public bool AtWrongDoor { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17240)]
         public bool WrongCustomerCode { get; set; }
 
@@ -152,7 +152,7 @@ namespace SSMS.Schema.Statuses
         /// Unlike DoorForced, this lists no DoorInsecure among its synonyms, so the relation is not
         /// symmetric.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsSetActivity(9554)]
         [SsmsClearActivity(9553)]
         [SsmsClearActivity(9550)]
@@ -175,25 +175,25 @@ namespace SSMS.Schema.Statuses
         [SsmsClearActivity(19833)]
         public bool DoorOpen { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(19823)]
         [SsmsClearActivity(19833)]
         [SsmsClearActivity(19824)]
         public bool DoorMonitorCircuitOpen { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(19827)]
         [SsmsClearActivity(19833)]
         [SsmsClearActivity(19824)]
         public bool DoorMonitorCircuitShorted { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsSetActivity(17761)]
         [SsmsClearActivity(17772)]
         [SsmsClearActivity(17773)]
         public bool ExitButtonInAlarm { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(17775)]
         [SsmsClearActivity(17772)]
         [SsmsClearActivity(17773)]
@@ -202,7 +202,7 @@ namespace SSMS.Schema.Statuses
         /// <summary>
         /// Only 17772 clears this, while the other exit button faults also accept 17773.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(17779)]
         [SsmsClearActivity(17772)]
         public bool ExitButtonCircuitShorted { get; set; }
@@ -211,7 +211,7 @@ namespace SSMS.Schema.Statuses
         [SsmsClearActivity(17764)]
         public bool ExitButtonOpen { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(19817)]
         [SsmsClearActivity(19818)]
         public bool ExistOpenWithTamper { get; set; }
@@ -219,7 +219,7 @@ namespace SSMS.Schema.Statuses
         /// <summary>
         /// Two different event codes toggle this same flag.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(9606)]
         [SsmsToggleAccessActivity(17237)]
         public bool UnknownCard { get; set; }
@@ -228,15 +228,15 @@ namespace SSMS.Schema.Statuses
         /// Shares all four event codes with ReaderTamper, so one event changes both flags; only
         /// this one carries the reserved ReaderTamper event.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
-        [SsmsReservedEvent(EventGlobalType.ReaderTamper)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
+        [SsmsReservedEvent(EventGlobalType.Tampered)]
         [SsmsSetActivity(9565)]
         [SsmsClearActivity(9564)]
         [SsmsSetActivity(21619)]
         [SsmsClearActivity(21614)]
         public bool Tamper { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17784)]
         public bool CardExpired { get; set; }
 
@@ -246,7 +246,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleAccessActivity(17224)]
         public bool WrongHandTemplate { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17228)]
         public bool LostCard { get; set; }
 
@@ -256,7 +256,7 @@ namespace SSMS.Schema.Statuses
         [SsmsToggleAccessActivity(17257)]
         public bool ValidAccessAtInReader { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(17262)]
         public bool Inactive { get; set; }
 
@@ -283,7 +283,7 @@ namespace SSMS.Schema.Statuses
         /// 19820 clears this flag and DoorMonitorOpen, while 19810 sets this flag and clears
         /// DoorClosedWithTamper, so the two tamper states exclude each other.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(19810)]
         [SsmsClearActivity(19820)]
         [SsmsClearActivity(9550)]
@@ -295,7 +295,7 @@ namespace SSMS.Schema.Statuses
         /// <summary>
         /// 19816 sets this flag and clears DoorOpenWithTamper.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(19816)]
         [SsmsClearActivity(19810)]
         [SsmsClearActivity(9550)]
@@ -338,7 +338,7 @@ namespace SSMS.Schema.Statuses
         /// Same event codes as Tamper without the reserved event; changing codes on one without the
         /// other makes them drift apart.
         /// </summary>
-        [SsmsAlarmCategory(GlobalAlarmType.TamperAlarms)]
+        [SsmsAlarmCategory(GlobalAlarmType.Tamper)]
         [SsmsSetActivity(9565)]
         [SsmsClearActivity(9564)]
         [SsmsSetActivity(21619)]
@@ -349,7 +349,7 @@ namespace SSMS.Schema.Statuses
         [SsmsClearActivity(21604)]
         public bool ToggleModeActivatedEnabled { get; set; }
 
-        [SsmsAlarmCategory(GlobalAlarmType.ReaderAccess)]
+        [SsmsAlarmCategory(GlobalAlarmType.AccessControlAlarm)]
         [SsmsToggleAccessActivity(21845)]
         [SsmsToggleAccessActivity(9624)]
         public bool UnknownCardIdentifier { get; set; }

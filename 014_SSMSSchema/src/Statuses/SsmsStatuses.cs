@@ -24,7 +24,7 @@ namespace SSMS.Schema.Statuses
         /// server class does not.
         /// </summary>
         [SsmsAlarmCategory(GlobalAlarmType.Miscellaneous)]
-        [SsmsReservedEvent(EventGlobalType.ComFailure)]
+        [SsmsReservedEvent(EventGlobalType.ComError)]
         [SsmsSetActivity(9509)]
         [SsmsClearActivity(9508)]
         [SsmsSetActivity(9747)]

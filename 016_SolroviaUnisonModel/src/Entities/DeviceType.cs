@@ -1,4 +1,3 @@
-using Solrovia.Unison.Model.Entities.Configuration;
 using Solrovia.Unison.Model.Interfaces;
 using System;
 using System.Collections.Generic;

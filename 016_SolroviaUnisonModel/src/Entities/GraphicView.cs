@@ -1,5 +1,4 @@
 using Solrovia.Unison.Model.Interfaces;
-using Solrovia.Unison.Support.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -125,14 +125,14 @@ namespace Solrovia.Unison.Model.Extensions
 						arBuffer = ReplaceBoolArrays(arBuffer,
 							BytesToBools(CreateBinaryData(strVerNumber, item), GetBitsToSkip(item)), item.StartPos);
 						break;
-					case CardProfileFieldType.MiscellaneousNumber:
+					case CardProfileFieldType.Misc:
 						arBuffer = ReplaceBoolArrays(arBuffer,
 							BytesToBools(CreateBinaryData(strMiscNumber, item), GetBitsToSkip(item)), item.StartPos);
 						break;
 					// A static field's stored bytes are written as they are, skipping only the
 					// leading pad bits. Validate checks that FieldData is long enough for
 					// FieldLength.
-					case CardProfileFieldType.StaticField:
+					case CardProfileFieldType.Static:
 						arBuffer = ReplaceBoolArrays(arBuffer,
 							BytesToBools(item.FieldData.ToArray(), GetBitsToSkip(item)), item.StartPos);
 						break;
@@ -230,7 +230,7 @@ namespace Solrovia.Unison.Model.Extensions
 					// The result has ceil(FieldLength / 8) bytes with the value right-aligned. For
 					// example, 30 bits gives 4 bytes.
 					return DecimalToBytes(strValue, pField.FieldLength);
-				case CardProfileFieldInputFormat.Bcd:
+				case CardProfileFieldInputFormat.BCD:
 					return BcdToBytes(strValue, pField.FieldLength);
 				case CardProfileFieldInputFormat.Hex:
 					return HexToBytes(strValue, pField.FieldLength);
@@ -390,7 +390,7 @@ namespace Solrovia.Unison.Model.Extensions
 					case CardProfileFieldType.VersionNumber:
 						pCard.VersionNumber = ExtractFieldData(pField, arData);
 						break;
-					case CardProfileFieldType.MiscellaneousNumber:
+					case CardProfileFieldType.Misc:
 						pCard.MiscNumber = ExtractFieldData(pField, arData);
 						break;
 				}
@@ -444,7 +444,7 @@ namespace Solrovia.Unison.Model.Extensions
 					// The decimal string is left-padded to the digit count of 2^FieldLength - 1.
 					// For 30 bits that is 10 digits.
 					return BoolsToDecimalString(arBytes);
-				case CardProfileFieldInputFormat.Bcd:
+				case CardProfileFieldInputFormat.BCD:
 					return BoolsToBcdString(arBytes);
 				case CardProfileFieldInputFormat.Hex:
 					return BoolsToHexString(arBytes);
@@ -461,7 +461,7 @@ namespace Solrovia.Unison.Model.Extensions
             {
                 case CardProfileFieldInputFormat.Decimal:
                     return BoolsToDecimalString(arBytes);
-                case CardProfileFieldInputFormat.Bcd:
+                case CardProfileFieldInputFormat.BCD:
                     return BoolsToBcdString(arBytes);
                 case CardProfileFieldInputFormat.Hex:
                     return BoolsToHexString(arBytes);
@@ -896,7 +896,7 @@ namespace Solrovia.Unison.Model.Extensions
 			foreach (var pField in
 			         self.CardProfileFields.Where(c => c.IsDeleted == false).OrderBy(c => c.StartPos))
 			{
-				if (pField.FieldType == (int) CardProfileFieldType.StaticField)
+				if (pField.FieldType == (int) CardProfileFieldType.Static)
 				{
 					if (pField.FieldData == null)
 					{
@@ -940,7 +940,7 @@ namespace Solrovia.Unison.Model.Extensions
 					case CardProfileFieldType.VersionNumber:
 						sbName.AppendFormat("{0}, ", self.VersionNumber);
 						break;
-					case CardProfileFieldType.MiscellaneousNumber:
+					case CardProfileFieldType.Misc:
 						sbName.AppendFormat("{0}, ", self.MiscNumber);
 						break;
 				}
@@ -965,7 +965,7 @@ namespace Solrovia.Unison.Model.Extensions
 			var strCardNumber = GetFieldValue(cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.CardNumber), cardNumber);
 			var strSystemNumber = GetFieldValue(cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.SystemNumber), systemNumber);
 			var strVersionNumber = GetFieldValue(cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.VersionNumber), versionNumber);
-			var strMiscNumber = GetFieldValue(cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.MiscellaneousNumber), miscNumber);
+			var strMiscNumber = GetFieldValue(cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.Misc), miscNumber);
 
 			var result = new Card
 			{
@@ -999,7 +999,7 @@ namespace Solrovia.Unison.Model.Extensions
 
 			if (miscNumber.HasValue && result.MiscNumber != strMiscNumber)
 			{
-				throw new OutOfRangeCardProfileFieldException(CardProfileFieldType.MiscellaneousNumber, miscNumber.Value, strMiscNumber);
+				throw new OutOfRangeCardProfileFieldException(CardProfileFieldType.Misc, miscNumber.Value, strMiscNumber);
 			}
 
 			return result;
@@ -1042,7 +1042,7 @@ namespace Solrovia.Unison.Model.Extensions
 					// Decimal values are padded to the digit count of the largest value that fits.
 					// For 16 bits that is 65535, so 5 digits.
 					return bcdFormatResult.PadLeft(maxDecimalValue.ToString().Length, '0');
-				case CardProfileFieldInputFormat.Bcd:
+				case CardProfileFieldInputFormat.BCD:
 				case CardProfileFieldInputFormat.Hex:
 					// Padding uses floor(length / 4) digits. A 30-bit field pads to 7 digits.
 					return bcdFormatResult.PadLeft(fieldLength / 4, '0');
@@ -1062,7 +1062,7 @@ namespace Solrovia.Unison.Model.Extensions
 				case CardProfileFieldInputFormat.Hex:
 					// "X2" gives at least two hex digits, so 5 becomes "05".
 					return number.Value.ToString("X2", CultureInfo.InvariantCulture);
-				case CardProfileFieldInputFormat.Bcd:
+				case CardProfileFieldInputFormat.BCD:
 					// For BCD, the decimal digits are used as the nibbles, which matches
 					// BcdToBytes.
 					return number.Value.ToString(CultureInfo.InvariantCulture);
@@ -1092,7 +1092,7 @@ namespace Solrovia.Unison.Model.Extensions
 					return ulong.Parse(fieldDetails);
 				case CardProfileFieldInputFormat.Hex:
 					return ulong.Parse(fieldDetails, NumberStyles.HexNumber);
-				case CardProfileFieldInputFormat.Bcd:
+				case CardProfileFieldInputFormat.BCD:
 					// A BCD string is read back as decimal digits, which is the inverse of
 					// ToByteString for BCD.
 					return ulong.Parse(fieldDetails);

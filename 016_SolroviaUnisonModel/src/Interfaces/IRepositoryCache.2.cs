@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Solrovia.Unison.Model.Entities;
-using Solrovia.Unison.Model.Versioning;
 
 namespace Solrovia.Unison.Model.Interfaces
 {

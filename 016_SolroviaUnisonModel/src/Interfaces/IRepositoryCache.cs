@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Dynamic;
 using Solrovia.Unison.Model.Entities;
-using Solrovia.Unison.Model.Versioning;
 using Solrovia.Unison.Shared;
 
 namespace Solrovia.Unison.Model.Interfaces

@@ -12,9 +12,8 @@ using Solrovia.Unison.Common.Schema.Decoration;
 using Solrovia.Unison.Common.Schema.ManualWriter;
 using Solrovia.Unison.Common.Schema.ProgrammaticWriter;
 using Solrovia.Unison.Schema.Properties;
-using ICommandSchemaWriter = Solrovia.Unison.Common.Schema.ManualWriter.ICommandSchemaWriter;
-using INodeTypeSchemaWriter = Solrovia.Unison.Common.Schema.ManualWriter.INodeTypeSchemaWriter;
-using IUserDataSelector = Solrovia.Unison.Common.Schema.ManualWriter.IUserDataSelector;
+using ICommandSchemaWriter = Solrovia.Unison.Common.Schema.ProgrammaticWriter.ICommandSchemaWriter;
+using INodeTypeSchemaWriter = Solrovia.Unison.Common.Schema.ProgrammaticWriter.INodeTypeSchemaWriter;
 
 namespace Solrovia.Unison.Common.Schema
 {
@@ -230,13 +229,13 @@ namespace Solrovia.Unison.Common.Schema
             string name;
             switch (decoration.Category)
             {
-                case NodeTypeCategory.Area:
+                case NodeTypeCategory.Zone:
                     name = Resources.Area;
                     break;
-                case NodeTypeCategory.Reader:
+                case NodeTypeCategory.CardReader:
                     name = Resources.CardReader;
                     break;
-                case NodeTypeCategory.Door:
+                case NodeTypeCategory.DoorEnvironment:
                     name = Resources.Door;
                     break;
                 default:
@@ -262,13 +261,13 @@ namespace Solrovia.Unison.Common.Schema
             {
                 switch (decoration.Category)
                 {
-                    case NodeTypeCategory.Area:
+                    case NodeTypeCategory.Zone:
                         icon = Resources.ImageArea;
                         break;
-                    case NodeTypeCategory.Reader:
+                    case NodeTypeCategory.CardReader:
                         icon = Resources.ImageReader;
                         break;
-                    case NodeTypeCategory.Door:
+                    case NodeTypeCategory.DoorEnvironment:
                         icon = Resources.ImageDoor;
                         break;
                     default:
@@ -519,7 +518,7 @@ namespace Solrovia.Unison.Common.Schema
             var links = _schema.StatusLinkRepository.Where(l => l.StatusPropertyInfo == internalErrorProperty).ToList();
             links.ForEach(l =>
             {
-                l.Alarm = GlobalAlarmType.Internal;
+                l.Alarm = GlobalAlarmType.SystemError;
             });
 
             // Com Error
@@ -528,7 +527,7 @@ namespace Solrovia.Unison.Common.Schema
                 var elements = _schema.StatusLinkRepository.Where(l => l.StatusPropertyInfo == error).ToList();
                 elements.ForEach(l =>
                 {
-                    l.Alarm = GlobalAlarmType.Communication;
+                    l.Alarm = GlobalAlarmType.ComError;
                 });
             }
         }

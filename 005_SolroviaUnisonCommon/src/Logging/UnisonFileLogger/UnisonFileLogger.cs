@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
-using Solrovia.Unison.Abstractions.Extensions;
 
 namespace Solrovia.Unison.Common.Logging.UnisonFileLogger
 {

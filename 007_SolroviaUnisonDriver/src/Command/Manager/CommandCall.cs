@@ -77,7 +77,7 @@ namespace Solrovia.Unison.Driver.Command.Manager
 
         public bool IsProcessing { get; private set; } = false;
 
-        public bool IsInActiveState => ResponseStatus == MethodResponseStatus.Submitted || ResponseStatus == MethodResponseStatus.InProcess;
+        public bool IsInActiveState => ResponseStatus == MethodResponseStatus.None || ResponseStatus == MethodResponseStatus.InProgress;
 
         private readonly object _processingRequestLock = new object();
 
@@ -131,7 +131,7 @@ namespace Solrovia.Unison.Driver.Command.Manager
         {
             // Only Submitted commands are offered; InProcess ones count as active but are not
             // handed out again.
-            if (ResponseStatus != MethodResponseStatus.Submitted) return false;
+            if (ResponseStatus != MethodResponseStatus.None) return false;
             if (NextActivationTimeAt > DateTime.UtcNow) return false;
             if (IsProcessing) return false;
             return true;

@@ -5,6 +5,7 @@ using Solrovia.Unison.Common;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Schema;
 using Solrovia.Unison.Data;
+using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Driver.Core.Behaviour;
 using Solrovia.Unison.Driver.Core.TableTracker;
 using Solrovia.Unison.Driver.Core.TaskManager;
@@ -143,7 +144,7 @@ namespace Solrovia.Unison.Driver.Command.Manager
             string progress = string.IsNullOrWhiteSpace(message) ? $"{percentage}%" : $"{percentage}% {message}";
             using (var db = _contextFactory.NewContext())
             {
-                db.RespondToMethodCall(methodPk, (int)MethodResponseStatus.Progress, progress);
+                db.RespondToMethodCall(methodPk, (int)MethodResponseStatus.InProgress, progress);
             }
         }
         public void ConfirmResponse(int methodPk, CommandResultStatus result, string message = null)

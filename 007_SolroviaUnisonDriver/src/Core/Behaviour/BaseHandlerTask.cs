@@ -3,7 +3,6 @@ using System.Threading;
 using Autofac;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Tasks;
-using Solrovia.Unison.Driver.Common;
 using Solrovia.Unison.Driver.Core.Version;
 
 namespace Solrovia.Unison.Driver.Core.Behaviour

@@ -20,7 +20,6 @@ using System.IO;
 using Solrovia.Unison.Common.Logger.UnisonLogger;
 using Solrovia.Unison.Driver.Node.Generate;
 using Solrovia.Unison.Driver.IdResolvers;
-using Solrovia.Unison.Common.DriverSettings;
 using Solrovia.Unison.Common.Macros;
 using Solrovia.Unison.Common.Tasks;
 using Solrovia.Unison.Data.Repositories;

@@ -7,6 +7,7 @@ using Solrovia.Unison.Common.Macros;
 using Solrovia.Unison.Common.Tasks;
 using Solrovia.Unison.Data.Repositories;
 using Solrovia.Unison.Driver.Node.Generate;
+using Solrovia.Unison.Driver.Core.Behaviour;
 using Solrovia.Unison.Driver.Core.TableTracker;
 using Solrovia.Unison.Driver.Core.TaskManager;
 using Solrovia.Unison.Driver.Core.Version;

@@ -1,19 +1,15 @@
 using System;
 using Autofac;
 using Autofac.Core;
-using Solrovia.Unison.Abstractions.Resources;
 using Solrovia.Unison.Common;
-using Solrovia.Unison.Common.Domain;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Reserved;
 using Solrovia.Unison.Common.Schema;
-using Solrovia.Unison.Data.EntityFramework.Lookup;
 using Solrovia.Unison.Driver.CommunicationLog;
 using Solrovia.Unison.Driver.Command;
 using Solrovia.Unison.Driver.Command.Manager;
 using Solrovia.Unison.Driver.Command.Modifier;
 using Solrovia.Unison.Driver.Core.Behaviour;
-using Solrovia.Unison.Driver.Core.DataProvider;
 using Solrovia.Unison.Driver.Core.TableTracker;
 using Solrovia.Unison.Driver.Core.TaskManager;
 using Solrovia.Unison.Driver.Loading;
@@ -24,7 +20,6 @@ using Solrovia.Unison.Driver.Node.Manager;
 using Solrovia.Unison.Driver.Node.Modifier;
 using Solrovia.Unison.Driver.Status;
 using Solrovia.Unison.Driver.Status.Engine;
-using Solrovia.Unison.Model.Driver;
 using Solrovia.Unison.Model.Interfaces;
 
 namespace Solrovia.Unison.Driver.Core.Drivers

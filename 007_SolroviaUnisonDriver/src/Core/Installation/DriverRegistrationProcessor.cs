@@ -99,7 +99,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
 
             foreach (var schedule in schedules)
             {
-                _registrationService.RegisterNodeType(schedule.ScheduleTypeId, schedule.Name, NodeTypeFlags.Editable | NodeTypeFlags.Schedule, "ppage", _icons.GetIconId(schedule.Icon), NodeTypeCategory.Programme);
+                _registrationService.RegisterNodeType(schedule.ScheduleTypeId, schedule.Name, NodeTypeFlags.Editable | NodeTypeFlags.Schedule, "ppage", _icons.GetIconId(schedule.Icon), NodeTypeCategory.ProgramTimeTable, null);
 
                 // Prefers the level marked default, otherwise the first level. A schedule with no
                 // levels gets no DefaultLevel parameter at all.

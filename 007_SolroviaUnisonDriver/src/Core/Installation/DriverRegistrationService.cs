@@ -13,6 +13,8 @@ using Solrovia.Unison.Model.Interfaces;
 
 namespace Solrovia.Unison.Driver.Core.Installation
 {
+    using Icon = Solrovia.Unison.Model.Entities.Icon;
+    using Version = System.Version;
     internal class DriverRegistrationService : IDriverRegistrationService
     {
         private IUnisonDataContext _dataContext;
@@ -121,7 +123,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
 
             driverType.Name = _schema.Name;
             driverType.ExePath = Assembly.GetEntryAssembly().Location;
-            driverType.TypeClass = (int)DeviceTypeClass.Device;
+            driverType.TypeClass = (int)DeviceTypeClass.Normal;
 
             return driverType;
         }
@@ -206,7 +208,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
         {
             // Clear down orphaned terms.
             //   These are deleted because their event type is no longer registered with the node type.
-            var undefinedEventId = ReservedDriver.DriverSchema.StatusRepository.GetStatusDecoration(s => s.Undefined).EventId;
+            var undefinedEventId = ReservedDriver.DriverSchema.StatusRepository.GetStatusDecoration<GlobalNodeStatuses>(s => s.Undefined).EventId;
             var globalUndefinedStatusId = GlobalStatus(undefinedEventId).Pk;
 
             // Terms are loaded into memory, and the node-type/event test below runs against the
@@ -233,7 +235,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
                                select ntm;
 
             var proflieAccessData = from pa in _dataContext.ProfileAccesses
-                                    where pa.ViewID == ProfileAccess.NodeMethodViewId && pa.IsDeleted == false
+                                    where pa.ViewID == Abstractions.Client.GlobalID.NodeMethod && pa.IsDeleted == false
                                     select pa;
 
             // A profile access row is matched to a node type method when its DetailID equals that
@@ -322,7 +324,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
             nodeTypeParam.Name = paramName;
             // An explicit dataType wins. Otherwise a placeholder parameter is stored as Object and
             // any other parameter as String.
-            nodeTypeParam.DataType = dataType.HasValue? (int)dataType.GetValueOrDefault() : (isPlaceholder ? (int)ParamDescType.Object : (int)ParamDescType.String);
+            nodeTypeParam.DataType = (ParamDescType)(dataType.HasValue? (int)dataType.GetValueOrDefault() : (isPlaceholder ? (int)ParamDescType.Placeholder : (int)ParamDescType.String));
             nodeTypeParam.DefaultValue = serialisedDefaultValue;
         }
 

@@ -13,7 +13,7 @@ namespace Solrovia.Unison.Driver.Core.Licensing
         /// <summary>
         /// Base64 of the SHA-1 digest, compared against the stored resource checksum.
         /// </summary>
-        public static string GetHash(byte[] arData)
+        public static string GetHash(this byte[] arData)
         {
             using (HashAlgorithm hasher = new SHA1Managed())
             {

@@ -11,6 +11,7 @@ using Solrovia.Unison.Model.Interfaces;
 
 namespace Solrovia.Unison.Driver.Core.Licensing
 {
+	using Version = System.Version;
 	/// <summary>
 	///     Unison Licensing related functionalities.
 	/// </summary>
@@ -22,12 +23,12 @@ namespace Solrovia.Unison.Driver.Core.Licensing
 		/// The licence is read from the reserved device's type; with no reserved device the type is
 		/// null and the lookup may fall back to a trial licence.
 		/// </summary>
-		public static License GetCurrentLicense(IUnisonDataContext dbContext)
+		public static License GetCurrentLicense(this IUnisonDataContext dbContext)
 		{
 			return GetLicenseResourceForDriver(dbContext, dbContext.Devices.GetReservedDevice(dbContext)?.DeviceType);
 		}
 
-		public static void ValidateLicenseLimitsAndComputerSign(IUnisonDataContext dbContext, Guid deviceTypeId)
+		public static void ValidateLicenseLimitsAndComputerSign(this IUnisonDataContext dbContext, Guid deviceTypeId)
 		{
 			var license = GetCurrentLicense(dbContext);
 			if (!license.IsComputerLicensed())
@@ -38,7 +39,7 @@ namespace Solrovia.Unison.Driver.Core.Licensing
 			ValidateLicenseLimits(dbContext, deviceTypeId);
 		}
 
-		public static void ValidateDeveloperLicense(IUnisonDataContext dbContext, License license)
+		public static void ValidateDeveloperLicense(this IUnisonDataContext dbContext, License license)
 		{
 			// Only developer licences are checked here; any other type returns without validation.
 			if (license.Type != LicenseType.Developer) return;
@@ -75,7 +76,7 @@ namespace Solrovia.Unison.Driver.Core.Licensing
 			}
 		}
 
-		public static bool IsAnyNodeOffensive(IUnisonDataContext dbContext, Guid driverId,
+		public static bool IsAnyNodeOffensive(this IUnisonDataContext dbContext, Guid driverId,
 			NodeTypeGroup nodeTypeGroup)
 		{
 			// The node-type filter runs in memory after ToList because it tests against the
@@ -102,7 +103,7 @@ namespace Solrovia.Unison.Driver.Core.Licensing
 			return false;
 		}
 
-		public static List<Guid> GetOffendingDrivers(IUnisonDataContext dbContext, NodeTypeGroup exceptionNodeTypeGroup)
+		public static List<Guid> GetOffendingDrivers(this IUnisonDataContext dbContext, NodeTypeGroup exceptionNodeTypeGroup)
 		{
 			var offendingDriversGuids = new List<Guid>();
 			var devicesList = dbContext.Devices.Include(d => d.DeviceType).Where(d => !d.IsDeleted).ToList();
@@ -217,7 +218,7 @@ namespace Solrovia.Unison.Driver.Core.Licensing
 			if (driverId == DeviceTypeIds.ReservedDeviceTypeId) //this is the whole system
 			{
 				var driversList = dbContext.DeviceTypes
-					.Where(dt => !dt.IsDeleted && dt.TypeClass == DeviceTypeClass.Driver &&
+					.Where(dt => !dt.IsDeleted && dt.TypeClass == (int)DeviceTypeClass.Normal &&
 					             dt.Devices.Any(d => !d.IsDeleted && d.Enabled));
 				foreach (var driver in driversList.Select(dt => new { dt.DeviceTypeID, dt.Name }))
 				{

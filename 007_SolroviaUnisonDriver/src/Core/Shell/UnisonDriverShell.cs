@@ -3,6 +3,7 @@ using System.Reflection;
 using Autofac;
 using Autofac.Builder;
 using Microsoft.Extensions.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 using Solrovia.Unison.Common;
 using Solrovia.Unison.Common.Dependency;
 using Solrovia.Unison.Common.Logger;

@@ -10,6 +10,7 @@ using Solrovia.Unison.Model.TableTracker;
 
 namespace Solrovia.Unison.Driver.Core.Supervisors
 {
+    using TaskManager = Solrovia.Unison.Common.Tasks.TaskManager;
 
     internal class Supervisor
     {

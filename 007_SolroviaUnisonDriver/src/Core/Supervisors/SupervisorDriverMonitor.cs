@@ -12,6 +12,8 @@ using System.Threading;
 
 namespace Solrovia.Unison.Driver.Core.Supervisors
 {
+    using Node = Solrovia.Unison.Model.Entities.Node;
+    using TaskManager = Solrovia.Unison.Common.Tasks.TaskManager;
     /// <summary>
     /// This class examines the changes in the history table, 
     /// then creates or kills DriverMonitorTasks as needed.

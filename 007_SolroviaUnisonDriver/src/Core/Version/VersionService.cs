@@ -12,6 +12,7 @@ using Solrovia.Unison.Model.Interfaces;
 
 namespace Solrovia.Unison.Driver.Core.Version
 {
+  using Node = Solrovia.Unison.Model.Entities.Node;
   /// <summary>
   /// Keeps one in-memory IVersion per (node key, name) pair and stores each subscriber's progress
   /// in the Subscriber, Subscriber_State and Subscriber_DbState tables. The manager task runner

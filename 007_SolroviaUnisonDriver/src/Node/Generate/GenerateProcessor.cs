@@ -1294,7 +1294,7 @@ namespace Solrovia.Unison.Driver.Node.Generate
                                     OwnerNodeFk = generationDetail.ProcessedNode.Pk,
                                     TargetNodeFk = schedulePk.Value,
                                     LocalType = sourceParamId.Value,
-                                    GlobalType = (int)RelationGlobalType.Any,
+                                    GlobalType = (int)RelationGlobalType.None,
                                     Settings = schedulePk.Value.ToString(CultureInfo.InvariantCulture),
                                 };
 
@@ -1367,7 +1367,7 @@ namespace Solrovia.Unison.Driver.Node.Generate
                     // Macro relations use param id 0 and the detail's own Pk rather than
                     // ProcessedNode.Pk. A macro relation target may be either an incoming detail
                     // or any node already in the database.
-                    var key = CreateOrUpdateRelation(ctx, detail.Pk, relationTargetNodePk, RelationGlobalType.Any, 0,
+                    var key = CreateOrUpdateRelation(ctx, detail.Pk, relationTargetNodePk, RelationGlobalType.None, 0,
                         relationTargetNodePk.ToString(CultureInfo.InvariantCulture));
 
                     if (key != null)

@@ -5,7 +5,6 @@ using Solrovia.Unison.Common;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Macros;
 using Solrovia.Unison.Common.Schema;
-using Solrovia.Unison.Common.Threading;
 using Solrovia.Unison.Driver.Command;
 using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Driver.Core.Version;

@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq.Expressions;
-using Solrovia.Unison.Model.EntityCollections;
 
 namespace Solrovia.Unison.Driver.Node.Modifier
 {

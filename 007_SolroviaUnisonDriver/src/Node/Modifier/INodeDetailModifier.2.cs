@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Linq.Expressions;
 using Solrovia.Unison.Data.Context;
 using Solrovia.Unison.Model.Entities;
-using Solrovia.Unison.Model.EntityCollections;
 
 namespace Solrovia.Unison.Driver.Node.Modifier
 {

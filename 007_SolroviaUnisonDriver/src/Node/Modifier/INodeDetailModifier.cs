@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using Solrovia.Unison.Data.Context;
 using Solrovia.Unison.Driver.Node.Modifier;
 using Solrovia.Unison.Model.Entities;
-using Solrovia.Unison.Model.EntityCollections;
 
 namespace Solrovia.Unison.Driver.Node.Modifier
 {

@@ -6,9 +6,6 @@ using System.Linq.Expressions;
 using Autofac;
 using Solrovia.Unison.Data.Context;
 using Solrovia.Unison.Model.Entities;
-using Solrovia.Unison.Model.EntityCollections;
-using Solrovia.Unison.Model.Helpers;
-using Solrovia.Unison.Model.SchemaHelpers.CodeGeneration;
 
 namespace Solrovia.Unison.Driver.Node.Modifier
 {

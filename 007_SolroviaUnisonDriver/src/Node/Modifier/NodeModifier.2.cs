@@ -3,10 +3,8 @@ namespace Solrovia.Unison.Driver.Node.Modifier
     using System;
     using System.Linq.Expressions;
     using System.Reflection;
-    using Solrovia.Unison.Common.Extension;
     using Solrovia.Unison.Driver.IdResolvers;
     using Solrovia.Unison.Driver.Loading;
-    using Solrovia.Unison.Driver.Views;
     using Solrovia.Unison.Model.Interfaces;
 
     /// <summary>

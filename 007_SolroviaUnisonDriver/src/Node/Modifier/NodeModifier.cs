@@ -11,15 +11,11 @@ using Solrovia.Unison.Common;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Schema;
 using Solrovia.Unison.Driver.Core;
-using Solrovia.Unison.Driver.Infrastructure.Extensions;
 using Solrovia.Unison.Driver.IdResolvers;
 using Solrovia.Unison.Driver.Loading;
-using Solrovia.Unison.Driver.Node.Core;
-using Solrovia.Unison.Driver.Resources;
 using Solrovia.Unison.Driver.Status.Engine;
 using Solrovia.Unison.Model;
 using Solrovia.Unison.Model.Entities;
-using Solrovia.Unison.Model.Extension;
 using Solrovia.Unison.Model.Interfaces;
 
 namespace Solrovia.Unison.Driver.Node.Modifier

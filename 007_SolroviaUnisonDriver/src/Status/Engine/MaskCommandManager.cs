@@ -8,7 +8,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using Autofac;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Abstractions.Status;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Schema;
 using Solrovia.Unison.Common.Tasks;
@@ -224,12 +223,12 @@ namespace Solrovia.Unison.Driver.Status.Engine
                     // ConfirmResponse marks it Succeed, and a later change to the row will not
                     // answer it again.
                     case GetMaskStatusCommand _:
-                        if (!command.IsDeleted && command.CommandStatus == MethodResponseStatus.Sent)
+                        if (!command.IsDeleted && command.CommandStatus == MethodResponseStatus.None)
                         {
                             var statusText = SerializeObject(typeof(BlockStatusResponse), _maskCommandProcessor.GetBlockStatusResponse(command.NodePK));
                             using (var transaction = UnisonDataTransaction.ReadUncommitedFor(_contextFactory.NewContext()))
                             {
-                                CommandManager.ConfirmResponse(transaction.Context, command.MethodCallPk, MethodResponseStatus.Succeed, statusText);
+                                CommandManager.ConfirmResponse(transaction.Context, command.MethodCallPk, MethodResponseStatus.Handled, statusText);
                                 transaction.Commit();
                             }
                         }
@@ -258,7 +257,7 @@ namespace Solrovia.Unison.Driver.Status.Engine
                         if (!command.IsSystem || !command.Masked || (command.MaskedStatusDefinitions.Length != 0))
                             disarmRecord = _maskCommandProcessor.ProcessCommand(command);
 
-                        if (command.CommandStatus == MethodResponseStatus.Sent || command.CommandStatus == MethodResponseStatus.InProgress)
+                        if (command.CommandStatus == MethodResponseStatus.None || command.CommandStatus == MethodResponseStatus.InProgress)
                         {
                             if (!command.IsDeleted)
                             {
@@ -266,7 +265,7 @@ namespace Solrovia.Unison.Driver.Status.Engine
                                 {
                                     // Masked commands are left Active rather than Succeed, because
                                     // they stay in effect until lifted.
-                                    CommandManager.ConfirmResponse(trans.Context, command.MethodCallPk, command.Masked ? MethodResponseStatus.Active : MethodResponseStatus.Succeed, "");
+                                    CommandManager.ConfirmResponse(trans.Context, command.MethodCallPk, command.Masked ? MethodResponseStatus.Active : MethodResponseStatus.Handled, "");
                                     trans.Commit();
                                 }
                             }

@@ -8,7 +8,6 @@ using Solrovia.Unison.Common.Decorations;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Reserved;
 using Solrovia.Unison.Common.Schema.Decoration;
-using Solrovia.Unison.Common.Schema.Repository;
 using Solrovia.Unison.Common.Schema;
 using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Model.Entities;

@@ -706,17 +706,17 @@ namespace Solrovia.Unison.Driver.Status.Engine
 
             int? modePriority = null;
 
-            // modePriority stays null unless the decoration's visibility covers the new value. All
-            // covers every value, DefaultOnly covers only the default, and NonDefaultOnly covers
+            // modePriority stays null unless the decoration's visibility covers the new value. Always
+            // covers every value, WhenDefault covers only the default, and WhenNotDefault covers
             // only other values.
-            if (statusDefinition.Decoration.Visibility != NodeStatusVisibility.None)
+            if (statusDefinition.Decoration.Visibility != NodeStatusVisibility.Never)
             {
                 var defaultValue = statusDefinition.Decoration.GetDefaultValue();
                 var isDefault = defaultValue == value;
 
-                if (statusDefinition.Decoration.Visibility == NodeStatusVisibility.All ||
-                    (isDefault && statusDefinition.Decoration.Visibility == NodeStatusVisibility.DefaultOnly) ||
-                    (!isDefault && statusDefinition.Decoration.Visibility == NodeStatusVisibility.NonDefaultOnly))
+                if (statusDefinition.Decoration.Visibility == NodeStatusVisibility.Always ||
+                    (isDefault && statusDefinition.Decoration.Visibility == NodeStatusVisibility.WhenDefault) ||
+                    (!isDefault && statusDefinition.Decoration.Visibility == NodeStatusVisibility.WhenNotDefault))
                 {
                     modePriority = statusDefinition.Decoration.VisibilityPriority;
                 }

@@ -1,8 +1,5 @@
 using Solrovia.Unison.Common.Tasks;
-using Solrovia.Unison.Driver.Log;
 using Solrovia.Unison.Driver.Node;
-using Solrovia.Unison.Driver.Schema;
-using Solrovia.Unison.Driver.Status.Logic;
 using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Model.Interfaces;
 using System;

@@ -135,15 +135,15 @@ namespace Solrovia.Unison.Driver.Alarms.Manager
                 // reported only as Delete.
                 if (alarm.IsDeleted)
                 {
-                    type = ChangeType.Delete;
+                    type = ChangeType.Deleted;
                 }
                 else if (alarm.CreateVersion > fromVersion)
                 {
-                    type = ChangeType.Create;
+                    type = ChangeType.Added;
                 }
                 else
                 {
-                    type = ChangeType.Update;
+                    type = ChangeType.Updated;
                 }
 
                 changes.Add(new AlarmChange() { ChangeType = type, ChangeData = BuildInfo(alarm) });

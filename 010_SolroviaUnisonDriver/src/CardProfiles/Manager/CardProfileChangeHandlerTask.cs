@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using ChangeType = Solrovia.Unison.Driver.Core.ChangeType;
+using ChangeType = Solrovia.Unison.Driver.ChangeType;
 
 namespace Solrovia.Unison.Driver.CardProfiles.Manager
 {
@@ -107,15 +107,15 @@ namespace Solrovia.Unison.Driver.CardProfiles.Manager
                 // window is reported as a delete.
                 if (p.IsDeleted)
                 {
-                    changeType = ChangeType.Delete;
+                    changeType = ChangeType.Deleted;
                 }
                 else if (p.CreateVersion > fromVersion)
                 {
-                    changeType = ChangeType.Create;
+                    changeType = ChangeType.Added;
                 }
                 else
                 {
-                    changeType = ChangeType.Update;
+                    changeType = ChangeType.Updated;
                 }
 
                 list.Add(new Core.Change<CardProfileInfo>

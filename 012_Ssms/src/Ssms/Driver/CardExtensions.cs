@@ -2,8 +2,8 @@ using QUARIRIA.XMLSchemaLibrary;
 using Solrovia;
 using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Model.Entities;
-using FriendlyCardStatus = Solrovia.Unison.Abstractions.Enums.CardState;
-using UnisonCardStatus = Solrovia.Unison.Driver.AccessControl.Enums.CardState;
+using FriendlyCardStatus = Solrovia.Unison.Abstractions.Enums.CardStatus;
+using UnisonCardStatus = Solrovia.Unison.Abstractions.Enums.CardStatus;
 using Solrovia.Unison.Model.Extensions;
 using SSMS.Schema.Properties;
 using System.Collections.Generic;
@@ -38,7 +38,7 @@ namespace SSMS.Driver
                 // cardDetails.CardNumber".
                 var cardNumber = realCardNumber > 0 ? realCardNumber : (uint)cardDetails.CardNumber;
                 var customerCode = (uint)cardDetails.CustomerCode;
-                return targetProfile.CreateCard(cardNumber, customerCode, systemNumber: null);
+                return targetProfile.CreateCard(cardNumber, systemNumber: null, versionNumber: null, miscNumber: null);
             }
             catch (Solrovia.Unison.Model.Extensions.CardExtensions.OutOfRangeCardProfileFieldException exception)
             {

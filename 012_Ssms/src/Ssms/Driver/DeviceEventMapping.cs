@@ -1,5 +1,4 @@
 using QUARIRIA.XMLSchemaLibrary;
-using Solrovia.Unison.Schema.Nodes;
 using SSMS.Schema.Nodes;
 using System.Collections.Generic;
 using System.Linq;

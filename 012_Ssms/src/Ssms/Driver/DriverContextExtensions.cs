@@ -1,7 +1,6 @@
 using Solrovia.Unison.Driver;
 using Solrovia.Unison.Driver.AccessControl;
 using Solrovia.Unison.Driver.Node;
-using Solrovia.Unison.Schema.Nodes;
 using SSMS.Driver.Processes;
 using SSMS.Driver.Protocol;
 using SSMS.Schema.Nodes;
@@ -157,26 +156,26 @@ namespace SSMS.Driver
 
                     // Deleted fields are ignored; a profile without a live field of that type
                     // stores null.
-                    ctx["CardNumberFormat"] = cardProfile.CardProfileFields.FirstOrDefault(f => f.FieldType == Solrovia.Unison.Abstractions.Enums.CardProfileFieldType.CardNumber && !f.IsDeleted);
-                    ctx["SystemNumberFormat"] = cardProfile.CardProfileFields.FirstOrDefault(f => f.FieldType == Solrovia.Unison.Abstractions.Enums.CardProfileFieldType.SystemNumber && !f.IsDeleted);
+                    ctx["CardNumberFormat"] = cardProfile.CardProfileFields.FirstOrDefault(f => f.FieldType == (int)Solrovia.Unison.Abstractions.Enums.CardProfileFieldType.CardNumber && !f.IsDeleted);
+                    ctx["SystemNumberFormat"] = cardProfile.CardProfileFields.FirstOrDefault(f => f.FieldType == (int)Solrovia.Unison.Abstractions.Enums.CardProfileFieldType.SystemNumber && !f.IsDeleted);
                 }
                 return true;
             }
         }
 
-        public static Solrovia.Unison.Driver.AccessControl.Model.CardProfileField CurrentSystemNumberFormat(this IDriverContext ctx)
+        public static Solrovia.Unison.Model.Entities.CardProfileField CurrentSystemNumberFormat(this IDriverContext ctx)
         {
             lock (_profileLock)
             {
-                return (Solrovia.Unison.Driver.AccessControl.Model.CardProfileField)ctx["SystemNumberFormat"];
+                return (Solrovia.Unison.Model.Entities.CardProfileField)ctx["SystemNumberFormat"];
             }
         }
 
-        public static Solrovia.Unison.Driver.AccessControl.Model.CardProfileField CurrentCardNumberFormat(this IDriverContext ctx)
+        public static Solrovia.Unison.Model.Entities.CardProfileField CurrentCardNumberFormat(this IDriverContext ctx)
         {
             lock (_profileLock)
             {
-                return (Solrovia.Unison.Driver.AccessControl.Model.CardProfileField)ctx["CardNumberFormat"];
+                return (Solrovia.Unison.Model.Entities.CardProfileField)ctx["CardNumberFormat"];
             }
         }
 

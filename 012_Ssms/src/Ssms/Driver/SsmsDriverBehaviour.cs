@@ -254,8 +254,8 @@ namespace SSMS.Driver {
 			// Name takes its value from AccessGroupDescription. AutoMapper fills the other
 			// AccessGroup members by matching names, so renaming a member on either type quietly
 			// changes what is copied.
-			Mapper.CreateMap<SsmsAccessCode, AccessGroup>()
-				 .ForMember(dest => dest.Name, source => source.MapFrom(ssmsAGroup => ssmsAGroup.AccessGroupDescription));
+			Mapper.Initialize(cfg => cfg.CreateMap<SsmsAccessCode, AccessGroup>()
+				 .ForMember(dest => dest.Name, source => source.MapFrom(ssmsAGroup => ssmsAGroup.AccessGroupDescription)));
 		}
 
 	}

@@ -27,7 +27,7 @@ namespace Solrovia.Unison.Model.Extensions.BigInt
             var cardField = cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.CardNumber);
             var systemField = cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.SystemNumber);
             var versionField = cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.VersionNumber);
-            var miscField = cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.MiscNumber);
+            var miscField = cardProfile.CardProfileFields.FirstOrDefault(f => !f.IsDeleted && f.FieldType == (int)CardProfileFieldType.Misc);
 
             var cardNumberString = cardField.GetFieldValue(cardNumber);
             var systemNumberString = systemField.GetFieldValue(systemNumber);
@@ -66,7 +66,7 @@ namespace Solrovia.Unison.Model.Extensions.BigInt
 
             if (miscNumber != null && card.MiscNumber != miscNumberString)
             {
-                throw new OutOfRangeCardProfileFieldException(CardProfileFieldType.MiscNumber, 0, miscNumberString);
+                throw new OutOfRangeCardProfileFieldException(CardProfileFieldType.Misc, 0, miscNumberString);
             }
 
             return card;

@@ -36,8 +36,8 @@ namespace Solrovia.Unison.Common.Logger.UnisonLogger
         public LogLevel MinimumLogLevel
         {
             // Reports None, meaning nothing is logged, when no configuration is available.
-            get => logger is IUnisonLogger unisonLogger && unisonLogger.TryGetConfiguration(out var config) ? config.LogLevel : LogLevel.None;
-            set => (logger as IUnisonLogger)?.Configure(c => c.LogLevel = value);
+            get => logger is IUnisonLogger unisonLogger && unisonLogger.TryGetConfiguration(out var config) ? (LogLevel)config.LogLevel : LogLevel.None;
+            set => (logger as IUnisonLogger)?.Configure(c => c.LogLevel = (Microsoft.Extensions.Logging.LogLevel)value);
         }
         
         public ILogChannel GetChannel()

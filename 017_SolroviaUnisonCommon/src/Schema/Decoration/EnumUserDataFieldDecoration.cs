@@ -18,7 +18,7 @@ namespace Solrovia.Unison.Common.Schema.Decoration
             set;
         }
 
-        public virtual UserDataFieldType FieldType { get; set; } = UserDataFieldType.ENUM;
+        public virtual UserDataFieldType FieldType { get; set; } = UserDataFieldType.List;
 
         /// <summary>
         /// The default ".*" mask matches any text.
@@ -64,7 +64,7 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         {
             // A [Flags] enum is reported as STRING_FLAGS, any other enum as ENUM; the setter
             // inherited from the base does not change this.
-            _fieldType = typeof(TEnum).GetCustomAttributes<FlagsAttribute>().Any() ? UserDataFieldType.STRING_FLAGS : UserDataFieldType.ENUM;
+            _fieldType = typeof(TEnum).GetCustomAttributes<FlagsAttribute>().Any() ? UserDataFieldType.MultiSelectList : UserDataFieldType.List;
 
             _values = new List<EnumItem>();
             foreach (var value in Enum.GetValues(typeof(TEnum)))

@@ -39,7 +39,7 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         /// Reports Int, so code that checks only FieldType cannot tell it apart from
         /// IntUserDataFieldDecoration.
         /// </summary>
-        public UserDataFieldType FieldType => UserDataFieldType.Int;
+        public UserDataFieldType FieldType => UserDataFieldType.Integer;
 
         public ForceUpdateSettings ForceUpdateSettings { get; set; }
     }

@@ -38,7 +38,7 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         /// <summary>
         /// The type is fixed to Int and uniqueness is always false.
         /// </summary>
-        public UserDataFieldType FieldType => UserDataFieldType.Int;
+        public UserDataFieldType FieldType => UserDataFieldType.Integer;
 
         public ForceUpdateSettings ForceUpdateSettings { get; set; }
     }

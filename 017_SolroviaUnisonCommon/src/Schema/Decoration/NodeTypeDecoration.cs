@@ -28,7 +28,7 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         {
             get
             {
-                return _isRoot || Flags.HasFlag(NodeTypeFlags.RootDevice);
+                return _isRoot || Flags.HasFlag(NodeTypeFlags.Root);
             }
 
             set { _isRoot = value; }
@@ -41,7 +41,7 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         {
             get
             {
-                return _isFolder || Flags.HasFlag(NodeTypeFlags.FolderManual);
+                return _isFolder || Flags.HasFlag(NodeTypeFlags.Folder);
             }
             set { _isFolder = value; }
         }

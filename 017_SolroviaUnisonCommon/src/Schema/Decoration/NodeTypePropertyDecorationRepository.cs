@@ -31,7 +31,7 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         /// Removes any schedule or card profile relation first, so the property ends with only a
         /// node relation.
         /// </summary>
-        public void SetNodeRelationFor(Type targetType, PropertyInfo targetPropertyInfo, int parentLevel, RelationGlobalType relationType)
+        public void SetNodeRelationFor(Type targetType, PropertyInfo targetPropertyInfo, int parentLevel, RelationGlobalType relationType = RelationGlobalType.None)
         {
             Remove<ScheduleRelationDecoration>();
             Remove<CardProfileRelationDecoration>();

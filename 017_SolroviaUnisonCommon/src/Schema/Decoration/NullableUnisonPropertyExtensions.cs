@@ -31,13 +31,13 @@ namespace Solrovia.Unison.Common.Schema.Decoration
             return properyType == Nullable.GetUnderlyingType(candidateNullableType);
         }
 
-        public static PropertySerializer WrapWithNullableSerialiser(PropertySerializer baseSerializer)
+        public static PropertySerializer WrapWithNullableSerialiser(this PropertySerializer baseSerializer)
         {
             // Null becomes an empty string and never reaches the base serializer.
             return (obj) => obj == null ? string.Empty : baseSerializer(obj);
         }
 
-        public static PropertyDeserializer WraperWithNullableDeserializer(PropertyDeserializer baseDeserializer)
+        public static PropertyDeserializer WraperWithNullableDeserializer(this PropertyDeserializer baseDeserializer)
         {
             // Empty or whitespace text becomes null, so the base deserializer never sees blank
             // input.

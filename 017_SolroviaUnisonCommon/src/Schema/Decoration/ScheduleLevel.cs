@@ -1,4 +1,3 @@
-using Solrovia.Unison.Common.Configuration;
 using System.Drawing;
 
 namespace Solrovia.Unison.Common.Schema.Decoration

@@ -4,7 +4,6 @@ using System.Linq;
 using Solrovia.Unison.Abstractions.Enums;
 using System.Linq.Expressions;
 using Solrovia.Unison.Common.Decorations;
-using Solrovia.Unison.Common.Schema.Builders;
 using System.Reflection;
 
 namespace Solrovia.Unison.Common.Schema.Decoration

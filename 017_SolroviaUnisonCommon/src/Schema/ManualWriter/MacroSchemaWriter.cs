@@ -42,13 +42,13 @@ namespace Solrovia.Unison.Common.Schema.ManualWriter
 		/// </summary>
 		public IMacroNodeTypeConditionStatusFieldSchemaWriter<TStatusBag> Field(Expression<Func<TStatusBag, bool>> statusProperty)
 		{
-			_deco.AddStatus(PropertyHelper.FindProperty(statusProperty), ComparisonType.Equal);
+			_deco.AddStatus(PropertyHelper.FindProperty(statusProperty), ComparisonType.EqualTo);
 			return this;
 		}
 
 		public IMacroNodeTypeConditionStatusFieldSchemaWriter<TStatusBag> Field(Expression<Func<TStatusBag, bool>> statusProperty, string name, System.Drawing.Bitmap icon = null)
 		{
-			_deco.AddManualStatus(PropertyHelper.FindProperty(statusProperty), name, ComparisonType.Equal, icon);
+			_deco.AddManualStatus(PropertyHelper.FindProperty(statusProperty), name, ComparisonType.EqualTo, icon);
 			return this;
 		}
 
@@ -220,7 +220,7 @@ namespace Solrovia.Unison.Common.Schema.ManualWriter
 	/// Action writer for one node type. The navigation members forward to the parent, while
 	/// Commands returns this so Add works on this node type's action decoration.
 	/// </summary>
-	class MacroNodeTypeActionSchemaWriter : IMacroNodeTypeActionSchemaWriter
+	class MacroNodeTypeActionSchemaWriter : IMacroNodeTypeActionSchemaWriter, IMacroActionCommandSchemaWriter
 	{
 		private readonly IMacroActionSchemaWriter _parent;
 		private readonly IMacroActionDecoration _deco;
@@ -302,7 +302,7 @@ namespace Solrovia.Unison.Common.Schema.ManualWriter
 	/// Root macro writer. Details, ManualTypes, Conditions and Actions all return this instance, so
 	/// every section writes into the same macro decoration.
 	/// </summary>
-	class MacroSchemaWriter : IMacroSchemaWriter
+	class MacroSchemaWriter : IMacroSchemaWriter, IMacroDetailSchemaWriter, IMacroManualTypeSchemaWriter, IMacroConditionSchemaWriter, IMacroActionSchemaWriter
 	{
 		private readonly IDriverSchemaProgrammaticWriter _writer;
 		private readonly TypeDecoration<Schema.Decoration.MacroDecoration> _deco;

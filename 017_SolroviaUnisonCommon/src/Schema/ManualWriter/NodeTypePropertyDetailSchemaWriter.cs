@@ -95,7 +95,7 @@ namespace Solrovia.Unison.Common.Schema.ManualWriter
         /// </summary>
         public INodeTypePropertyDetailSchemaWriter<T> Relation<TTarget>(Expression<Func<TTarget, object>> targetProperty)
         {
-            return Relation(targetProperty, 2, RelationGlobalType.Standard);
+            return Relation(targetProperty, 2, RelationGlobalType.None);
         }
 
 
@@ -107,7 +107,7 @@ namespace Solrovia.Unison.Common.Schema.ManualWriter
 
         public INodeTypePropertyDetailSchemaWriter<T> Relation<TTarget>(Expression<Func<TTarget, object>> targetProperty, int parentLevel)
         {
-            return Relation<TTarget>(targetProperty, parentLevel, RelationGlobalType.Standard);
+            return Relation<TTarget>(targetProperty, parentLevel, RelationGlobalType.None);
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 
 namespace WELNETEC.Sql
 {
-  public delegate void InfoMessageHandler(byte class_, string info);
 
   public class SqlDatabase : IDisposable
   {
@@ -327,7 +326,7 @@ namespace WELNETEC.Sql
       }
     }
 
-    public T SelectScalar<T>(string strSQL, T DefaultValue, string strColumn = null, params object[] arParams)
+    public T SelectScalar<T>(string strSQL, T DefaultValue = default, string strColumn = null, params object[] arParams)
     {
       using (SqlDataReader pReader = Select(strSQL, arParams))
       {

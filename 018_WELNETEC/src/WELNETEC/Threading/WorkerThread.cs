@@ -73,7 +73,7 @@ namespace WELNETEC.Threading
             return Thread.Join(millisecondsTimeout);
         }
 
-        public virtual void DebugLog(string message, DebugLevel debugLevel = DebugLevel.Information, params object[] args)
+        public virtual void DebugLog(string message, DebugLevel debugLevel = DebugLevel.Info, params object[] args)
         {
             if (AutoDebug == false)
             {
@@ -232,7 +232,7 @@ namespace WELNETEC.Threading
 
         protected void StartThread()
         {
-            DebugLog($"Starting thread <{Thread.Name}>", DebugLevel.Information);
+            DebugLog($"Starting thread <{Thread.Name}>", DebugLevel.Info);
             Thread.Start();
         }
 
@@ -374,7 +374,7 @@ namespace WELNETEC.Threading
                 // stop.
                 if (HasQuitSignal)
                 {
-                    DebugLog($"Thread <{Thread.Name}> termination requested", DebugLevel.Information);
+                    DebugLog($"Thread <{Thread.Name}> termination requested", DebugLevel.Info);
                 }
                 else
                 {
@@ -388,7 +388,7 @@ namespace WELNETEC.Threading
 
         private void TerminateThread()
         {
-            DebugLog($"Thread <{Thread.Name}> terminating", DebugLevel.Information);
+            DebugLog($"Thread <{Thread.Name}> terminating", DebugLevel.Info);
             // Detaches from the parent before the cleanup hook and child shutdown run.
             ParentThread?.UnregisterChildThread(this);
             OnTerminateThread();

@@ -27,5 +27,10 @@ namespace WELNETEC.Devices.Reserved
         EncodeCard = 20,
         EventAlarmChangeRequest = 21,
         ManageAlarms = 22,
+        Arm = 23,
+        Enable = 24,
+        DisarmToTime = 25,
+        DisableToTime = 26,
+        EnableNormal = 27,
     }
 }

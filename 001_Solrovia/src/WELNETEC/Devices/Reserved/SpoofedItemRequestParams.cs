@@ -47,7 +47,8 @@ namespace WELNETEC.Devices.Reserved
         Acknowledge,
         DeAcknowledge,
         Forced,
-        TakeOver
+        TakeOver,
+        Comment
     }
 
     public enum NodeCreateRequestParams

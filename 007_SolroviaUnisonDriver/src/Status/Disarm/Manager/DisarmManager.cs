@@ -10,6 +10,7 @@ using Solrovia.Unison.Driver.Core.Behaviour;
 using Solrovia.Unison.Driver.Core.TaskManager;
 using Solrovia.Unison.Driver.Core.TableTracker;
 using Solrovia.Unison.Driver.Core.Version;
+using Solrovia.Unison.Driver.Status.Engine;
 using Solrovia.Unison.Model.Interfaces;
 
 namespace Solrovia.Unison.Driver.Status.Disarm.Manager

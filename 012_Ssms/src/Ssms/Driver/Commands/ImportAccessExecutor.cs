@@ -4,7 +4,6 @@ using System.Threading;
 using Solrovia.Unison.Driver;
 using Solrovia.Unison.Driver.Command;
 using Solrovia.Unison.Driver.Node;
-using SSMS.Driver.Config;
 using QUARIRIA.XMLSchemaLibrary;
 using SSMS.Driver.Import;
 using SSMS.Driver.Protocol;

@@ -8,7 +8,6 @@ using Solrovia.Unison.Driver;
 using Solrovia.Unison.Driver.Command;
 using Solrovia.Unison.Driver.Node;
 using Solrovia.Unison.Driver.Node.Generate;
-using SSMS.Driver.Config;
 using QUARIRIA.MessageQueues.Constants;
 using QUARIRIA.XMLSchemaLibrary;
 using SSMS.Driver.Protocol;
@@ -254,7 +253,7 @@ namespace SSMS.Driver.Commands
             commands.AddRange(
                    list.Select((c) => new SsmsCommandDetail
                    {
-                       CommandType = commandType,
+                       CommandType = (CommandType)commandType,
                        CommandCode = c.CommandCode,
                        CommandDescription = c.CommandDescription,
                        CommandId = c.CommandID,
@@ -293,7 +292,7 @@ namespace SSMS.Driver.Commands
                        StatusCode = s.AlarmCode,
                        StatusDescription = s.AlarmDescription,
                        StatusId = s.AlarmID,
-                       StatusMode = s.AlarmMode
+                       StatusMode = (StatusType)s.AlarmMode
                    }
                     )
                 );

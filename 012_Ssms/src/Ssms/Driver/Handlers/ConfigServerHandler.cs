@@ -38,7 +38,7 @@ namespace SSMS.Driver.Handlers
         {
             // Only an update to the root node counts as a server change; inserts and deletes are
             // ignored.
-            var serverChange = changeSet.FirstOrDefault(c => c.ChangeType == NodeChangeType.Update &&
+            var serverChange = changeSet.FirstOrDefault(c => c.ChangeType == NodeChangeType.Updated &&
                                                              c.Node.Pk == DriverContext.Current.NodeSnapshot()
                                                                  .Get()
                                                                  .Root.Pk);
@@ -85,7 +85,7 @@ namespace SSMS.Driver.Handlers
 
             // All stops at the first rename that returns false, so later nodes are not renamed and
             // the change set reports failure.
-            if (!changeSet.Where(c => c.ChangeType == NodeChangeType.Update).Select(c => c.Node.CastOrCloneTo<SsmsNode>())
+            if (!changeSet.Where(c => c.ChangeType == NodeChangeType.Updated).Select(c => c.Node.CastOrCloneTo<SsmsNode>())
                 .Where(n => n != null)
                 .All(n => RenameNode(n, service))) return false;
 

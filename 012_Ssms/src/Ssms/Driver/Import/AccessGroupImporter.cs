@@ -254,7 +254,7 @@ namespace SSMS.Driver.Import
 
                     var scheduleName = agm.TimeCodeDescription;
                     var sampleTimeCode = nodeRepository.Query(
-                        n => n.NodeType.Category == Category.Schedule &&
+                        n => n.NodeType.Category == (int)Solrovia.Unison.Abstractions.Enums.NodeTypeCategory.ProgramTimeTable &&
                             n.Description == description &&
                             n.Name == scheduleName &&
                             n.IsDeleted == false)

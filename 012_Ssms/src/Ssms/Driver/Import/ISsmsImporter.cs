@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using QUARIRIA.XMLSchemaLibrary;
 
 namespace SSMS.Driver.Import
 {
@@ -8,6 +7,9 @@ namespace SSMS.Driver.Import
     /// </summary>
     public interface ISsmsImporter
     {
+        /// <summary>
+        /// ImportWithReturns returns untyped results; callers cast each entry.
+        /// </summary>
         void Import();
         List<object> ImportWithReturns();
     }

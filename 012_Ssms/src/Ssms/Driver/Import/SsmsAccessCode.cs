@@ -51,7 +51,7 @@ namespace SSMS.Driver.Import
                             InactivateTime = readerGroup.InactiveDate,
                             TimeCodeId = readerGroup.TimeCodeID,
                             TimeCodeDescription = readerGroup.TimeCodeDescription,
-                            NodeType = SSMNodeType.ReaderGroup
+                            NodeType = SSMNodeType.READER_GROUP_DEVICE
                         });
                 // ToList runs the projection once here, so later enumerations reuse the same
                 // member objects.
@@ -76,7 +76,7 @@ namespace SSMS.Driver.Import
                             InactivateTime = reader.InactiveDate,
                             TimeCodeId = reader.TimeCodeID,
                             TimeCodeDescription = reader.TimeCodeDescription,
-                            NodeType = SSMNodeType.Reader
+                            NodeType = SSMNodeType.READER_DEVICE
                         });
                 _readers = membersR.ToList();
             }

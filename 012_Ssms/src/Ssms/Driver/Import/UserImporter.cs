@@ -8,7 +8,6 @@ using System.Data.SqlTypes;
 using System.Linq;
 using System.Text;
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Abstractions.UnisonModel;
 using Solrovia.Unison.Driver;
 using Solrovia.Unison.Driver.AccessControl;
 using Solrovia.Unison.Driver.Node;
@@ -20,7 +19,6 @@ using SSMS.Driver.Protocol.DataConnect;
 using SSMS.Driver.Protocol.DataConnect.Infrastructure;
 using SSMS.Driver.Protocol.DataConnect.Model;
 using SSMS.Driver.Protocol.DataConnect.Shared;
-using SSMS.Driver.Protocol.Extensions;
 using SSMS.Schema;
 using SSMS.Schema.Nodes;
 using SSMS.Schema.Properties;
@@ -74,11 +72,11 @@ namespace SSMS.Driver.Import
             }
             
             // Extract the companies for a standard import
-            var ssmsCompanyXml = _rootNodeData.Get(Constants.AllCompanyInfo);
+            var ssmsCompanyXml = _rootNodeData.Get(Constants.ALL_COMPANY_INFO);
             _ssmsCompanies = SsmsCompany.DeserializeCompanies(ssmsCompanyXml)?.Where(m => chosenCompIds.Contains(m.Id)).ToArray();
 
             //Load in the user field mappings
-            var mapCardProfilesXml = _rootNodeData.Get(Constants.AllMapCardProfiles);
+            var mapCardProfilesXml = _rootNodeData.Get(Constants.ALL_MAP_CARD_PROFILES);
             _mapCardProfiles = MapCardProfile.DeserializeList(mapCardProfilesXml);
             if (_mapCardProfiles.Count == 0)
             {
@@ -454,7 +452,7 @@ namespace SSMS.Driver.Import
 
             while (true)
             {
-                var usersInfo = _service.GetCardHolderInformationDocument(includeFaceImages: true, includePersonalData: true, includeCardData: true, bookmark: bookmark);
+                var usersInfo = _service.GetCardHolderInformationDocument(includeImageData: true, includePersonalData: true, includeCardAccessRights: true, bookmark: bookmark);
 
                 if (!usersInfo.Successful)
                 {
@@ -687,7 +685,7 @@ namespace SSMS.Driver.Import
             {
                 if (ssmsUser.ExtendedDoorTimes.Value)
                 {
-                    unisonUser.AccessFlags |= UserFlags.UnlockDuration;
+                    unisonUser.AccessFlags |= (int)UserAccessFlags.ExtendedTimes;
                 }
             }
 
@@ -695,7 +693,7 @@ namespace SSMS.Driver.Import
             {
                 if (ssmsUser.CommandCard.Value)
                 {
-                    unisonUser.AccessFlags |= UserFlags.MasterControl;
+                    unisonUser.AccessFlags |= (int)UserAccessFlags.CommandControl;
                 }
             }
 
@@ -916,7 +914,7 @@ namespace SSMS.Driver.Import
 
             //find the mapping for the current user's company
             var companyId = ssmsUser.CompanyID;
-            var mapuserFieldsXml = _rootNodeData.Get(Constants.AllMapUserFields);
+            var mapuserFieldsXml = _rootNodeData.Get(Constants.ALL_MAP_USER_FIELDS);
             // With no stored field mapping, or none for this company, only the fixed fields above
             // are written.
             if (string.IsNullOrEmpty(mapuserFieldsXml)) return;
@@ -1006,16 +1004,16 @@ namespace SSMS.Driver.Import
                         var isPresent = false;
                         switch (node.PropertyData.NodeType)
                         {
-                            case SSMNodeType.Reader:
+                            case SSMNodeType.READER_DEVICE:
                                 isPresent = ssmsUser.Readers != null && ssmsUser.Readers.Any(r => r.ReaderID == node.PropertyData.Id);
                                 break;
-                            case SSMNodeType.ReaderGroup:
+                            case SSMNodeType.READER_GROUP_DEVICE:
                                 isPresent = ssmsUser.ReaderGroups != null && ssmsUser.ReaderGroups.Any(r => r.ReaderGroupID == node.PropertyData.Id);
                                 break;
-                            case SSMNodeType.Area:
+                            case SSMNodeType.INTRUSION_AREA:
                                 isPresent = ssmsUser.IntrusionAreas != null && ssmsUser.IntrusionAreas.Any(r => r.AreaID == node.PropertyData.Id);
                                 break;
-                            case SSMNodeType.Access_Profile:
+                            case SSMNodeType.ACCESS_CODE_DEVICE:
                                 isPresent = ssmsUser.AccessGroups != null && ssmsUser.AccessGroups.Any(r => r.AccessGroupID == node.PropertyData.Id);
                                 break;
                             default:
@@ -1519,24 +1517,24 @@ namespace SSMS.Driver.Import
                     {
                         if (card.Active)
                         {
-                            matchingCard.Status = CardStatus.Active;
+                            matchingCard.Status = (int)CardStatus.Active;
                         }
                         else
                         {
                             // An inactive card becomes Lost only when its comment equals "lost",
                             // ignoring case; any other inactive card becomes Blocked.
-                            matchingCard.Status = commentInLower == CardStatus.Lost.ToString().ToLower() ? CardStatus.Lost : CardStatus.Blocked;
+                            matchingCard.Status = commentInLower == CardStatus.Lost.ToString().ToLower() ? (int)CardStatus.Lost : (int)CardStatus.Blocked;
                         }
                     }
                     else
                     {
                         if (card.Active)
                         {
-                            newCard.Status = CardStatus.Active;
+                            newCard.Status = (int)CardStatus.Active;
                         }
                         else
                         {
-                            newCard.Status = commentInLower == CardStatus.Lost.ToString().ToLower() ? CardStatus.Lost : CardStatus.Blocked;
+                            newCard.Status = commentInLower == CardStatus.Lost.ToString().ToLower() ? (int)CardStatus.Lost : (int)CardStatus.Blocked;
                         }
                         unisonUser.Cards.Add(newCard);
                     }
@@ -1575,7 +1573,7 @@ namespace SSMS.Driver.Import
             {
                 if (string.IsNullOrEmpty(scheduleName))
                 {
-                    var defaultSchedule = nodeRepo.Query(n => n.NodeType.Category == (int)NodeTypeCategory.Schedule && n.Description == Resource.SsmsSchedule && !n.IsDeleted).FirstOrDefault();
+                    var defaultSchedule = nodeRepo.Query(n => n.NodeType.Category == (int)NodeTypeCategory.ProgramTimeTable && n.Description == Resource.SsmsSchedule && !n.IsDeleted).FirstOrDefault();
                     if (defaultSchedule != null)
                     {
                         return defaultSchedule.Pk;
@@ -1583,7 +1581,7 @@ namespace SSMS.Driver.Import
                 }
                 else
                 {
-                    var userSchedule = nodeRepo.Query(n => n.NodeType.Category == (int)NodeTypeCategory.Schedule && n.Description == description && n.Name == scheduleName && !n.IsDeleted).FirstOrDefault();
+                    var userSchedule = nodeRepo.Query(n => n.NodeType.Category == (int)NodeTypeCategory.ProgramTimeTable && n.Description == description && n.Name == scheduleName && !n.IsDeleted).FirstOrDefault();
                     if (userSchedule != null)
                     {
                         return userSchedule.Pk;

@@ -4,7 +4,7 @@ using Solrovia.Unison.Common.Reserved;
 using Solrovia.Unison.Common.Tasks;
 using Solrovia.Unison.Driver;
 using Solrovia.Unison.Driver.AccessControl;
-using Solrovia.Unison.Driver.AccessControl.Model;
+using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Driver.Node;
 using Solrovia.Unison.Driver.Status;
 using System;
@@ -712,7 +712,7 @@ namespace SSMS.Driver.Processes
                     {
                         // Only server-level activities with no mapping raise DeviceUnknownError.
                         // Unmapped device activities are skipped without a status change.
-                        if (nodeType == SSMNodeType.NotDefined)
+                        if (nodeType == SSMNodeType.UNKNOWN_DEVICE)
                         {
                             _log.Warning(eventMessages);
                             _statusWriter.Toggle<SsmsServerStatuses>(s => s.DeviceUnknownError, activity.When.ToUniversalTime(), eventMessages, JsonConvert.SerializeObject(new AlarmData(activity.AlarmID)));
@@ -841,7 +841,7 @@ namespace SSMS.Driver.Processes
                     var exec = GetExector(nodeType, responseMnemonic);
                     if (exec == null)
                     {
-                        if (nodeType == SSMNodeType.NotDefined)
+                        if (nodeType == SSMNodeType.UNKNOWN_DEVICE)
                         {
                             _log.Warning(eventMessages);
                             ReportUnknownNodeAlarm(alarm, isSyncing);
@@ -959,7 +959,7 @@ namespace SSMS.Driver.Processes
                             }
                         };
 
-                        deviceEventMappings.Add(SSMNodeType.NotDefined, alarmDefs);
+                        deviceEventMappings.Add(SSMNodeType.UNKNOWN_DEVICE, alarmDefs);
                     }
                 }
             }
@@ -1309,7 +1309,7 @@ namespace SSMS.Driver.Processes
                 Ack<XML_AlarmDocument> ack = null;
                 // Server-level alarms arrive against UNKNOWN_DEVICE, so they are searched by alarm
                 // name. Device alarms are searched by the node's name and device type.
-                if (nodeType == SSMNodeType.NotDefined)
+                if (nodeType == SSMNodeType.UNKNOWN_DEVICE)
                 {
                     // SSMS Server Errors are reported against unknown devices (due to header issues) - we search by what to find the alarms
                     ack = _service.GetOutstandingAlarmsDocument(enAlarmSearchMethod.SearchbyWhat, what, DateTime.MinValue, enAlarmStatus.Ignore, enDeviceTypes.UNKNOWN_DEVICE, bookmark);

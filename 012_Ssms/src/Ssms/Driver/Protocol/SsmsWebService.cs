@@ -3,7 +3,7 @@ using QUARIRIA.XMLSchemaLibrary;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Driver;
 using Solrovia.Unison.Schema;
-using SSMS.Driver.Services;
+using Ssms.Driver.Support.SMSHost;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -807,7 +807,7 @@ namespace SSMS.Driver.Protocol
                         {
                             DeviceType = (enDeviceTypes)deviceType,
                             DeviceID = deviceId,
-                            CommandType = commandInfo.CommandType,
+                            CommandType = (enCommandType)commandInfo.CommandType,
                             CommandCode = commandInfo.CommandCode,
                             TailInfoOption = commandInfo.TailInfoOption,
                             TailStructureNumber = commandInfo.TailStructureNumber,

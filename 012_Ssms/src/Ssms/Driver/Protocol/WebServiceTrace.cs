@@ -1,5 +1,4 @@
 using Solrovia.Unison.Common;
-using Solrovia.Unison.Common.Helpers;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Driver;
 using System;

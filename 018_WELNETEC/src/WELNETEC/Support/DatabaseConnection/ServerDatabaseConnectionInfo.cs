@@ -370,7 +370,7 @@ namespace WELNETEC.Support.DatabaseConnection
         {
             // Encrypts with the key from DatabaseConnection.Password. The same key must be used
             // wherever the stored password is read back.
-            return Tools.Encrypt(password.ConvertToSecureString(), DatabaseConnection.Password.ConvertToSecureString());
+            return Solrovia.Unison.Common.SmartMessaging.Utility.Tools.Encrypt(password.ConvertToSecureString(), DatabaseConnection.Password.ConvertToSecureString());
         }
         #endregion
 

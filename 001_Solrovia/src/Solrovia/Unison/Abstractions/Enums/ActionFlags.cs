@@ -15,6 +15,7 @@ namespace Solrovia.Unison.Abstractions.Enums
         ForcePPage          = 4,
         AlwaysForcePPage    = 8,
         AutoName            = 16,        //create name automatically
-        ExecuteFromLog      = 32
+        ExecuteFromLog      = 32,
+        ShowPPageInEvents   = 64
     }
 }

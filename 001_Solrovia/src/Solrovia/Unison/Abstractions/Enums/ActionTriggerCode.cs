@@ -26,5 +26,12 @@ namespace Solrovia.Unison.Abstractions.Enums
         AlarmDialogOpened = 17,
         AlarmDialogClosed = 18,
         KeyShortcut = 19,
+        ManualOverrideOn = 20,
+        ManualOverrideOff = 21,
+        ManualTimeExtendIn = 22,
+        ManualTimeExtendOut = 23,
+        ManualTimeExtendOverride = 24,
+        ManualTimeExtendReturn = 25,
+        ManualResetTimeExtension = 26,
     }
 }

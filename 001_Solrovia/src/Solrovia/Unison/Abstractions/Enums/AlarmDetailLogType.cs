@@ -26,6 +26,9 @@ namespace Solrovia.Unison.Abstractions.Enums
         ActionPlanStepComment = 11,
 
         ActionPlanState = 12,
+        ActionPlanStarted = 13,
+        ActionPlanCancelled = 14,
+        ActionPlanExecuted = 15,
 
     }
 }

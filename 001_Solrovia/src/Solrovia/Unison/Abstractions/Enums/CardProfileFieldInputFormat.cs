@@ -12,5 +12,7 @@ namespace Solrovia.Unison.Abstractions.Enums
         Decimal = 0,
         Hex = 1,
         BCD = 2,
+        Binary = 3,
+        UCodeNumber = 4,
     }
 }

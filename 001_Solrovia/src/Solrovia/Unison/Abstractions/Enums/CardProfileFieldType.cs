@@ -17,5 +17,8 @@ namespace Solrovia.Unison.Abstractions.Enums
         Misc = 4,
         EvenParity = 5,
         OddParity = 6,
+        Checkcard = 7,
+        Calculated4 = 8,
+        Calculated8 = 9,
     }
 }

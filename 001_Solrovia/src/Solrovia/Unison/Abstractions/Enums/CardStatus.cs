@@ -13,5 +13,6 @@ namespace Solrovia.Unison.Abstractions.Enums
         Lost = 2,
         Canceled = 3,
         BlockedByCommand = 4,
+        Conflict = 5,
     }
 }

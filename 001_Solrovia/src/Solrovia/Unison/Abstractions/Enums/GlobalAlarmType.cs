@@ -52,10 +52,30 @@ namespace Solrovia.Unison.Abstractions.Enums
         SystemWarningMultiAlarm = 21,
 
         /// <summary>
-        /// From 21 upward the values are alarm groups, not single alarm kinds.
+        /// From 21 to 23 the values are alarm groups, not single alarm kinds.
         /// </summary>
         SystemMessageMultiAlarm = 22,
 
         AlarmPanelEventMultiAlarm = 23,
+
+        ComError = 24,
+
+        ComWarning = 25,
+
+        Configuration = 26,
+
+        NodeBusy = 27,
+
+        NodeError = 28,
+
+        ALERT = 29,
+
+        DEPENDENT_SUMMARY = 30,
+
+        Miscellaneous = 31,
+
+        ForcedEntry = 32,
+
+        DoorUnsecured = 33,
     }
 }

@@ -26,5 +26,11 @@ namespace Solrovia.Unison.Abstractions.Enums
         AutoOnly          = 8192,
         NoCommandInit     = 16384,
         UserCallable      = 32768,
+        Internal          = 65536,
+        MethodBroadcast   = 131072,
+        Persistent        = 262144,
+        OverridableDefaultMethod = 524288,
+        Silence           = 1048576,
+        Standalone        = 2097152,
     }
 }

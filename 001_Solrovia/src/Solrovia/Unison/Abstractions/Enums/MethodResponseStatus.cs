@@ -11,6 +11,9 @@ namespace Solrovia.Unison.Abstractions.Enums
         HandledWithRecall = 20,
         CanceledWithRecall = 30,
         Handled = 40,
-        Canceled = 50
+        Canceled = 50,
+        Queued = 60,
+        Active = 70,
+        Error = 80
     }
 }

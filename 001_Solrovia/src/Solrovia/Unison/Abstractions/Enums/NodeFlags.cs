@@ -34,5 +34,6 @@ namespace Solrovia.Unison.Abstractions.Enums
         /// NoEditEnabled is 128, the bit after UnusedNode.
         /// </summary>
         NoEditEnabled = 128,
+        DeleteData = 256,
     }
 }

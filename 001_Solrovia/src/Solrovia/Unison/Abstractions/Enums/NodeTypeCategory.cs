@@ -24,5 +24,6 @@ namespace Solrovia.Unison.Abstractions.Enums
         Server = 16,
         ClientMachine = 17,
         AreaOfResponsibility = 18,
+        Driver = 19,
     }
 }

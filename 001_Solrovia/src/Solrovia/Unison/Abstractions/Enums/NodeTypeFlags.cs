@@ -27,6 +27,12 @@ namespace Solrovia.Unison.Abstractions.Enums
         AccessPointNoSchedule = 4096,
         DisableDeleteWhenReferenced = 8192,
         SupportVMSPanel = 16384,
-        DoNotShowInHWTree = 32768
+        DoNotShowInHWTree = 32768,
+        Editable = 65536,
+        CanHaveChildren = 131072,
+        DynamicChildPoint = 262144,
+        Schedule = 524288,
+        MandatoryUnison = 1048576,
+        AllowsSelectAll = 2097152
     }
 }

@@ -6,6 +6,7 @@ namespace Solrovia.Unison.Abstractions.Enums
     public enum OperatorGroupType
     {
         Normal = 0,
-        SuperUsers = 1
+        SuperUsers = 1,
+        Coordination = 2
     }
 }

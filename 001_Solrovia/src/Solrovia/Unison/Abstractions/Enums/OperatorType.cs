@@ -8,5 +8,6 @@ namespace Solrovia.Unison.Abstractions.Enums
         Normal = 1,
         SuperUser = 2,
         Driver = 3,
+        System = 4,
     }
 }

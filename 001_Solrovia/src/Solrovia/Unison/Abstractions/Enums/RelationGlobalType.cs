@@ -11,6 +11,7 @@ namespace Solrovia.Unison.Abstractions.Enums
         InReaderProgram = 3,
         OutReaderProgram = 4,
         ZoneMember = 5,
-        LocalPresenceZone = 6
+        LocalPresenceZone = 6,
+        ManyToLocal = 7
     }
 }

@@ -21,5 +21,7 @@ namespace Solrovia.Unison.Abstractions.Enums
         /// Takes the value 10, one past DateAndTime, because it has no explicit initializer.
         /// </summary>
         Double,
+        Long = 11,
+        ByteArray = 12,
     }
 }

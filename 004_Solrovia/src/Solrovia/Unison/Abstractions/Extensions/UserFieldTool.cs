@@ -16,24 +16,24 @@ namespace Solrovia.Unison.Abstractions.Extensions
 
         public static readonly GlobalSettingID[] UserFieldSettingIDs = new GlobalSettingID[]
         {
-            GlobalSettingID.UserField_UserIdFieldName,
-            GlobalSettingID.UserField_UserIdFieldDesignerGroup,
-            GlobalSettingID.UserField_UserIdFieldInputMask,
-            GlobalSettingID.UserField_FirstNameFieldName,
-            GlobalSettingID.UserField_FirstNameFieldDesignerGroup,
-            GlobalSettingID.UserField_FirstNameFieldInputMask,
-            GlobalSettingID.UserField_LastNameFieldName,
-            GlobalSettingID.UserField_LastNameFieldDesignerGroup,
-            GlobalSettingID.UserField_LastNameFieldInputMask,
-            GlobalSettingID.UserField_ValidUntilFieldName,
-            GlobalSettingID.UserField_ValidUntilFieldDesignerGroup,
+            GlobalSettingID.UserIDText,
+            GlobalSettingID.UserIDDesignGroup,
+            GlobalSettingID.UserIDMask,
+            GlobalSettingID.UserFirstNameText,
+            GlobalSettingID.UserFirstNameDesignGroup,
+            GlobalSettingID.UserFirstNameMask,
+            GlobalSettingID.UserLastNameText,
+            GlobalSettingID.UserLastNameDesignGroup,
+            GlobalSettingID.UserLastNameMask,
+            GlobalSettingID.UserValidUntil,
+            GlobalSettingID.UserValidUntilDesignGroup,
             GlobalSettingID.UserField_ValidUntilFieldDefaultValue,
             GlobalSettingID.UserField_AccessFlagsFieldName,
-            GlobalSettingID.UserField_AccessFlagsFieldDesignerGroup,
+            GlobalSettingID.UserAccessDesignGroup,
             GlobalSettingID.UserField_AllowAutomaticDeletionFieldName,
-            GlobalSettingID.UserField_AllowAutomaticDeletionFieldDesignerGroup,
-            GlobalSettingID.UserField_PinCode_Visibility,
-            GlobalSettingID.UserField_PinCode_DesignerGroup,
+            GlobalSettingID.UserAllowAutomaticDeletionDesignGroup,
+            GlobalSettingID.UserPinCodeVisible,
+            GlobalSettingID.UserPinCodeDesignGroup,
         };
 
         /// <summary>
@@ -67,9 +67,9 @@ namespace Solrovia.Unison.Abstractions.Extensions
             {
                 case SpecialUserDataFieldID.UserIdFieldId:
                     TEntity entityUserIdField = new TEntity();
-                    entityUserIdField.Name = specialUserFieldSettings[GlobalSettingID.UserField_UserIdFieldName].Value;
-                    entityUserIdField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_UserIdFieldDesignerGroup].Value;
-                    entityUserIdField.InputMask = specialUserFieldSettings[GlobalSettingID.UserField_UserIdFieldInputMask].Value;
+                    entityUserIdField.Name = specialUserFieldSettings[GlobalSettingID.UserIDText].Value;
+                    entityUserIdField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserIDDesignGroup].Value;
+                    entityUserIdField.InputMask = specialUserFieldSettings[GlobalSettingID.UserIDMask].Value;
                     entityUserIdField.IsUnique = true;
                     entityUserIdField.IsRequired = true;
                     entityUserIdField.FieldType = UserDataFieldType.ByMask;
@@ -78,18 +78,18 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     return entityUserIdField;
                 case SpecialUserDataFieldID.FirstNameFieldId:
                     TEntity entityFirstNameField = new TEntity();
-                    entityFirstNameField.Name = specialUserFieldSettings[GlobalSettingID.UserField_FirstNameFieldName].Value;
-                    entityFirstNameField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_FirstNameFieldDesignerGroup].Value;
-                    entityFirstNameField.InputMask = specialUserFieldSettings[GlobalSettingID.UserField_FirstNameFieldInputMask].Value;
+                    entityFirstNameField.Name = specialUserFieldSettings[GlobalSettingID.UserFirstNameText].Value;
+                    entityFirstNameField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserFirstNameDesignGroup].Value;
+                    entityFirstNameField.InputMask = specialUserFieldSettings[GlobalSettingID.UserFirstNameMask].Value;
                     entityFirstNameField.FieldType = UserDataFieldType.ByMask;
                     entityFirstNameField.UserDataFieldID = (Int32)fieldId;
                     entityFirstNameField.IsSystemField = true;
                     return entityFirstNameField;
                 case SpecialUserDataFieldID.LastNameFieldId:
                     TEntity entityLastNameField = new TEntity();
-                    entityLastNameField.Name = specialUserFieldSettings[GlobalSettingID.UserField_LastNameFieldName].Value;
-                    entityLastNameField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_LastNameFieldDesignerGroup].Value;
-                    entityLastNameField.InputMask = specialUserFieldSettings[GlobalSettingID.UserField_LastNameFieldInputMask].Value;
+                    entityLastNameField.Name = specialUserFieldSettings[GlobalSettingID.UserLastNameText].Value;
+                    entityLastNameField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserLastNameDesignGroup].Value;
+                    entityLastNameField.InputMask = specialUserFieldSettings[GlobalSettingID.UserLastNameMask].Value;
                     entityLastNameField.FieldType = UserDataFieldType.ByMask;
                     entityLastNameField.UserDataFieldID = (Int32)fieldId;
                     entityLastNameField.IsSystemField = true;
@@ -97,7 +97,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                 case SpecialUserDataFieldID.ValidFromFieldId:
                     TEntity entityValidFromField = new TEntity();
                     entityValidFromField.Name = "Valid from";
-                    entityValidFromField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_ValidFromFieldDesignerGroup].Value;
+                    entityValidFromField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserValidFromDesignGroup].Value;
                     entityValidFromField.FieldType = UserDataFieldType.DateAndTime;
                     entityValidFromField.UserDataFieldID = (Int32)fieldId;
                     entityValidFromField.IsSystemField = true;
@@ -112,7 +112,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     }
                     TEntity entityValidUntilField = new TEntity();
                     entityValidUntilField.Name = "Valid until";
-                    entityValidUntilField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_ValidUntilFieldDesignerGroup].Value;
+                    entityValidUntilField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserValidUntilDesignGroup].Value;
                     entityValidUntilField.FieldType = UserDataFieldType.DateAndTime;
                     entityValidUntilField.DefaultValue = defaultValue;
                     entityValidUntilField.UserDataFieldID = (Int32)fieldId;
@@ -121,7 +121,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                 case SpecialUserDataFieldID.AccessFlagsFieldId:
                     TEntity entityAccessFlagsField = new TEntity();
                     entityAccessFlagsField.Name = "Access flags";
-                    entityAccessFlagsField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_AccessFlagsFieldDesignerGroup].Value;
+                    entityAccessFlagsField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserAccessDesignGroup].Value;
                     entityAccessFlagsField.FieldType = UserDataFieldType.MultiSelectList;
                     entityAccessFlagsField.UserDataFieldID = (Int32)fieldId;
                     entityAccessFlagsField.IsSystemField = true;
@@ -129,7 +129,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
                 case SpecialUserDataFieldID.AllowAutomaticDeletionFieldId:
                     TEntity entityAllowAutoDelField = new TEntity();
                     entityAllowAutoDelField.Name = "Allow automatic deletion";
-                    entityAllowAutoDelField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_AllowAutomaticDeletionFieldDesignerGroup].Value;
+                    entityAllowAutoDelField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserAllowAutomaticDeletionDesignGroup].Value;
                     entityAllowAutoDelField.FieldType = UserDataFieldType.Boolean;
                     entityAllowAutoDelField.UserDataFieldID = (Int32)fieldId;
                     entityAllowAutoDelField.IsSystemField = true;
@@ -138,10 +138,10 @@ namespace Solrovia.Unison.Abstractions.Extensions
                     // Throws if the length setting is not an integer. The length feeds both the
                     // regex mask and the min/max, so "4" gives the mask "[0-9]{4}" with MinValue
                     // and MaxValue both set to 4.
-                    Int32 length = Int32.Parse(specialUserFieldSettings[GlobalSettingID.UserField_PinCode_Length].Value);
+                    Int32 length = Int32.Parse(specialUserFieldSettings[GlobalSettingID.UserPinCodeLength].Value);
                     TEntity entityPinCodeField = new TEntity();
                     entityPinCodeField.Name = "PIN code";
-                    entityPinCodeField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserField_PinCode_DesignerGroup].Value;
+                    entityPinCodeField.DesignerGroup = specialUserFieldSettings[GlobalSettingID.UserPinCodeDesignGroup].Value;
                     // The tripled braces emit literal braces around the length.
                     entityPinCodeField.InputMask = $"[0-9]{{{length}}}";
                     entityPinCodeField.FieldType = UserDataFieldType.ByMask;
@@ -374,42 +374,42 @@ namespace Solrovia.Unison.Abstractions.Extensions
             switch ((SpecialUserDataFieldID?)entity.UserDataFieldID)
             {
                 case SpecialUserDataFieldID.UserIdFieldId:
-                    settingsById[GlobalSettingID.UserField_UserIdFieldName].Value = entity.Name;
-                    settingsById[GlobalSettingID.UserField_UserIdFieldDesignerGroup].Value = entity.DesignerGroup;
-                    settingsById[GlobalSettingID.UserField_UserIdFieldInputMask].Value = entity.InputMask;
+                    settingsById[GlobalSettingID.UserIDText].Value = entity.Name;
+                    settingsById[GlobalSettingID.UserIDDesignGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserIDMask].Value = entity.InputMask;
                     break;
                 case SpecialUserDataFieldID.FirstNameFieldId:
-                    settingsById[GlobalSettingID.UserField_FirstNameFieldName].Value = entity.Name;
-                    settingsById[GlobalSettingID.UserField_FirstNameFieldDesignerGroup].Value = entity.DesignerGroup;
-                    settingsById[GlobalSettingID.UserField_FirstNameFieldInputMask].Value = entity.InputMask;
+                    settingsById[GlobalSettingID.UserFirstNameText].Value = entity.Name;
+                    settingsById[GlobalSettingID.UserFirstNameDesignGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserFirstNameMask].Value = entity.InputMask;
                     break;
                 case SpecialUserDataFieldID.LastNameFieldId:
-                    settingsById[GlobalSettingID.UserField_LastNameFieldName].Value = entity.Name;
-                    settingsById[GlobalSettingID.UserField_LastNameFieldDesignerGroup].Value = entity.DesignerGroup;
-                    settingsById[GlobalSettingID.UserField_LastNameFieldInputMask].Value = entity.InputMask;
+                    settingsById[GlobalSettingID.UserLastNameText].Value = entity.Name;
+                    settingsById[GlobalSettingID.UserLastNameDesignGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserLastNameMask].Value = entity.InputMask;
                     break;
                 case SpecialUserDataFieldID.ValidFromFieldId:
-                    settingsById[GlobalSettingID.UserField_ValidFromFieldDesignerGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserValidFromDesignGroup].Value = entity.DesignerGroup;
                     break;
                 case SpecialUserDataFieldID.ValidUntilFieldId:
-                    settingsById[GlobalSettingID.UserField_ValidUntilFieldDesignerGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserValidUntilDesignGroup].Value = entity.DesignerGroup;
                     // null is written as the empty string, which GetSpecialUserField reads back as
                     // null.
                     settingsById[GlobalSettingID.UserField_ValidUntilFieldDefaultValue].Value = entity.DefaultValue ?? String.Empty;
                     break;
                 case SpecialUserDataFieldID.AccessFlagsFieldId:
-                    settingsById[GlobalSettingID.UserField_AccessFlagsFieldDesignerGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserAccessDesignGroup].Value = entity.DesignerGroup;
                     break;
                 case SpecialUserDataFieldID.AllowAutomaticDeletionFieldId:
-                    settingsById[GlobalSettingID.UserField_AllowAutomaticDeletionFieldDesignerGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserAllowAutomaticDeletionDesignGroup].Value = entity.DesignerGroup;
                     break;
                 case SpecialUserDataFieldID.PinCodeFieldId:
                     // The PIN length only changes when MaxValue is set; MinValue is ignored here.
                     if (entity.MaxValue != null)
                     {
-                        settingsById[GlobalSettingID.UserField_PinCode_Length].Value = entity.MaxValue.Value.ToString();
+                        settingsById[GlobalSettingID.UserPinCodeLength].Value = entity.MaxValue.Value.ToString();
                     }
-                    settingsById[GlobalSettingID.UserField_PinCode_DesignerGroup].Value = entity.DesignerGroup;
+                    settingsById[GlobalSettingID.UserPinCodeDesignGroup].Value = entity.DesignerGroup;
                     break;
 
                 default:

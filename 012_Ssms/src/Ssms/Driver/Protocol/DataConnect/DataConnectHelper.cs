@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using SSMS.Driver.Protocol.DataConnect.Import;
 using SSMS.Driver.Protocol.DataConnect.Infrastructure;
 using SSMS.Driver.Protocol.DataConnect.Read;
-using SSMS.Driver.Support;
 
 namespace SSMS.Driver.Protocol.DataConnect
 {

@@ -1,5 +1,4 @@
 using Solrovia.Unison.Abstractions.Enums;
-using Solrovia.Unison.Schema.Enums;
 
 namespace Solrovia.Unison.Common.Schema
 {
@@ -63,12 +62,12 @@ namespace Solrovia.Unison.Common.Schema
             // folder or CanHaveChildren bits.
             if (isRoot)
             {
-                newFlags |= NodeTypeFlags.IsRoot;
+                newFlags |= NodeTypeFlags.Root;
             }
             else if (isFolder)
             {
                 newFlags |= NodeTypeFlags.CanHaveChildren;
-                newFlags |= NodeTypeFlags.IsFolder;
+                newFlags |= NodeTypeFlags.Folder;
             }
             
             return newFlags;
@@ -83,7 +82,7 @@ namespace Solrovia.Unison.Common.Schema
             MethodFlags newValue = value;
             
             if (string.IsNullOrEmpty(ppageResultUrl) == false)
-                newValue |= MethodFlags.ScriptMethodCallResultUsePage;
+                newValue |= MethodFlags.CustomPPageResult;
             
             return newValue;
         }

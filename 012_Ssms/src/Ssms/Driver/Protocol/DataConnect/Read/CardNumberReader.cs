@@ -1,6 +1,5 @@
 using QUARIRIA.XMLSchemaLibrary;
 using WELNETEC.Sql;
-using WELNETEC.Xml.Schema;
 using SSMS.Driver.Protocol.DataConnect.Infrastructure;
 using SSMS.Driver.Protocol.DataConnect.Model;
 using SSMS.Driver.Protocol.DataConnect.Shared;

@@ -1,0 +1,11 @@
+using Solrovia.Unison.Common.Tasks;
+
+namespace Solrovia.Unison.Driver.Core.TaskManager
+{
+  /// <summary>
+  /// The driver's ManagerTaskRunner, as the container hands it out.
+  /// </summary>
+  internal interface IManagerTaskRunner : ITaskRunner
+  {
+  }
+}

@@ -1,0 +1,16 @@
+using System.CodeDom.Compiler;
+using System.Runtime.Serialization;
+
+namespace QUARIRIA.MessageQueues.Constants
+{
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name = "enEditMode", Namespace = "http://schemas.datacontract.org/2004/07/QUARIRIA.MessageQueues.Constants")]
+    public enum enEditMode
+    {
+        [EnumMemberAttribute()]
+        NEW_OR_SAVE = 0,
+
+        [EnumMemberAttribute()]
+        DELETE_ALL = 1,
+    }
+}

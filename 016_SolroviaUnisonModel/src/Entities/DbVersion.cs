@@ -1,0 +1,43 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Solrovia.Unison.Model.Interfaces;
+
+namespace Solrovia.Unison.Model.Entities;
+
+/// <summary>
+/// Last version synchronised from a database server.
+/// </summary>
+[Table("DbVersion")]
+public class DbVersion : IKey, IMarkDeleted, IVersionable
+{
+    [Key]
+    [Column("pk")]
+    public int Pk { get; set; }
+
+    public int DatabaseServer_fk { get; set; }
+
+    public DateTime SourceDate { get; set; }
+
+    public long SyncVersion { get; set; }
+
+    public bool IsDeleted { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long CreateVersion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long Version { get; set; }
+
+    [MaxLength(8)]
+    [Timestamp]
+    [Column(TypeName = "timestamp")]
+    public byte[] sqlversion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public DateTime ChangeDate { get; set; }
+
+    public long ChangeFlags { get; set; }
+
+    public virtual DatabaseServer DatabaseServer { get; set; }
+}

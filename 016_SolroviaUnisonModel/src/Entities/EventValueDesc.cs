@@ -1,0 +1,46 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Solrovia.Unison.Model.Interfaces;
+
+namespace Solrovia.Unison.Model.Entities;
+
+/// <summary>
+/// Name and icon of one value of an event.
+/// </summary>
+[Table("EventValueDesc")]
+public class EventValueDesc : IKey, IMarkDeleted, IVersionable
+{
+    [Key]
+    [Column("pk")]
+    public int Pk { get; set; }
+
+    public int Event_fk { get; set; }
+
+    public int Icon_fk { get; set; }
+
+    public string Name { get; set; }
+
+    public int Value { get; set; }
+
+    public bool IsDeleted { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long CreateVersion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long Version { get; set; }
+
+    [MaxLength(8)]
+    [Timestamp]
+    [Column(TypeName = "timestamp")]
+    public byte[] sqlversion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public DateTime ChangeDate { get; set; }
+
+    public long ChangeFlags { get; set; }
+
+    public virtual Event Event { get; set; }
+    public virtual Icon Icon { get; set; }
+}

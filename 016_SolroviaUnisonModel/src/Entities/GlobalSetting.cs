@@ -1,0 +1,39 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Solrovia.Unison.Model.Interfaces;
+
+namespace Solrovia.Unison.Model.Entities;
+
+/// <summary>
+/// One global setting, stored as text under its setting id.
+/// </summary>
+[Table("GlobalSetting")]
+public class GlobalSetting : IKey, IMarkDeleted, IVersionable
+{
+    [Key]
+    [Column("pk")]
+    public int Pk { get; set; }
+
+    public int SettingID { get; set; }
+
+    public string Value { get; set; }
+
+    public bool IsDeleted { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long CreateVersion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long Version { get; set; }
+
+    [MaxLength(8)]
+    [Timestamp]
+    [Column(TypeName = "timestamp")]
+    public byte[] sqlversion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public DateTime ChangeDate { get; set; }
+
+    public long ChangeFlags { get; set; }
+}

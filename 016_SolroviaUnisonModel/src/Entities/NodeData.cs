@@ -1,0 +1,44 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Solrovia.Unison.Model.Interfaces;
+
+namespace Solrovia.Unison.Model.Entities;
+
+/// <summary>
+/// Named text value that a driver keeps for a node.
+/// </summary>
+[Table("NodeData")]
+public class NodeData : IKey, IMarkDeleted, IVersionable
+{
+    [Key]
+    [Column("pk")]
+    public int Pk { get; set; }
+
+    public int Node_fk { get; set; }
+
+    [StringLength(255)]
+    public string Name { get; set; }
+
+    public string Value { get; set; }
+
+    public bool IsDeleted { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long CreateVersion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long Version { get; set; }
+
+    [MaxLength(8)]
+    [Timestamp]
+    [Column(TypeName = "timestamp")]
+    public byte[] sqlversion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public DateTime ChangeDate { get; set; }
+
+    public long ChangeFlags { get; set; }
+
+    public virtual Node Node { get; set; }
+}

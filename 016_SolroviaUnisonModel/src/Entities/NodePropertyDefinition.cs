@@ -1,0 +1,39 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Solrovia.Unison.Model.Interfaces;
+
+namespace Solrovia.Unison.Model.Entities;
+
+/// <summary>
+/// Definition of a property that nodes and graphic views can carry.
+/// </summary>
+[Table("NodePropertyDefinition")]
+public class NodePropertyDefinition : IKey, IMarkDeleted, IVersionable
+{
+    [Key]
+    [Column("pk")]
+    public int Pk { get; set; }
+
+    public bool Enabled { get; set; }
+
+    public string Label { get; set; }
+
+    public bool IsDeleted { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long CreateVersion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public long Version { get; set; }
+
+    [MaxLength(8)]
+    [Timestamp]
+    [Column(TypeName = "timestamp")]
+    public byte[] sqlversion { get; set; }
+
+    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
+    public DateTime ChangeDate { get; set; }
+
+    public long ChangeFlags { get; set; }
+}

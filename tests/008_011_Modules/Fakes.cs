@@ -1,0 +1,85 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using Solrovia.Unison.Common.Logger;
+using Solrovia.Unison.Model.Interfaces;
+
+namespace Tests.Modules
+{
+    /// <summary>An in-memory DbSet over a list (EF6 test double).</summary>
+    internal class ListDbSet<T> : DbSet<T>, IQueryable<T> where T : class
+    {
+        private readonly IQueryable<T> _query;
+
+        public ListDbSet(IEnumerable<T> items) => _query = items.ToList().AsQueryable();
+
+        Type IQueryable.ElementType => _query.ElementType;
+        Expression IQueryable.Expression => _query.Expression;
+        IQueryProvider IQueryable.Provider => _query.Provider;
+        IEnumerator<T> IEnumerable<T>.GetEnumerator() => _query.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => _query.GetEnumerator();
+    }
+
+    /// <summary>
+    /// An IUnisonDataContext whose DbSet properties serve the entities given; other members do
+    /// nothing.
+    /// </summary>
+    internal class FakeUnisonData : RealProxy, IUnisonDataContextFactory
+    {
+        private readonly Dictionary<Type, object> _sets = new Dictionary<Type, object>();
+
+        public FakeUnisonData() : base(typeof(IUnisonDataContext)) { }
+
+        public FakeUnisonData With<T>(params T[] items) where T : class
+        {
+            _sets[typeof(T)] = new ListDbSet<T>(items);
+            return this;
+        }
+
+        public IUnisonDataContext NewContext() => (IUnisonDataContext)GetTransparentProxy();
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+            object result = null;
+            if (returnType.IsGenericType && returnType.GetGenericTypeDefinition() == typeof(DbSet<>))
+            {
+                var entity = returnType.GetGenericArguments()[0];
+                if (!_sets.TryGetValue(entity, out result))
+                {
+                    result = Activator.CreateInstance(typeof(ListDbSet<>).MakeGenericType(entity), Array.CreateInstance(entity, 0));
+                }
+            }
+            else if (returnType.IsValueType && returnType != typeof(void))
+            {
+                result = Activator.CreateInstance(returnType);
+            }
+
+            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    internal class NullLog : IDriverLogger, ILogChannel
+    {
+        public ILogChannel GetChannel(string title) => this;
+        public void Debug(string message) { }
+        public void Debug(string message, Exception exception) { }
+        public void Debug(string format, params object[] items) { }
+        public void Info(string message) { }
+        public void Info(string message, Exception exception) { }
+        public void Info(string format, params object[] items) { }
+        public void Warning(string message) { }
+        public void Warning(string message, Exception exception) { }
+        public void Warning(string format, params object[] items) { }
+        public void Error(string message) { }
+        public void Error(string message, Exception exception) { }
+        public void Error(string format, params object[] items) { }
+    }
+}
