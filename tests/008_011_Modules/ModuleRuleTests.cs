@@ -67,8 +67,7 @@ namespace Tests.Modules
             Assert.True(asHandler.Update(null, new AlarmChangeSet(changes, 12)));
 
             Assert.Equal(12, received.Version);
-            Assert.Equal(new[] { AlarmChangeType.Create, AlarmChangeType.Acknowledge, AlarmChangeType.Close, AlarmChangeType.Close },
-                         received.Select(c => c.AlarmChangeType));
+            Assert.Equal("Create Acknowledge Close Close", string.Join(" ", received.Select(c => c.AlarmChangeType)));
             Assert.Throws<NotImplementedException>(() => asHandler.Synchronize(null, new AlarmInfo[0]));
         }
 

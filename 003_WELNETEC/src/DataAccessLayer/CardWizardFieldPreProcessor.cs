@@ -33,9 +33,9 @@ namespace WELNETEC.DataAccessLayer
         {
             // Only the first non-deleted field of each type is used; a missing type leaves the
             // field null and its formatted value empty.
-            _cardNumberField = GetField(cardFields, CardProfileFieldType.Card);
-            _systemNumberField = GetField(cardFields, CardProfileFieldType.FacilityCode);
-            _versionNumberField = GetField(cardFields, CardProfileFieldType.IssueLevel);
+            _cardNumberField = GetField(cardFields, CardProfileFieldType.CardNumber);
+            _systemNumberField = GetField(cardFields, CardProfileFieldType.SystemNumber);
+            _versionNumberField = GetField(cardFields, CardProfileFieldType.VersionNumber);
             _miscNumberField = GetField(cardFields, CardProfileFieldType.Misc);
 
             // Numbers are parsed as BigInteger because card fields can be wider than 64 bits.

@@ -50,7 +50,7 @@ namespace WELNETEC.DataAccessLayer
         {
             return
                 from e in pTable
-                where (e.EventFlags & EventFlags.BlockModePermitted) != 0
+                where (e.EventFlags & EventFlags.BlockMode) != 0
                 select e;
         }
 
@@ -58,7 +58,7 @@ namespace WELNETEC.DataAccessLayer
         {
             return
                 from e in pTable
-                where (e.EventFlags & EventFlags.ZoneModePermitted) != 0
+                where (e.EventFlags & EventFlags.ZoneDisarmedMode) != 0
                 select e;
         }
 

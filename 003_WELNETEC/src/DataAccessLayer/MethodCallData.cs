@@ -146,7 +146,7 @@ namespace WELNETEC.DataAccessLayer
 
             // Progress responses are never logged, and methods flagged DisableSelfLogging are
             // never logged either.
-            if ((method.MethodFlags & MethodFlags.NoLog) == MethodFlags.None && eStatus != MethodResponseStatus.Progress)
+            if ((method.MethodFlags & MethodFlags.NoLog) == MethodFlags.None && eStatus != MethodResponseStatus.InProgress)
             {
                 Node node = Node;
                 Alarm alarm = Alarm;
@@ -181,10 +181,10 @@ namespace WELNETEC.DataAccessLayer
         {
             if (bRecall)
             {
-                MakeResponse(MethodResponseStatus.NodeFail, strResponse);
+                MakeResponse(MethodResponseStatus.HandledWithRecall, strResponse);
                 return;
             }
-            MakeResponse(MethodResponseStatus.Completed, strResponse);
+            MakeResponse(MethodResponseStatus.Handled, strResponse);
         }
 
         public void MakeHandledResponse(bool bRecall)
@@ -193,16 +193,16 @@ namespace WELNETEC.DataAccessLayer
         }
 
         /// <summary>
-        /// A recall is answered with Reject instead of Cancel.
+        /// A recall is answered with CanceledWithRecall instead of Canceled.
         /// </summary>
         public void MakeCanceledResponse(string strResponse, bool bRecall)
         {
             if (bRecall)
             {
-                MakeResponse(MethodResponseStatus.Reject, strResponse);
+                MakeResponse(MethodResponseStatus.CanceledWithRecall, strResponse);
                 return;
             }
-            MakeResponse(MethodResponseStatus.Cancel, strResponse);
+            MakeResponse(MethodResponseStatus.Canceled, strResponse);
         }
 
         public void MakeCanceledResponse(bool bRecall)
@@ -216,7 +216,7 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         public void MakeProgressResponse(int iPercentage, string strResponse)
         {
-            MakeResponse(MethodResponseStatus.Progress, string.Format("{0}% {1}", iPercentage, strResponse));
+            MakeResponse(MethodResponseStatus.InProgress, string.Format("{0}% {1}", iPercentage, strResponse));
             m_iPercentage = iPercentage;
         }
 

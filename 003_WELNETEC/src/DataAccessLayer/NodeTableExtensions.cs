@@ -289,7 +289,7 @@ namespace WELNETEC.DataAccessLayer
         public static IQueryable<Node> GetZoneMembers(this DatabaseTable<Node> pThis, Node pOwnerNode)
         {
             // Members are the targets of the zone's TargetIsMemberOfOwnerZone relations.
-            if (pOwnerNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.AccessZone)
+            if (pOwnerNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.Zone)
                 throw (new Exception("pOwnerNode is not a Zone"));
 
             return pThis.GetNodeRelations(pOwnerNode, Abstractions.Enums.RelationGlobalType.ZoneMember).Select(nr => nr.TargetNode);
@@ -298,14 +298,14 @@ namespace WELNETEC.DataAccessLayer
         {
             // Returns the owners that list this zone as a member target, the reverse direction of
             // GetZoneMembers.
-            if (pTargetNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.AccessZone)
+            if (pTargetNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.Zone)
                 throw (new Exception("pTargetNode is not a Zone"));
 
             return pThis.GetNodeRelationsFromTarget(pTargetNode, null, Abstractions.Enums.RelationGlobalType.ZoneMember).Select(nr => nr.OwnerNode);
         }
         public static NodeRelation SetZoneMember(this DatabaseTable<Node> pThis, Node pOwnerNode, Node pMember, string strSettings = "")
         {
-            if (pOwnerNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.AccessZone)
+            if (pOwnerNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.Zone)
                 throw (new Exception("pOwnerNode is not a Zone"));
             if (pOwnerNode.IsDeleted || pMember.IsDeleted)
                 throw (new Exception("Cannot create a member relation beteen deleted nodes!"));
@@ -330,7 +330,7 @@ namespace WELNETEC.DataAccessLayer
         }
         public static NodeRelation RemoveZoneMember(this DatabaseTable<Node> pThis, Node pOwnerNode, Node pMember)
         {
-            if (pOwnerNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.AccessZone)
+            if (pOwnerNode.NodeType.Category != Abstractions.Enums.NodeTypeCategory.Zone)
                 throw (new Exception("pOwnerNode is not a Zone"));
 
             WELNETEC4Main context = (WELNETEC4Main)pThis.Context;

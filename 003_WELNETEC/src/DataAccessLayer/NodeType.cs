@@ -308,7 +308,7 @@ namespace WELNETEC.DataAccessLayer
 		{
 			// Deleted types are excluded here, but the device-type and category queries below do
 			// not filter IsDeleted.
-			return table.Where(nt => ((nt.TypeFlags & NodeTypeFlags.RootNode) != 0) && !nt.IsDeleted);
+			return table.Where(nt => ((nt.TypeFlags & NodeTypeFlags.Root) != 0) && !nt.IsDeleted);
 		}
 
 		public static IQueryable<NodeType> FindRootNodeTypeQuery(this DatastoreTable<NodeType> pTable, DeviceType pDeviceType)
@@ -383,7 +383,7 @@ namespace WELNETEC.DataAccessLayer
 			// A type counts as an access point if it has any of the output, input or dynamic-child
 			// flags; deleted types are left out.
 			return table.Where(nt => !nt.IsDeleted
-				&& (((nt.TypeFlags & NodeTypeFlags.OutputPoint) > 0) || ((nt.TypeFlags & NodeTypeFlags.InputPoint) > 0) || ((nt.TypeFlags & NodeTypeFlags.DynamicChildPoint) > 0)));
+				&& (((nt.TypeFlags & NodeTypeFlags.AccessPointOut) > 0) || ((nt.TypeFlags & NodeTypeFlags.AccessPointIn) > 0) || ((nt.TypeFlags & NodeTypeFlags.DynamicChildPoint) > 0)));
 		}
 
 		#endregion

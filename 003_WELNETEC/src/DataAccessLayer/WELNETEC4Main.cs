@@ -114,10 +114,29 @@ namespace WELNETEC.DataAccessLayer
             set
             {
                 _debugLog = value;
-                Backend.Log = string.IsNullOrEmpty(value) ? null : new System.IO.StringWriter();
+                Backend.Log = string.IsNullOrEmpty(value) ? null : new SqlLogWriter(value);
             }
         }
         private string _debugLog;
+
+        /// <summary>
+        /// Writes each logged line to the trace output, tagged.
+        /// </summary>
+        private class SqlLogWriter : System.IO.StringWriter
+        {
+            private readonly string _tag;
+
+            public SqlLogWriter(string tag)
+            {
+                _tag = tag;
+            }
+
+            public override void WriteLine(string value)
+            {
+                System.Diagnostics.Trace.WriteLine(_tag + ": " + GetStringBuilder() + value);
+                GetStringBuilder().Clear();
+            }
+        }
 
         #region Connection
 

@@ -427,7 +427,7 @@ namespace WELNETEC.Devices
 
             switch (eResponse)
             {
-                case MethodResponseStatus.Progress:
+                case MethodResponseStatus.InProgress:
                     pMethodCallData.MakeProgressResponse(0);
                     break;
                 case MethodResponseStatus.Handled:
@@ -436,12 +436,12 @@ namespace WELNETEC.Devices
                 case MethodResponseStatus.Canceled:
                     pMethodCallData.MakeCanceledResponse(false);
                     break;
-                // NotApplicable is answered as handled with the flag true, and CanceledGone as
-                // cancelled with the flag true. Only these two statuses set the flag.
-                case MethodResponseStatus.NotApplicable:
+                // HandledWithRecall is answered as handled with the flag true, and
+                // CanceledWithRecall as cancelled with the flag true. Only these two statuses set the flag.
+                case MethodResponseStatus.HandledWithRecall:
                     pMethodCallData.MakeHandledResponse(true);
                     break;
-                case MethodResponseStatus.CanceledGone:
+                case MethodResponseStatus.CanceledWithRecall:
                     pMethodCallData.MakeCanceledResponse(true);
                     break;
 

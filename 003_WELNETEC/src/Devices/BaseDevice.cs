@@ -345,7 +345,7 @@ namespace WELNETEC.Devices
       if (pStatuses != null)
       {
         foreach (KeyValuePair<Event, EventStatus> pStatus in pStatuses)
-          if (((int)pStatus.Key.EventFlags & (int)EventFlags.CommunicationEvent) == (int)EventFlags.CommunicationEvent &&
+          if (((int)pStatus.Key.EventFlags & (int)EventFlags.ComError) == (int)EventFlags.ComError &&
               pStatus.Value.Status != pStatus.Key.DefaultValue)
             return true;
       }
@@ -373,7 +373,7 @@ namespace WELNETEC.Devices
       bSupressEvent = false;
 
       // Communication lost - begin sync on the node
-      if (pEvent.EventFlags.HasFlag(EventFlags.CommunicationEvent) && !bSameStatus && iStatus != pEvent.DefaultValue)
+      if (pEvent.EventFlags.HasFlag(EventFlags.ComError) && !bSameStatus && iStatus != pEvent.DefaultValue)
       {
         BeginSync(pNode);
         m_pAlarmEngine.UpdateEventStatusCache(pNode, pEvent, iStatus, bTestMode, strMessage, dtEventTime, bBlocked, string.Empty, null, null, null, null);
@@ -469,7 +469,7 @@ namespace WELNETEC.Devices
         // value while the cached status still differs from it. In that case the node is resynced
         // and its queued method calls are resent before the new status is stored. When
         // SyncDisabled is set, restoring communication does neither.
-        if (((int)eventStatusParams.PEvent.EventFlags & (int)EventFlags.CommunicationEvent) == (int)EventFlags.CommunicationEvent &&
+        if (((int)eventStatusParams.PEvent.EventFlags & (int)EventFlags.ComError) == (int)EventFlags.ComError &&
             eventStatusParams.IStatus == eventStatusParams.PEvent.DefaultValue &&
             GetEventStatus(eventStatusParams.PEvent, eventStatusParams.PNode) != eventStatusParams.IStatus &&
             !SyncDisabled)
@@ -1037,7 +1037,7 @@ namespace WELNETEC.Devices
         switch (eMode)
         {
           case DefaultBlockMode.Block:
-            bShouldBlock = ((int)pNodeTypeEvent.Event.EventFlags & (int)EventFlags.BlockEventsWhenDisarmed) > 0;
+            bShouldBlock = ((int)pNodeTypeEvent.Event.EventFlags & (int)EventFlags.DefaultBlockable) > 0;
             break;
 
           case DefaultBlockMode.Disable:
@@ -1307,7 +1307,7 @@ namespace WELNETEC.Devices
         bHasBlockEvents = true;
 
         //If the event blocks the node, track it
-        if (((int)pNodeTypeEvent.Event.EventFlags & (int)EventFlags.BlockEventsWhenDisarmed) != 0)
+        if (((int)pNodeTypeEvent.Event.EventFlags & (int)EventFlags.DefaultBlockable) != 0)
           BlockNodeEvent(pNode, pNodeTypeEvent.Event, pSystemStatus);
       }
       if (bHasBlockEvents)
@@ -1423,7 +1423,7 @@ namespace WELNETEC.Devices
             // A new communication event with no cached status on a node that is still syncing
             // stops the whole handler. The remaining changed terms in this batch are skipped, not
             // just this one.
-            if (((pEvent.EventFlags & EventFlags.CommunicationEvent) == EventFlags.CommunicationEvent) && IsNodeSyncing(pChange.Node))
+            if (((pEvent.EventFlags & EventFlags.ComError) == EventFlags.ComError) && IsNodeSyncing(pChange.Node))
             {
               // Presumably a new COM event, assume it to be off until sync has ended
               return;
@@ -3334,7 +3334,7 @@ namespace WELNETEC.Devices
           if (!bHaveRegisteredEvents)
           {
             if ((from nte in pNodeType.NodeTypeEvents
-                 where (nte.Event.EventFlags & EventFlags.BlockEventsWhenDisarmed) != EventFlags.None
+                 where (nte.Event.EventFlags & EventFlags.DefaultBlockable) != EventFlags.None
                     && nte.IsDeleted == false
                  select 0).Any())
             {

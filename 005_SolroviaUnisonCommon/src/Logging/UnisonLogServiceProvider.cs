@@ -20,13 +20,14 @@ public static class UnisonLogServiceProvider
    private static IServiceProvider BuildLogServiceProvider()
    {
       
-      // Every logger from this provider writes to the UDP, file and OpenTelemetry providers
-      // registered here.
+      // Every logger from this provider writes to the UDP, file, debug and OpenTelemetry
+      // providers registered here.
       var serviceCollection = new ServiceCollection().AddLogging(builder =>
       {
          builder
              .AddUnisonUdpLogger()
              .AddUnisonFileLogger()
+             .AddUnisonDebugLogger()
              .AddUnisonOpenTelemetryLogger();
              
       });

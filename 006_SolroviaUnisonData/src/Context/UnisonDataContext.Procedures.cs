@@ -22,6 +22,16 @@ namespace Solrovia.Unison.Data.Context
 		/// </summary>
 		private readonly Dictionary<Type, EntitySetBase> _entityMappingCache = new Dictionary<Type, EntitySetBase>();
 
+		/// <summary>
+		/// The main database belongs to the platform's server: the contexts never create, migrate
+		/// or check it.
+		/// </summary>
+		static UnisonDataContext()
+		{
+			System.Data.Entity.Database.SetInitializer<UnisonDataContext>(null);
+			System.Data.Entity.Database.SetInitializer<SequencedUnisonDataContext>(null);
+		}
+
 		private static SqlParameter Param(string name, SqlDbType type, object value)
 		{
 			return new SqlParameter { ParameterName = name, SqlDbType = type, Value = value ?? DBNull.Value };
@@ -298,7 +308,7 @@ namespace Solrovia.Unison.Data.Context
 
 		public DateTime FnGetUtcNow()
 		{
-			return Database.SqlQuery<DateTime>("SELECT dbo.fnGetUtcNow()").First();
+			return Database.SqlQuery<DateTime>("SELECT dbo.FnGetUtcNow()").First();
 		}
 
 		public IList<IResultFailoverPings> GetFailoverPings(int deivcePk)

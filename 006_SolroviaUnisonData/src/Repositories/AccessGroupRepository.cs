@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Entity;
 using System.Linq;
 using Solrovia.Unison.Model.Entities;
+using Solrovia.Unison.Model.Helpers;
 using Solrovia.Unison.Model.Interfaces;
 
 namespace Solrovia.Unison.Data.Repositories

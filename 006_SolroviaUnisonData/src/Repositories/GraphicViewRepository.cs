@@ -54,13 +54,13 @@ namespace Solrovia.Unison.Data.Repositories
             if (parameters.Length == 0)
                 return new List<GraphicViewBinData>();
 
-            var sql = "SELECT pk AS Pk, BinData FROM GraphicView WHERE pk IN (" + string.Join(",", parameters.Select(p => p.ParameterName)) + ")";
+            var sql = "SELECT pk AS Pk, dbo.FnGetGraphicViewBinData(pk) AS BinData FROM GraphicView WHERE pk IN (" + string.Join(",", parameters.Select(p => p.ParameterName)) + ")";
             return UnisonDataContext.ExecuteSqlQuery<GraphicViewBinData>(sql, parameters).ToList();
         }
 
         public IEnumerable<GraphicViewBinData> GetAllXamlBytesAsnyc()
         {
-            return UnisonDataContext.ExecuteSqlQuery<GraphicViewBinData>("SELECT pk AS Pk, BinData FROM GraphicView WHERE IsDeleted = 0").ToList();
+            return UnisonDataContext.ExecuteSqlQuery<GraphicViewBinData>("SELECT pk AS Pk, dbo.FnGetGraphicViewBinData(pk) AS BinData FROM GraphicView WHERE IsDeleted = 0").ToList();
         }
     }
 }

@@ -195,6 +195,16 @@ namespace Solrovia.Unison.Data.Repositories
             member.IsDeleted = true;
         }
 
+        /// <summary>
+        /// Users that one of their (not deleted) access groups lets into a node of the driver's
+        /// device.
+        /// </summary>
+        public IQueryable<User> GetUsersByDriverId(int driverPk)
+        {
+            return Query().Where(user => user.AccessGroupUsers.Any(agu => !agu.IsDeleted
+                && agu.InternalAccessGroup.AccessGroupMembers.Any(member => !member.IsDeleted && member.InternalAccessNode.DeviceFk == driverPk)));
+        }
+
         public IList<Card> GetAllCardsForAllUsers()
         {
             return UnisonDataContext.Cards.Include(c => c.User).Where(c => !c.IsDeleted).ToList();

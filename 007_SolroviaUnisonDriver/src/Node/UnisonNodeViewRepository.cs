@@ -8,7 +8,8 @@ namespace Solrovia.Unison.Driver.Node
 {
     /// <summary>
     /// Builds and caches, per configuration type, the views of the nodes whose configuration is of
-    /// that type (derived types included, cloned into UnisonNode&lt;T&gt;).
+    /// that type (derived types included, cloned into UnisonNode&lt;T&gt;). The node list is copied
+    /// when the repository is made, so later merges into a shared node set do not reach it.
     /// </summary>
     internal class UnisonNodeViewRepository : IUnisonNodeViewRepository
     {
@@ -17,7 +18,7 @@ namespace Solrovia.Unison.Driver.Node
 
         public UnisonNodeViewRepository(IEnumerable<UnisonNode> nodes)
         {
-            _nodes = nodes;
+            _nodes = nodes.ToList();
         }
 
         public IUnisonNodeView<T> Get<T>(bool includeDeleted = false)

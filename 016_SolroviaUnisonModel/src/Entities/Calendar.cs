@@ -18,6 +18,8 @@ public class Calendar : IKey, IMarkDeleted, IVersionable
 
     public string Name { get; set; }
 
+    public bool IsDefault { get; set; }
+
     public bool IsDeleted { get; set; }
 
     [DatabaseGenerated(DatabaseGeneratedOption.Computed)]

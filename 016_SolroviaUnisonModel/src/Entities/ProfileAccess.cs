@@ -11,6 +11,11 @@ namespace Solrovia.Unison.Model.Entities;
 [Table("ProfileAccess")]
 public class ProfileAccess : IKey, IMarkDeleted, IVersionable
 {
+    /// <summary>
+    /// ViewID of the rows that grant access to node methods (commands).
+    /// </summary>
+    public static readonly Guid NodeMethodViewId = Solrovia.Unison.Abstractions.Client.GlobalID.NodeMethod;
+
     [Key]
     [Column("pk")]
     public int Pk { get; set; }

@@ -1,13 +1,9 @@
 namespace Solrovia.Unison.Common.Schema
 {
     /// <summary>
-    /// Interface CardProfileRelationDecoration
+    /// Interface CardProfileRelationDecoration: a property that relates to card profiles.
     /// </summary>
-    public interface ICardProfileRelationDecoration
+    public interface ICardProfileRelationDecoration : IPropertyDecoration
     {
-        /// <summary>
-        /// Gets whether the property relates to many card profiles.
-        /// </summary>
-        bool IsAManyRelationship { get; }
     }
 }

@@ -416,7 +416,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
             // Hiding and description are applied to new fields every time, but to existing fields
             // only when the matching ForceUpdateSettings flag is set. This keeps values that were
             // edited after install.
-            if (existing == false || forceUpdateSettings.HasFlag(ForceUpdateSettings.Hiding))
+            if (existing == false || forceUpdateSettings.HasFlag(ForceUpdateSettings.IsHidden))
             {
                 udf.IsHidden = isHidden;
             }

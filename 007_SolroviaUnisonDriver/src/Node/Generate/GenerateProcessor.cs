@@ -1574,6 +1574,17 @@ namespace Solrovia.Unison.Driver.Node.Generate
         }
 
         /// <summary>
+        /// Narrows the modified nodes to distinct keys, leaving out the nodes this run created or
+        /// deleted, which are reported as such.
+        /// </summary>
+        private IEnumerable<int> StackDownModifiedNodes()
+        {
+            var createdNodes = CreatedNodes.ToList();
+            _modifiedNodes = _modifiedNodes.Distinct().Where(pk => !createdNodes.Contains(pk) && !_deletedNodes.Contains(pk)).ToList();
+            return _modifiedNodes;
+        }
+
+        /// <summary>
         /// The created-node set is computed once and then cached for later reads.
         /// </summary>
         public IEnumerable<int> CreatedNodes => _createdNodes ?? CalculateCreatedNodes();

@@ -321,11 +321,11 @@ namespace Solrovia.Unison.Driver.Node.Generate
                 var targetNode = context.Nodes.First(n => n.Pk == _targetNode.Pk);
                 var affectedNodeIds =
                     context.Nodes.Where(n => n.TreePath.StartsWith(targetNode.TreePath)).Select(n => n.Pk).ToList();
-                var maxNodeVersion = context.Nodes.Where(n => affectedNodeIds.Contains(n.Pk)).Max(n => n.Version);
+                var maxNodeVersion = context.Nodes.Where(n => affectedNodeIds.Contains(n.Pk)).Max(n => (long?)n.Version);
                 var maxPropVersion = context.NodeParams.Where(p => affectedNodeIds.Contains(p.Node_fk))
-                    .Max(n => n.Version);
+                    .Max(n => (long?)n.Version);
                 var maxRelVersion = context.NodeRelations.Where(r => affectedNodeIds.Contains(r.OwnerNodeFk))
-                    .Max(n => n.Version);
+                    .Max(n => (long?)n.Version);
 
                 // Each max is null when it has no rows, so an empty subtree gives 0.
                 targetVersion = 0;

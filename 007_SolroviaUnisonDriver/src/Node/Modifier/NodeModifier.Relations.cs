@@ -124,7 +124,7 @@ namespace Solrovia.Unison.Driver.Node.Modifier
 				_existingKeys.Add(typeof(T), keys);
 			}
 
-			string tableName = TableTracker.TableNames.ByType(typeof(T));
+			string tableName = Model.TableTracker.TableNames.ByType(typeof(T));
 			foreach (var key in referencePks)
 			{
 				if (_existingKeys[typeof(T)].BinarySearch(key) < 0) continue; // skip invalid keys

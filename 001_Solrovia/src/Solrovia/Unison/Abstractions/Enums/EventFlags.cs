@@ -22,6 +22,9 @@ namespace Solrovia.Unison.Abstractions.Enums
         ActiveMode          = 128,
         PassiveMode         = 256,
 
-        RequireAlarm        = 512
+        RequireAlarm        = 512,
+
+        REARM_UPON_CHECKMODE = 1024,
+        TERM_UPON_CHECKMODE  = 2048
     }
 }

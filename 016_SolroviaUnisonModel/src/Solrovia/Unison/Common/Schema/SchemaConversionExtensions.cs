@@ -13,7 +13,7 @@ namespace Solrovia.Unison.Common.Schema
             if (isDefaultBlockable == false)
                 return EventFlags.None;
 
-            return EventFlags.Blockable;
+            return EventFlags.DefaultBlockable;
         }
 
         /// <summary>
@@ -24,19 +24,19 @@ namespace Solrovia.Unison.Common.Schema
         {
             switch (eventVisibility)
             {
-                case NodeStatusVisibility.None:
+                case NodeStatusVisibility.Never:
                     return EventFlags.None;
                 
-                case NodeStatusVisibility.OnChange:
-                    return EventFlags.StatusChanged;
+                case NodeStatusVisibility.WhenNotDefault:
+                    return EventFlags.ActiveMode;
 
-                case NodeStatusVisibility.OnReadStatus:
-                    return EventFlags.OnReadStatus;
+                case NodeStatusVisibility.WhenDefault:
+                    return EventFlags.PassiveMode;
                 
-                case NodeStatusVisibility.OnChangeAndOnReadStatus:
+                case NodeStatusVisibility.Always:
                     // The combined setting sets both flags, so callers must test each bit rather
                     // than compare for equality.
-                    return EventFlags.StatusChanged | EventFlags.OnReadStatus;
+                    return EventFlags.ActiveMode | EventFlags.PassiveMode;
 
                 default:
                     return EventFlags.None;
