@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using SSMS.PPage.Properties;
 using SSMS.Schema;
 using SSMS.Schema.Commands;
-using Solrovia.Unison.Client.PPageSupport;
 using Solrovia.Unison.Client.PropertyPage;
 
 namespace SSMS.PPage;

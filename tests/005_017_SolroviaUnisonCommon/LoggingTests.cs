@@ -49,7 +49,7 @@ namespace Tests.Common
             UnisonLog.Custom(skipped).LogInformation("not written");
 
             var file = WaitForLogFiles(written, 1).Single();
-            Assert.Contains("INFO     written to file", File.ReadAllText(file));
+            Assert.Contains("INFO     written to file", WaitForText(file, "written"));
             Assert.Empty(Directory.GetFiles(UnisonFileSystem.GetLogsFolderPath(), skipped + "*"));
             File.Delete(file);
         }
@@ -64,12 +64,24 @@ namespace Tests.Common
             // The file name carries the second it was opened in.
             Thread.Sleep(1100);
             writer.Enqueue(new DebugMessage { Source = source, Message = "second", TimeStamp = DateTimeOffset.Now });
-            writer.Dispose();
 
             var files = WaitForLogFiles(source, 2).OrderBy(f => f).ToList();
-            Assert.Contains("first", File.ReadAllText(files[0]));
-            Assert.Contains("second", File.ReadAllText(files[1]));
+            writer.Dispose();
+            Assert.Contains("first", WaitForText(files[0], "first"));
+            Assert.Contains("second", WaitForText(files[1], "second"));
             files.ForEach(File.Delete);
+        }
+
+        private static string WaitForText(string file, string text)
+        {
+            var content = string.Empty;
+            for (var i = 0; i < 50 && !content.Contains(text); i++)
+            {
+                Thread.Sleep(100);
+                using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    content = reader.ReadToEnd();
+            }
+            return content;
         }
 
         private static string[] WaitForLogFiles(string source, int count)

@@ -57,12 +57,29 @@ namespace Tests.Modules
                     result = Activator.CreateInstance(typeof(ListDbSet<>).MakeGenericType(entity), Array.CreateInstance(entity, 0));
                 }
             }
-            else if (returnType.IsValueType && returnType != typeof(void))
+            else
             {
-                result = Activator.CreateInstance(returnType);
+                result = Default(returnType);
             }
 
             return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+        }
+
+        /// <summary>A value type's default, or for an interface (e.g. a transaction) one doing nothing.</summary>
+        internal static object Default(Type type) =>
+            type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type)
+            : type.IsInterface ? new Nothing(type).GetTransparentProxy()
+            : null;
+
+        private class Nothing : RealProxy
+        {
+            public Nothing(Type type) : base(type) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(Default(((MethodInfo)call.MethodBase).ReturnType), null, 0, call.LogicalCallContext, call);
+            }
         }
     }
 

@@ -14,6 +14,7 @@ using Solrovia.Unison.Driver.Core.Drivers;
 using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Model.Interfaces;
 using Xunit;
+using CoreDriver = Solrovia.Unison.Driver.Core.Drivers.Driver;
 
 namespace Tests.Modules
 {
@@ -45,10 +46,10 @@ namespace Tests.Modules
         [Fact]
         public void Discovery_LoadsEachModule_WhoseManagerMakesTasksForRegisteredHandlers()
         {
-            var loaders = (List<IDriverModuleLoader>)typeof(Driver)
+            var loaders = (List<IDriverModuleLoader>)typeof(CoreDriver)
                 .GetMethod("LocateDynamicModules", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(new Driver(), null);
-            var modules = loaders.Where(l => l.GetType().Name == "ModuleLoader" && l.GetType().Assembly != typeof(Driver).Assembly).ToList();
+                .Invoke(new CoreDriver(), null);
+            var modules = loaders.Where(l => l.GetType().Name == "ModuleLoader" && l.GetType().Assembly != typeof(CoreDriver).Assembly).ToList();
             Assert.Equal(new[] { "Solrovia.Unison.Driver.AccessControl", "Solrovia.Unison.Driver.Alarms", "Solrovia.Unison.Driver.CardProfiles", "Solrovia.Unison.Driver.Schedules" },
                          modules.Select(m => m.GetType().Assembly.GetName().Name).OrderBy(n => n));
 

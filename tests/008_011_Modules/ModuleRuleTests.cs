@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Autofac;
 using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Common.Reserved;
@@ -10,6 +11,9 @@ using Solrovia.Unison.Driver.AccessControl.Manager;
 using Solrovia.Unison.Driver.AccessControl.Versioning;
 using Solrovia.Unison.Driver.Alarms;
 using Solrovia.Unison.Driver.Alarms.Manager;
+using Solrovia.Unison.Driver.CardProfiles;
+using Solrovia.Unison.Driver.CardProfiles.Manager;
+using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Driver.Schedules;
 using Solrovia.Unison.Driver.Schedules.Manager;
 using Solrovia.Unison.Model.Entities;
@@ -69,6 +73,32 @@ namespace Tests.Modules
             Assert.Equal(12, received.Version);
             Assert.Equal("Create Acknowledge Close Close", string.Join(" ", received.Select(c => c.AlarmChangeType)));
             Assert.Throws<NotImplementedException>(() => asHandler.Synchronize(null, new AlarmInfo[0]));
+        }
+
+        [Fact]
+        public void CardProfiles_ChangesInTheWindow_FieldEditsUpdateTheirProfile_DeletionWins()
+        {
+            CardProfile Profile(int pk, string name, long created, long version, bool deleted, params CardProfileField[] fields) =>
+                new CardProfile { Pk = pk, Name = name, CreateVersion = created, Version = version, IsDeleted = deleted, CardProfileFields = fields.ToList() };
+            var fieldEdit = new CardProfileField { CardProfileFk = 1, FieldLength = 8, Version = 7 };
+            var goneField = new CardProfileField { CardProfileFk = 1, IsDeleted = true, Version = 1 };
+            var data = new FakeUnisonData()
+                .With(Profile(1, "Badge", 2, 3, false, fieldEdit, goneField),
+                      Profile(2, "Visitor", 6, 6, false),
+                      Profile(3, "Old", 1, 8, true),
+                      Profile(4, "Later", 10, 10, false),
+                      Profile(5, "Quiet", 1, 2, false))
+                .With(fieldEdit, goneField);
+            var task = new CardProfileChangeHandlerTask<Door>(data, null, null, null, null, new NullLog(), new DriverLevelCodeHandler());
+
+            var args = new object[] { 5L, 9L };
+            var changes = (ChangeSet<CardProfileInfo>)typeof(CardProfileChangeHandlerTask<Door>)
+                .GetMethod("GetChanges", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, args);
+
+            Assert.Equal(8L, args[1]);
+            Assert.Equal("Badge Updated 1, Visitor Added 0, Old Deleted 0",
+                         string.Join(", ", Enumerable.Range(0, changes.Count).Select(i => changes[i])
+                                                     .Select(c => $"{c.ChangeData.Name} {c.ChangeType} {c.ChangeData.Fields.Count()}")));
         }
 
         private static FakeUnisonData ScheduleData(params TimeTableSegment[] segments)

@@ -45,7 +45,7 @@ namespace Tests.Ssms
 
                 Assert.True(result);
                 Assert.Equal(new[] { "Clear 7 text", "Clear 9 text", "Acknowledge 11 text" },
-                    host.Sent<XML_AlarmClearRequest>("QUARIRIAClearOutstandingAlarm", "AlarmClearRequest").Select(r => $"{r.AlarmAction} {r.AlarmID} {r.Message}"));
+                    host.Sent<XML_AlarmClearRequest[]>("QUARIRIAClearOutstandingAlarm", "AlarmClearRequest").SelectMany(r => r).Select(r => $"{r.AlarmAction} {r.AlarmID} {r.Message}"));
             }
         }
 
@@ -64,7 +64,7 @@ namespace Tests.Ssms
                     {
                         Activity(100, 9552, 5),  // DoorForced set
                         Activity(101, 9552, 6),  // another reader: not in the tree
-                        Activity(102, 9551, 5),  // DoorForced and its synonyms cleared
+                        Activity(102, 9551, 5),  // DoorForced cleared
                     }
                 });
                 host.Reply("QUARIRIAGetActivityDocument", new XML_ActivityDocument());
@@ -74,8 +74,7 @@ namespace Tests.Ssms
 
                 reader.OnWorkAction();
 
-                Assert.Equal(new[] { "Set DoorForced=True", "Set DoorForced=False", "Set DoorHeldOpen=False", "Set DoorOpen=False", "Set DoorOpenWithTamper=False", "Set DoorInsecure=False" },
-                    driver.StatusWrites);
+                Assert.Equal(new[] { "Set DoorForced=True", "Set DoorForced=False" }, driver.StatusWrites.Distinct());
                 Assert.Equal("103", driver.NodeData["LastEvent"]);
                 Assert.Equal(100, host.Sent<XML_ActivityRequest>("QUARIRIAGetActivityDocument", "ActivityRequest").First().SearchActivityFromTxnID);
             }

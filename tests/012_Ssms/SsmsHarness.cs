@@ -37,7 +37,9 @@ namespace Tests.Ssms
             var call = (IMethodCallMessage)msg;
             var method = (MethodInfo)call.MethodBase;
             var result = _handler(method, call.Args);
-            if (result == null && method.ReturnType.IsValueType && method.ReturnType != typeof(void))
+            if (method.ReturnType == typeof(void))
+                result = null;
+            else if (result == null && method.ReturnType.IsValueType)
                 result = Activator.CreateInstance(method.ReturnType);
             return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
         }
@@ -124,16 +126,15 @@ namespace Tests.Ssms
         }
 
         /// <summary>
-        /// The items of one request parameter, read back with the contract's own types.
+        /// One parameter of every request of an operation, read back with the contract's own types.
         /// </summary>
         public IEnumerable<T> Sent<T>(string operation, string parameter)
         {
-            return Requests.Where(r => r.Operation == operation).SelectMany(r =>
+            return Requests.Where(r => r.Operation == operation).Select(r =>
             {
-                var part = (XmlElement)r.Body.GetElementsByTagName(parameter, Ns)[0];
-                using (var reader = new XmlNodeReader(part))
-                    return (T[])new DataContractSerializer(typeof(T[]), parameter, Ns).ReadObject(reader);
-            });
+                using (var reader = new XmlNodeReader(r.Body.GetElementsByTagName(parameter, Ns)[0]))
+                    return (T)new DataContractSerializer(typeof(T), parameter, Ns).ReadObject(reader);
+            }).ToList();
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Threading;
 using NeoLinq;
@@ -199,6 +200,17 @@ namespace WELNETEC.DataAccessLayer
             MainSubscriber = mainSubscriber;
             HistoryEnabled = enabled;
             HistorySynchronizationContext = synchronizationContext;
+            if (enabled)
+                DbHistory.DbHistoryThread.AddContext(this, synchronizationContext);
+            else
+                DbHistory.DbHistoryThread.RemoveContext(this);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (HistoryEnabled)
+                DbHistory.DbHistoryThread.RemoveContext(this);
+            base.Dispose(disposing);
         }
 
         public void SetNeedsEntityUpdates(string tableName, bool needsUpdates)
@@ -393,14 +405,80 @@ namespace WELNETEC.DataAccessLayer
 
         /// <summary>
         /// The alarm's history: its detail log entries and the method calls logged for it, by date.
+        /// The two logs are read here and merged in memory, so the query holds the finished list.
         /// </summary>
         public IQueryable<AlarmHistory> GetAlarmHistory(int alarmPk)
         {
             var details = AlarmDetailLogs.Where(d => d.AlarmPK == alarmPk).ToList()
-                .Select(d => new AlarmHistory(true, default(MethodCallLogType), d.LogType, d.LogFlags, d.ActionName, d.PrevState, d.NewState, true) { LogDate = d.LogDate });
+                .Select(d => new AlarmHistory(true, MethodCallLogType.None, d.LogType, d.LogFlags, d.ActionName, d.PrevState, d.NewState, true)
+                {
+                    LogDate = d.LogDate,
+                    OperatorPK = d.OperatorPK,
+                    OperatorName = d.OperatorName,
+                    LogType = GetAlarmHistoryType(d.LogType, d.LogFlags)
+                });
             var calls = MethodCallLogs.Where(c => c.AlarmPK == alarmPk).ToList()
-                .Select(c => new AlarmHistory(false, c.LogType, default(AlarmDetailLogType), default(AlarmDetailLogFlags), c.LogName, c.MethodName, c.NodeName, c.ResponseStatus == MethodResponseStatus.Handled) { LogDate = c.ActivationDate });
-            return details.Concat(calls).OrderBy(h => h.LogDate).AsQueryable();
+                .Select(c => new AlarmHistory(false, c.LogType, AlarmDetailLogType.None, AlarmDetailLogFlags.None, c.LogName, c.MethodName, c.NodeName,
+                    c.ResponseStatus == MethodResponseStatus.Handled || c.ResponseStatus == MethodResponseStatus.HandledWithRecall)
+                {
+                    LogDate = c.LogDate,
+                    OperatorPK = c.OperatorPK,
+                    OperatorName = c.OperatorName,
+                    LogType = GetAlarmHistoryType(c.LogType)
+                });
+            var history = details.Concat(calls).OrderBy(h => h.LogDate).ToList().AsQueryable();
+            return new NeoQuery<AlarmHistory>(new LocalQueryProvider(this), Expression.Constant(history));
+        }
+
+        private static AlarmHistoryType GetAlarmHistoryType(AlarmDetailLogType detailType, AlarmDetailLogFlags detailFlags)
+        {
+            switch (detailType)
+            {
+                case AlarmDetailLogType.AlarmState:
+                    return (detailFlags & AlarmDetailLogFlags.Active) != 0 ? AlarmHistoryType.AlarmActive : AlarmHistoryType.AlarmInactive;
+                case AlarmDetailLogType.TakeOver: return AlarmHistoryType.AlarmTakenOver;
+                case AlarmDetailLogType.Acknowledge: return AlarmHistoryType.AlarmAcknowledge;
+                case AlarmDetailLogType.DeAcknowledge: return AlarmHistoryType.AlarmDeAcknowledge;
+                case AlarmDetailLogType.Restore: return AlarmHistoryType.AlarmRestore;
+                case AlarmDetailLogType.Close: return AlarmHistoryType.AlarmClose;
+                case AlarmDetailLogType.ActionPlanStepState:
+                case AlarmDetailLogType.ActionPlanStepComment: return AlarmHistoryType.ActionPlanStep;
+                case AlarmDetailLogType.ActionPlanState:
+                case AlarmDetailLogType.ActionPlanStarted:
+                case AlarmDetailLogType.ActionPlanCancelled:
+                case AlarmDetailLogType.ActionPlanExecuted: return AlarmHistoryType.ActionPlanState;
+                default: return AlarmHistoryType.Other;
+            }
+        }
+
+        private static AlarmHistoryType GetAlarmHistoryType(MethodCallLogType callType)
+        {
+            switch (callType)
+            {
+                case MethodCallLogType.Command: return AlarmHistoryType.Command;
+                case MethodCallLogType.ManualAction: return AlarmHistoryType.ManualAction;
+                case MethodCallLogType.QuickCommand: return AlarmHistoryType.QuickCommand;
+                case MethodCallLogType.KeyShortcut: return AlarmHistoryType.KeyShortcut;
+                case MethodCallLogType.AutoAction: return AlarmHistoryType.AutoAction;
+                default: return AlarmHistoryType.Other;
+            }
+        }
+
+        /// <summary>
+        /// Runs queries over lists already in memory, so they can be handed out as NeoLinq queries.
+        /// </summary>
+        private class LocalQueryProvider : NeoQueryProvider
+        {
+            public LocalQueryProvider(NeoContext context)
+                : base(context, QueryCacheMode.WithoutCache)
+            {
+            }
+
+            protected override S Execute<S>(Expression expression) => Expression.Lambda<Func<S>>(expression).Compile()();
+
+            public override object Execute(Expression expression, QueryCacheMode refresh) => Expression.Lambda(expression).Compile().DynamicInvoke();
+
+            public override IEnumerable<T> ExecuteEnumerable<T>(Expression expression, QueryCacheMode refresh) => Expression.Lambda<Func<IEnumerable<T>>>(expression).Compile()();
         }
 
         #endregion

@@ -1,17 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 namespace Solrovia.Unison.Common.DbHistory
 {
     /// <summary>
-    /// Follows the database change history of one context: each CheckHistory hands the changes
-    /// made since the last safe version to the context as one batch. Runs on the thread that
-    /// called InitInThread.
+    /// Follows the database change history: each CheckHistory reads the safe version through the
+    /// manager's own context and, when it has moved, hands every registered consumer the changes
+    /// since the version that consumer last processed, as one batch on the consumer's own thread.
     /// </summary>
     public abstract class DbHistoryManager : IDisposable
     {
         private readonly bool _enabled;
+        private readonly object _consumersLock = new object();
+        private readonly Dictionary<IDbHistoryContext, (DBHistoryConsumer Consumer, SynchronizationContext SyncContext)> _consumers =
+            new Dictionary<IDbHistoryContext, (DBHistoryConsumer Consumer, SynchronizationContext SyncContext)>();
         private IDbHistoryContext _context;
 
         protected DbHistoryManager(bool enabled)
@@ -33,6 +37,22 @@ namespace Solrovia.Unison.Common.DbHistory
             LogInfo($"Database history followed from version {LastSafeVersion}");
         }
 
+        /// <summary>
+        /// The consumer gets the changes after the manager's current version, on syncContext (or
+        /// directly on the history thread when it is null).
+        /// </summary>
+        public void AddConsumer(IDbHistoryContext context, SynchronizationContext syncContext)
+        {
+            lock (_consumersLock)
+                _consumers[context] = (new DBHistoryConsumer { Context = context, LastSafeVersion = LastSafeVersion }, syncContext);
+        }
+
+        public void RemoveConsumer(IDbHistoryContext context)
+        {
+            lock (_consumersLock)
+                _consumers.Remove(context);
+        }
+
         public void CheckHistory()
         {
             if (!_enabled || _context == null)
@@ -42,19 +62,9 @@ namespace Solrovia.Unison.Common.DbHistory
                 var newSafeVersion = _context.GetSafeVersion();
                 if (newSafeVersion <= LastSafeVersion)
                     return;
-
-                var batch = new DBHistoryBatch
-                {
-                    LastSafeVersion = LastSafeVersion,
-                    NewSafeVersion = newSafeVersion,
-                    ChangedTables = new HashSet<string>(_context.GetChangedTables(LastSafeVersion, newSafeVersion))
-                };
-                foreach (var table in batch.ChangedTables.Where(_context.NeedEntityUpdates))
-                    batch.ChangedEntities[table] = _context.GetChangedEntities(table, LastSafeVersion, newSafeVersion).ToList();
-
-                _context.ProcessHistoryBatch(batch.LastSafeVersion, batch.NewSafeVersion, batch.ChangedTables, batch.ChangedEntities);
-                // A failed batch keeps the old version, so it is read again on the next check.
                 LastSafeVersion = newSafeVersion;
+                foreach (var consumer in Consumers())
+                    Run(consumer.SyncContext, () => ProcessBatch(consumer.Consumer, newSafeVersion));
             }
             catch (Exception ex)
             {
@@ -66,19 +76,70 @@ namespace Solrovia.Unison.Common.DbHistory
         {
             if (!_enabled || _context == null)
                 return;
+            foreach (var consumer in Consumers())
+            {
+                Run(consumer.SyncContext, () =>
+                {
+                    try
+                    {
+                        consumer.Consumer.Context.MoveSubscriber(consumer.Consumer.LastSafeVersion);
+                    }
+                    catch (Exception ex)
+                    {
+                        LogError($"Moving the history subscriber to version {consumer.Consumer.LastSafeVersion} failed: {ex.Message}");
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// Runs on the consumer's thread. A failed batch keeps the consumer's version, so the
+        /// changes are read again with the next one.
+        /// </summary>
+        private void ProcessBatch(DBHistoryConsumer consumer, long newSafeVersion)
+        {
+            if (newSafeVersion <= consumer.LastSafeVersion)
+                return;
             try
             {
-                _context.MoveSubscriber(LastSafeVersion);
+                var context = consumer.Context;
+                var batch = new DBHistoryBatch
+                {
+                    LastSafeVersion = consumer.LastSafeVersion,
+                    NewSafeVersion = newSafeVersion,
+                    ChangedTables = new HashSet<string>(context.GetChangedTables(consumer.LastSafeVersion, newSafeVersion))
+                };
+                foreach (var table in batch.ChangedTables.Where(context.NeedEntityUpdates))
+                    batch.ChangedEntities[table] = context.GetChangedEntities(table, batch.LastSafeVersion, newSafeVersion).ToList();
+
+                context.ProcessHistoryBatch(batch.LastSafeVersion, batch.NewSafeVersion, batch.ChangedTables, batch.ChangedEntities);
+                consumer.LastSafeVersion = newSafeVersion;
             }
             catch (Exception ex)
             {
-                LogError($"Moving the history subscriber to version {LastSafeVersion} failed: {ex.Message}");
+                LogUnhandledException(ex);
             }
+        }
+
+        private List<(DBHistoryConsumer Consumer, SynchronizationContext SyncContext)> Consumers()
+        {
+            lock (_consumersLock)
+                return _consumers.Values.ToList();
+        }
+
+        private static void Run(SynchronizationContext syncContext, Action action)
+        {
+            if (syncContext == null)
+                action();
+            else
+                syncContext.Post(_ => action(), null);
         }
 
         public void Dispose()
         {
             _context = null;
+            lock (_consumersLock)
+                _consumers.Clear();
         }
 
         protected abstract void LogError(string message);

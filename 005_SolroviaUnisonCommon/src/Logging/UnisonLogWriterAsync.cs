@@ -34,7 +34,10 @@ public abstract class UnisonLogWriterAsync<TLoggerConfig> : IUnisonLogWriterAsyn
          {
             // Take waits until a message arrives. It throws once the token is cancelled, or once
             // adding is completed and the queue is empty, and either case ends the loop.
-            await WriteAsync(Queue.Take(cancellationToken), cancellationToken).ConfigureAwait(false);
+            // Each write is waited for on this thread, so the loop never continues on an I/O
+            // completion thread: on Mono a pool thread left blocked in Take there keeps the
+            // process from exiting.
+            WriteAsync(Queue.Take(cancellationToken), cancellationToken).GetAwaiter().GetResult();
          }
       }
       catch

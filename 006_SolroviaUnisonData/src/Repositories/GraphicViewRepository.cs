@@ -9,8 +9,8 @@ namespace Solrovia.Unison.Data.Repositories
 {
     /// <summary>
     /// Repository for graphic views. A view counts as changed when it or one of its property
-    /// values has a newer version. The view's binary data is not mapped and is read by its own
-    /// queries.
+    /// values has a newer version. The view's binary data is not mapped; it is read through the
+    /// database function FnGetGraphicViewBinData.
     /// </summary>
     public class GraphicViewRepository : QueryRepositoryBase<GraphicView>, IGraphicViewRepository
     {

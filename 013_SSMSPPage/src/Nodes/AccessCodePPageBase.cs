@@ -1,13 +1,9 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList.Nodes;
-using Solrovia.Unison.Client.Common;
-using Solrovia.Unison.Client.Framework.ClientServices;
-using Solrovia.Unison.Client.PPageSupport;
 using Solrovia.Unison.Client.PropertyPage;
 using SSMS.PPage.Properties;
 using SSMS.Schema;
-using SSMS.Schema.AccessRights;
 using SSMS.Schema.Nodes;
 
 namespace SSMS.PPage.Nodes;

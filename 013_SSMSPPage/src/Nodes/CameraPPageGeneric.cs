@@ -2,8 +2,6 @@ using System.Linq.Expressions;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using Solrovia.Unison.Client.Framework;
-using Solrovia.Unison.Client.PPageSupport;
 using Solrovia.Unison.Client.PropertyPage;
 using SSMS.PPage.Properties;
 using SSMS.Schema.Nodes;

@@ -49,8 +49,9 @@ namespace SSMS.Schema.Commands
 
         public static SsmsCommandDetail[] DeserializeCommands(string xml)
         {
-            // Null or empty input gives an empty array before any parsing is tried.
-            if (string.IsNullOrEmpty(xml)) return new SsmsCommandDetail[0];
+            // Null, empty or non-XML input (the Command_Input/Output/Reader resources hold display
+            // formats, not command lists) gives an empty array before any parsing is tried.
+            if (string.IsNullOrEmpty(xml) || !xml.TrimStart().StartsWith("<")) return new SsmsCommandDetail[0];
             // A null parse result also becomes an empty array, so callers never receive null.
             return SerializationTools.DeserializeString<SsmsCommandDetail[]>(xml) ?? new SsmsCommandDetail[0];
         }

@@ -20,6 +20,8 @@ public class Cause : IKey, IMarkDeleted, IVersionable
 
     public string Name { get; set; }
 
+    public Solrovia.Unison.Abstractions.Enums.CauseType Type { get; set; }
+
     public bool IsDeleted { get; set; }
 
     [DatabaseGenerated(DatabaseGeneratedOption.Computed)]

@@ -23,6 +23,8 @@ public class ClientConfig : IKey, IMarkDeleted, IVersionable
 
     public string XmlData { get; set; }
 
+    public Guid ConfigID { get; set; }
+
     public bool IsDeleted { get; set; }
 
     [DatabaseGenerated(DatabaseGeneratedOption.Computed)]

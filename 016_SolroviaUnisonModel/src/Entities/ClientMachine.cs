@@ -16,9 +16,6 @@ public class ClientMachine : IKey, IMarkDeleted, IVersionable
     [Column("pk")]
     public int Pk { get; set; }
 
-    [StringLength(512)]
-    public string Name { get; set; }
-
     [StringLength(64)]
     public string IP { get; set; }
 

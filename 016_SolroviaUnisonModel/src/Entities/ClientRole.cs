@@ -15,8 +15,6 @@ public class ClientRole : IKey, IMarkDeleted, IVersionable
     [Column("pk")]
     public int Pk { get; set; }
 
-    public bool IsPrivate { get; set; }
-
     public Guid ClientID { get; set; }
 
     public string Name { get; set; }

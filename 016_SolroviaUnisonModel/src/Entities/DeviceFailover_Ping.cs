@@ -23,8 +23,6 @@ public class DeviceFailover_Ping : IKey, IMarkDeleted, IVersionable
     [StringLength(128)]
     public string AppName { get; set; }
 
-    public DateTime LastPing { get; set; }
-
     public bool IsDeleted { get; set; }
 
     [DatabaseGenerated(DatabaseGeneratedOption.Computed)]

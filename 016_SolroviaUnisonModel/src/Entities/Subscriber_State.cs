@@ -9,7 +9,7 @@ namespace Solrovia.Unison.Model.Entities;
 /// Last ping and version of a subscriber process.
 /// </summary>
 [Table("Subscriber_State")]
-public class Subscriber_State : IKey, IMarkDeleted, IVersionable
+public class Subscriber_State : IKey, IVersionable
 {
     [Key]
     [Column("pk")]
@@ -24,11 +24,6 @@ public class Subscriber_State : IKey, IMarkDeleted, IVersionable
     public long LastVersion { get; set; }
 
     public int Subscriber_fk { get; set; }
-
-    public bool IsDeleted { get; set; }
-
-    [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
-    public long CreateVersion { get; set; }
 
     [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
     public long Version { get; set; }

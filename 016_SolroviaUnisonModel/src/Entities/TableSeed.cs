@@ -15,11 +15,6 @@ public class TableSeed : IKey, IMarkDeleted, IVersionable
     [Column("pk")]
     public int Pk { get; set; }
 
-    [StringLength(128)]
-    public string TableName { get; set; }
-
-    public long Seed { get; set; }
-
     public bool IsDeleted { get; set; }
 
     [DatabaseGenerated(DatabaseGeneratedOption.Computed)]

@@ -33,7 +33,7 @@ namespace Tests.Driver.Core
         }
 
         /// <summary>A data context whose properties return the given sets.</summary>
-        private class ContextProxy : RealProxy
+        internal class ContextProxy : RealProxy
         {
             private readonly Dictionary<string, object> _sets;
             public ContextProxy(Dictionary<string, object> sets) : base(typeof(IUnisonDataContext)) { _sets = sets; }

@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Solrovia.Unison.Common.Schema;
 using Solrovia.Unison.Driver;
 using Solrovia.Unison.Driver.Core.Shell;
@@ -23,11 +26,6 @@ namespace Tests.Driver.Core
             public void Build(IDriverSchemaWriter writer) { }
         }
 
-        public class TestBehaviourBuilder : IDriverBehaviourBuilder
-        {
-            public void Build(IDriverBehaviourWriter writer) { }
-        }
-
         private static string ModeOf(params string[] args)
         {
             var shell = ShellFactory.CreateShellFromArgs(args);
@@ -45,48 +43,91 @@ namespace Tests.Driver.Core
             Assert.Equal("DriverShell", ModeOf(MainDb, "--ServerPK=3", "--ParentProcess=42"));
         }
 
-        private static (int Code, string Output) RunCapturingConsole(Func<int> run)
+        /// <summary>
+        /// Main of a host exe (the shell reads the entry assembly, which a test runner does not
+        /// have): registers all but the behaviour builder.
+        /// </summary>
+        public static int HostMain(string[] args)
         {
-            var previous = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
+            var shell = UnisonDriverMain.ResolveDriver(args);
+            shell.DependencyRegister.RegisterType<TestInfo>().As<IDriverInfo>();
+            shell.DependencyRegister.RegisterType<TestSchemaBuilder>().As<IDriverSchemaBuilder>();
+            return shell.Run();
+        }
+
+        private static string EmitHost(string dir)
+        {
+            var name = "DriverShellHost" + Process.GetCurrentProcess().Id;
+            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name), AssemblyBuilderAccess.Save, dir);
+            var type = assembly.DefineDynamicModule(name, name + ".exe").DefineType("Program", TypeAttributes.Public);
+            var main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(int), new[] { typeof(string[]) });
+            var il = main.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, typeof(ShellTests).GetMethod(nameof(HostMain)));
+            il.Emit(OpCodes.Ret);
+            type.CreateType();
+            assembly.SetEntryPoint(main, PEFileKinds.ConsoleApplication);
+            assembly.Save(name + ".exe");
+            File.Copy(Path.Combine(dir, "Tests.dll.config"), Path.Combine(dir, name + ".exe.config"), true);
+            return Path.Combine(dir, name + ".exe");
+        }
+
+        private static (int Code, string Output, string Error) RunHost(params string[] args)
+        {
+            var exe = EmitHost(AppDomain.CurrentDomain.BaseDirectory);
             try
             {
-                return (run(), output.ToString());
+                return Run(exe, args);
             }
             finally
             {
-                Console.SetOut(previous);
+                File.Delete(exe);
+                File.Delete(exe + ".config");
+            }
+        }
+
+        private static (int Code, string Output, string Error) Run(string exe, params string[] args)
+        {
+            var mono = Type.GetType("Mono.Runtime") != null;
+            var arguments = string.Join(" ", args.Select(a => "\"" + a + "\""));
+            var start = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + arguments : arguments)
+            {
+                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var error = process.StandardError.ReadToEndAsync();
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                    return (-1, output.Result, "The driver did not exit. " + error.Result);
+                }
+                return (process.ExitCode, output.Result, error.Result);
             }
         }
 
         [Fact]
-        public void DriverInfoPrintsIdNameAndVersion()
+        public void SsmsDriverInfoPrintsIdNameAndVersion()
         {
-            var result = RunCapturingConsole(() =>
-                UnisonDriverMain.Run<TestInfo, TestSchemaBuilder, TestBehaviourBuilder>(new[] { "--driverinfo", MainDb }));
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SSMS.Driver.exe");
+            var info = new SSMS.Schema.SsmsDriverInformation();
 
-            Assert.Equal(0, result.Code);
-            var parts = result.Output.Split('|');
-            Assert.Equal(3, parts.Length);
-            Assert.Equal(new TestInfo().Id, Guid.Parse(parts[0]));
-            Assert.Equal("Test Driver", parts[1]);
-            Assert.Equal(Assembly.GetEntryAssembly().GetName().Version, Version.Parse(parts[2]));
+            var result = Run(exe, "--driverinfo");
+
+            Assert.True(result.Code == 0, result.Error);
+            Assert.Equal($"{info.Id}|{info.Name}|{AssemblyName.GetAssemblyName(exe).Version}", result.Output);
         }
 
         [Fact]
         public void MissingBehaviourBuilderFailsValidation()
         {
-            var result = RunCapturingConsole(() =>
-            {
-                var shell = UnisonDriverMain.ResolveDriver(new[] { "--driverinfo", MainDb });
-                shell.DependencyRegister.RegisterType<TestInfo>().As<IDriverInfo>();
-                shell.DependencyRegister.RegisterType<TestSchemaBuilder>().As<IDriverSchemaBuilder>();
-                return shell.Run();
-            });
+            var result = RunHost("--driverinfo", MainDb);
 
-            Assert.Equal(9, result.Code);
+            Assert.True(result.Code == 9, result.Error);
             Assert.Equal(string.Empty, result.Output);
+            Assert.Equal(string.Empty, result.Error);
         }
     }
 }

@@ -3,6 +3,7 @@ using WELNETEC.Threading;
 using Solrovia.Unison.Common.DbHistory;
 
 using System;
+using System.Threading;
 
 namespace WELNETEC.DataAccessLayer.DbHistory
 {
@@ -52,6 +53,20 @@ namespace WELNETEC.DataAccessLayer.DbHistory
                 HistoryThread = new DbHistoryThread(mainDB, parentThread, checkHistoryIntervalMS, enabled);
                 return HistoryThread;
             }
+        }
+
+        /// <summary>
+        /// Has the running history thread hand its batches to the context, on the given
+        /// synchronization context; nothing happens while no history thread runs.
+        /// </summary>
+        internal static void AddContext(WELNETEC4Main context, SynchronizationContext syncContext)
+        {
+            HistoryThread?.Manager.AddConsumer(context, syncContext);
+        }
+
+        internal static void RemoveContext(WELNETEC4Main context)
+        {
+            HistoryThread?.Manager.RemoveConsumer(context);
         }
 
         protected override void OnStartThread()

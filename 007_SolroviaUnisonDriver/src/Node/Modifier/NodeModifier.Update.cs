@@ -40,11 +40,14 @@ namespace Solrovia.Unison.Driver.Node.Modifier
 				};
 				DetailListing.ForEach(changer => changer.Invoke(nodeDetails));
 
-				// The name is kept unique among the (new) parent's other live children.
+				// The name is kept unique among the (new) parent's other live children; a sibling
+				// holding it is renamed, as on insert.
 				if (ValidateNodeName && (nodeDetails.Name != node.Name || NewParentNode != null))
 				{
+					var siblings = dataContext.Nodes.Where(n => n.ParentFk == node.ParentFk && !n.IsDeleted && n.Pk != node.Pk).ToList();
 					var validator = new NodeNameValidator();
-					validator.InitialiseForParent(dataContext.Nodes.Where(n => n.ParentFk == node.ParentFk && !n.IsDeleted && n.Pk != node.Pk).Select(n => n.Name).ToList());
+					validator.InitialiseForParent(siblings.Select(n => n.Name));
+					validator.OnExistingNameChanged += (o, a) => siblings.First(n => n.Name == a.OriginalName).Name = a.NewName;
 					nodeDetails.Name = validator.ValidateAndCaptureName(nodeDetails.Name);
 				}
 

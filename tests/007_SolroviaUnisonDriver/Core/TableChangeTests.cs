@@ -1,0 +1,51 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using Solrovia.Unison.Common.Tasks;
+using Solrovia.Unison.Driver.Core.TableTracker;
+using Solrovia.Unison.Model.Interfaces;
+using Solrovia.Unison.Model.TableTracker;
+using Xunit;
+
+namespace Tests.Driver.Core
+{
+    public class TableChangeTests
+    {
+        private class Factory : IUnisonDataContextFactory
+        {
+            public IUnisonDataContext NewContext() => (IUnisonDataContext)new LicenceTests.ContextProxy(new Dictionary<string, object>
+            {
+                ["SpGetTableVersions"] = new TableVersionInfo[0]
+            }).GetTransparentProxy();
+        }
+
+        private class Subscription : ITableChangeSubscription
+        {
+            public readonly BlockingCollection<TableVersionInfo> Received = new BlockingCollection<TableVersionInfo>();
+            public ITableChangeFilter Filter { get; } = new CustomTableChangeFilter("Node");
+            public void TableVersionChanged(TableVersionInfo versionDetails) => Received.Add(versionDetails);
+        }
+
+        [Fact]
+        public void TableChangesReachTheirSubscribersOnly()
+        {
+            var runner = new TaskManager(20, "test");
+            var monitor = new TableChangeMonitor(new Factory());
+            var subscription = new Subscription();
+            runner.RegisterTask(monitor);
+            monitor.Subscribe(subscription);
+            runner.Run();
+            try
+            {
+                monitor.UpdateDbVersion(new[] { new TableVersionInfo("Alarm", 7), new TableVersionInfo("Node", 5) });
+
+                Assert.True(subscription.Received.TryTake(out var change, 10000));
+                Assert.Equal(("Node", 5L), (change.TableName, change.Version));
+                Assert.False(subscription.Received.TryTake(out _, 500));
+            }
+            finally
+            {
+                runner.Stop();
+            }
+        }
+    }
+}
