@@ -30,9 +30,12 @@ namespace Tests.Common
                 using (UnisonLog.Custom(category).BeginScope("Job"))
                     UnisonLog.Custom(category).LogWarning("Door {Door} forced, code {#Code}", "D1", "1234");
 
+                // Other tests log to the same targets at the same time: wait for this one's record.
                 IPEndPoint from = null;
-                var json = JsonDocument.Parse(Encoding.UTF8.GetString(receiver.Receive(ref from))).RootElement;
-                Assert.Equal(category, json.GetProperty("Source").GetString());
+                JsonElement json;
+                do
+                    json = JsonDocument.Parse(Encoding.UTF8.GetString(receiver.Receive(ref from))).RootElement;
+                while (json.GetProperty("Source").GetString() != category);
                 Assert.Equal((int)LogLevel.Warning, json.GetProperty("DebugLevel").GetInt32());
                 Assert.Equal("[Job]: Door D1 forced, code *****", json.GetProperty("Message").GetString());
                 Assert.Equal("*****", json.GetProperty("Properties").GetProperty("#Code").GetString());
