@@ -758,7 +758,7 @@ namespace NeoLinq
 		}
 		object IQueryService.ExecuteEnumerableQuery(XElement xml)
 		{
-			var result = ((IQueryService)this).ExecuteQuery(xml);
+			var result = QuerySerializer.DeserializeScalarQuery(this, xml);
 
 			List<string> res = new List<string>();
 			foreach (var item in (System.Collections.IEnumerable)result)

@@ -11,9 +11,6 @@ namespace DevExpress.XtraBars
 
     public class ItemClickEventArgs : EventArgs
     {
-        public ItemClickEventArgs(BarItem item) { Item = item; }
-
-        public BarItem Item { get; }
     }
 
     /// <summary>An item shown by one tool strip button per link; Enabled applies to every link.</summary>
@@ -40,7 +37,7 @@ namespace DevExpress.XtraBars
         internal ToolStripItem CreateLink()
         {
             var link = new ToolStripButton(_caption) { Enabled = _enabled };
-            link.Click += (s, e) => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
+            link.Click += (s, e) => ItemClick?.Invoke(this, new ItemClickEventArgs());
             _links.Add(link);
             return link;
         }

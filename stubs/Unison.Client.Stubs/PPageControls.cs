@@ -24,16 +24,13 @@ namespace WELNETEC.Client.PPage
         /// <summary>True when the control's items stand in the main menu (here: the tool strip at its top).</summary>
         protected bool IsMainMenuUsed { get; private set; }
 
-        protected bool IsPrinting { get; private set; }
-
         /// <summary>Creates the bar items and links them into the main menu and the popup menu.</summary>
         protected void Initialize(IClientService pClient, bool bPrinting, bool bUseMainMenu, bool bUseLocalMenu)
         {
             Client = pClient;
-            IsPrinting = bPrinting;
             IsMainMenuUsed = bUseMainMenu;
             OnCreateBarItems();
-            if (IsMainMenuUsed && !IsPrinting)
+            if (IsMainMenuUsed && !bPrinting)
             {
                 OnAppendMenuItemLinks(new BarItemLinkCollection(_bar.Items));
                 _bar.Visible = true;

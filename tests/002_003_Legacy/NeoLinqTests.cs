@@ -152,6 +152,16 @@ namespace Tests.Legacy
 		}
 
 		[Fact]
+		public void QueryService_SerializesEachRowOfAnEnumerableQuery()
+		{
+			var (ctx, backend) = NewContext();
+			var xml = new System.Xml.Linq.XElement("Query", new System.Xml.Linq.XElement("Table", new System.Xml.Linq.XAttribute("Type", typeof(Item).FullName)));
+			var rows = (List<string>)((IQueryService)ctx).ExecuteEnumerableQuery(xml);
+			Assert.Equal(2, rows.Count);
+			Assert.Contains(">b<", rows[1]);
+		}
+
+		[Fact]
 		public void ExecuteScript_RunsEachBatchBetweenGoLines()
 		{
 			var (ctx, backend) = NewContext();

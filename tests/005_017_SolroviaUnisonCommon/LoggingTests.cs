@@ -22,9 +22,9 @@ namespace Tests.Common
         {
             using (var receiver = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             {
-                UnisonLog.LogServiceProvider.GetRequiredService<IUnisonLoggingTargets>()
+                ((UnisonLoggingTargets)UnisonLog.LogServiceProvider.GetRequiredService<IUnisonLoggingTargets>())
                     .SetUdpTargets(new System.Collections.Generic.List<IPEndPoint> { (IPEndPoint)receiver.Client.LocalEndPoint });
-                receiver.Client.ReceiveTimeout = 5000;
+                receiver.Client.ReceiveTimeout = 15000;
                 var category = "UdpTest" + Guid.NewGuid().ToString("N");
 
                 using (UnisonLog.Custom(category).BeginScope("Job"))

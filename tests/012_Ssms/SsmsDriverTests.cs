@@ -5,7 +5,9 @@ using System.Linq;
 using System.Runtime.Serialization;
 using QUARIRIA.MessageQueues.Constants;
 using QUARIRIA.XMLSchemaLibrary;
+using Solrovia.Unison.Driver.AccessControl;
 using Solrovia.Unison.Driver.Alarms;
+using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Driver.Node;
 using SSMS.Driver;
 using SSMS.Driver.Handlers;
@@ -77,6 +79,33 @@ namespace Tests.Ssms
                 Assert.Equal(new[] { "Set DoorForced=True", "Set DoorForced=False" }, driver.StatusWrites.Distinct());
                 Assert.Equal("103", driver.NodeData["LastEvent"]);
                 Assert.Equal(100, host.Sent<XML_ActivityRequest>("QUARIRIAGetActivityDocument", "ActivityRequest").First().SearchActivityFromTxnID);
+            }
+        }
+
+        [Fact]
+        public void NewAccessGroupSentToTheHostIsMappedToTheAccessCodeTheHostGaveIt()
+        {
+            using (var host = new FakeSsmsHost())
+            using (var driver = new SsmsHarness(new SsmsServer()))
+            {
+                var service = host.Service();
+                service.CompanyIds.Add(3);
+                driver.Items["SSMSService"] = service;
+                var groups = new List<AccessGroup> { new AccessGroup { Pk = 4, Name = "Lobby" } };
+                driver.Services[typeof(IAccessControlContextFactory)] = Fake<IAccessControlContextFactory>.Of((m, a) => Fake<IAccessControlContext>.Of((c, ca) =>
+                    c.Name == "get_AccessGroups" ? groups.AsQueryable() : c.Name == "get_Cards" ? (object)new List<Card>().AsQueryable() : null));
+                driver.NodeData["AccessGroupMap"] = "5=16";
+                host.Reply("QUARIRIAGetAccessGroups", new[]
+                {
+                    new XML_AccessGroup { AccessGroupID = 16, AccessGroupDescription = "Lobby", CompanyID = 3 },
+                    new XML_AccessGroup { AccessGroupID = 17, AccessGroupDescription = "Lobby", CompanyID = 3 },
+                    new XML_AccessGroup { AccessGroupID = 18, AccessGroupDescription = "Lobby", CompanyID = 2 },
+                });
+
+                Assert.True(new AccessControlHandler().Synchronize(null, new[] { new AccessControlChange { EntityType = AccessControlEntityType.AccessGroup, EntityPk = 4, ChangeType = AccessControlChangeType.Added } }));
+
+                Assert.Equal(enEditMode.NEW_OR_SAVE, host.Sent<XML_EditAccessCodeDocument>("QUARIRIAEditAccessCode", "EditAccessCodeDocument").Single().EditModeEnumerated);
+                Assert.Equal("5=16;4=17", driver.NodeData["AccessGroupMap"]);
             }
         }
 

@@ -54,13 +54,14 @@ namespace Tests.Ssms
         public readonly Dictionary<string, object> Items = new Dictionary<string, object>();
         public readonly Dictionary<string, string> NodeData = new Dictionary<string, string>();
         public readonly List<string> StatusWrites = new List<string>();
+        public readonly Dictionary<Type, object> Services;
         public readonly UnisonNode Root;
 
         public SsmsHarness(object server, params UnisonNode[] devices)
         {
             Root = Node(server, 1, 0);
             var snapshot = new NodeSnapshot(Root, new[] { Root }.Concat(devices), 1);
-            var services = new Dictionary<Type, object>
+            var services = Services = new Dictionary<Type, object>
             {
                 [typeof(ILogger)] = Fake<ILogger>.Of((m, a) => Fake<ILogChannel>.Of((c, ca) => null)),
                 [typeof(INodeSnapshotProvider)] = Fake<INodeSnapshotProvider>.Of((m, a) => snapshot),

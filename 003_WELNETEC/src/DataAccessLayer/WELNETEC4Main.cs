@@ -185,7 +185,6 @@ namespace WELNETEC.DataAccessLayer
         /// </summary>
         public Subscriber MainSubscriber { get; private set; }
         public bool HistoryEnabled { get; private set; }
-        public SynchronizationContext HistorySynchronizationContext { get; private set; }
 
         /// <summary>
         /// True while the changes of a history batch are handed out.
@@ -199,7 +198,6 @@ namespace WELNETEC.DataAccessLayer
         {
             MainSubscriber = mainSubscriber;
             HistoryEnabled = enabled;
-            HistorySynchronizationContext = synchronizationContext;
             if (enabled)
                 DbHistory.DbHistoryThread.AddContext(this, synchronizationContext);
             else

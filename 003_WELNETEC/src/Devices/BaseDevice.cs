@@ -2705,7 +2705,7 @@ namespace WELNETEC.Devices
       bool ack = (bool)page.GetParam(ManageAlarmsParam.Acknowledge);
       bool resetAck = (bool)page.GetParam(ManageAlarmsParam.Reset);
       bool close = (bool)page.GetParam(ManageAlarmsParam.Close);
-      bool comment = (bool)page.GetParam(ManageAlarmsParam.Comment);
+      bool comment = (bool)page.GetParam(ManageAlarmsParam.Forced);
 
       // Find all relevant alarms
       IQueryable<Alarm> alarms = MainDB.Alarms.NotDeleted().Where(a => a.Term.Node_fk == data.Node.Pk && events.Contains(a.Term.Event_fk) && a.CloseDate == null);

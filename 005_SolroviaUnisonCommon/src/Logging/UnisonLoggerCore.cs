@@ -37,10 +37,6 @@ public interface IUnisonLoggingTargets
    IPEndPoint DefaultLocalUdpTarget { get; }
 
    IReadOnlyList<IPEndPoint> UdpTargets { get; }
-
-   void AddUdpTarget(IPEndPoint udpTarget);
-
-   void SetUdpTargets(List<IPEndPoint> udpTargets);
 }
 
 public interface IUnisonLogFilterProvider

@@ -30,9 +30,10 @@ public class UnisonVersion
    public int Build => Version == null || Version.Build < 0 ? 0 : Version.Build;
 
    /// <summary>
-   /// A pre-release label ("-" suffix) or a missing version marks a development build.
+   /// Only a pre-release label ("-" suffix) marks a development build; anything else, an
+   /// unreadable version included, counts as a release.
    /// </summary>
-   public bool IsDevelopmentVersion => Version == null || Label.Contains('-');
+   public bool IsDevelopmentVersion => Label.Contains('-');
 
    public bool IsReleaseVersion => !IsDevelopmentVersion;
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac;
+using WELNETEC.DebugTools;
 using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Driver.Core;
@@ -85,7 +86,7 @@ namespace Solrovia.Unison.Driver.Lifetime
                 }
                 catch (Exception ex)
                 {
-                    SupervisorLog.Error("InitNode error: " + ex.Message);
+                    DebugTools.DebugLog(DebugLevel.Error, "InitNode error: " + ex.Message);
                 }
             }
         }

@@ -90,7 +90,7 @@ public class ImportUserAccessResultPPage : ImportUserAccessResultBase
 
     private void CheckIfComplete()
     {
-        // Pending and Sent mean the command is still running; any other status is treated as
+        // None and InProgress mean the command is still running; any other status is treated as
         // finished and hides the current-step labels.
         var status = Command.Status();
 

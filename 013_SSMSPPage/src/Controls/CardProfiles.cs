@@ -255,7 +255,7 @@ namespace SSMS.PPage.Controls
         private CardProfileField GetSystemNumberField(int cardProfilePk)
         {
             var query = localCardProfileFields.Where(m => m.CardProfile_fk == cardProfilePk);
-            // Returns null when the profile has no fields or none of type SystemCardNumber.
+            // Returns null when the profile has no fields or none of type SystemNumber.
             return query.Count() > 0 ? query.FirstOrDefault(m => m.FieldType == CardProfileFieldType.SystemNumber) : null;
         }
 

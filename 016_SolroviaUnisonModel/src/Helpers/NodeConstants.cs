@@ -8,9 +8,10 @@ namespace Solrovia.Unison.Model.Helpers
     public static class NodeCategory
     {
         /// <summary>
-        /// Access schedules are the time table nodes.
+        /// Access schedules are nodes of the reserved schedule type, which the driver registers as
+        /// program time tables.
         /// </summary>
-        public const int AccessSchedule = (int)NodeTypeCategory.TimeTable;
+        public const int AccessSchedule = (int)NodeTypeCategory.ProgramTimeTable;
     }
 
     /// <summary>

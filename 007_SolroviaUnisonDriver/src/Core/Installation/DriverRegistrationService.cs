@@ -235,7 +235,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
                                select ntm;
 
             var proflieAccessData = from pa in _dataContext.ProfileAccesses
-                                    where pa.ViewID == Abstractions.Client.GlobalID.NodeMethod && pa.IsDeleted == false
+                                    where pa.ViewID == ProfileAccess.NodeMethodViewId && pa.IsDeleted == false
                                     select pa;
 
             // A profile access row is matched to a node type method when its DetailID equals that

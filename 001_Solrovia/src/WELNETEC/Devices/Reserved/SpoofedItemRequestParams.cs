@@ -47,8 +47,7 @@ namespace WELNETEC.Devices.Reserved
         Acknowledge,
         DeAcknowledge,
         Forced,
-        TakeOver,
-        Comment
+        TakeOver
     }
 
     public enum NodeCreateRequestParams

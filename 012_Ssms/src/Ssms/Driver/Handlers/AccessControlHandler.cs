@@ -115,6 +115,13 @@ namespace SSMS.Driver.Handlers
                 {
                     idMap.DeleteMap(change.EntityPk);
                 }
+                else if (accessCodeId < 0)
+                {
+                    // The host numbers a new access code itself: it is found by its name among the
+                    // company's codes that no group maps yet.
+                    var created = service.GetAccessCodes().Data?.LastOrDefault(a => a.CompanyID == companyId && a.AccessGroupDescription == group.Name && idMap.FindReverse(a.AccessGroupID) == null);
+                    if (created != null) idMap.UpdateOrCreateMap(change.EntityPk, created.AccessGroupID);
+                }
             }
 
             idMap.Commit();

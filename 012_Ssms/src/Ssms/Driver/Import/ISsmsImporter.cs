@@ -7,10 +7,10 @@ namespace SSMS.Driver.Import
     /// </summary>
     public interface ISsmsImporter
     {
+        void Import();
         /// <summary>
         /// ImportWithReturns returns untyped results; callers cast each entry.
         /// </summary>
-        void Import();
         List<object> ImportWithReturns();
     }
 }

@@ -30,12 +30,6 @@ namespace WELNETEC.Support.DatabaseConnection
                 return new ServerDatabaseConnectionInfo();
             return ServerDatabaseConnectionInfo.Deserialize(File.ReadAllText(SettingsFilePath));
         }
-
-        public static void SaveServerConnection(ServerDatabaseConnectionInfo connectionInfo)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(SettingsFilePath));
-            File.WriteAllText(SettingsFilePath, connectionInfo.Serialize());
-        }
     }
 
     public static class LegacyTools

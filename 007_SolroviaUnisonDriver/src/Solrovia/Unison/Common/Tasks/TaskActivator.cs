@@ -27,7 +27,5 @@ namespace Solrovia.Unison.Common.Tasks
         {
             return Interlocked.Exchange(ref _isSet, 0) == 1;
         }
-
-        internal bool IsSet => Volatile.Read(ref _isSet) == 1;
     }
 }
