@@ -281,7 +281,7 @@ DATE_RE = re.compile(r"(\d{4})-(\d{2})-(\d{2})(?:[ T](\d{2}):(\d{2})(?::(\d{2})(
 
 
 def parse_type(text):
-    m = re.match(r"\s*"?(\w+)\s*(?:\(\s*(\w+)\s*(?:,\s*(\d+)\s*)?\))?", text or "")
+    m = re.match(r'\s*"?(\w+)\s*(?:\(\s*(\w+)\s*(?:,\s*(\d+)\s*)?\))?', text or "")
     if not m:
         return None
     base = m.group(1).lower()

@@ -129,7 +129,7 @@ namespace Solrovia.Unison.Driver.Core.Shell
 
         private void okButton_Click(object sender, EventArgs e)
         {
-           
+            DialogResult = DialogResult.OK;
         }
 
         private void lblRunSetup_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
