@@ -108,12 +108,20 @@ internal static class Program
         return page;
     }
 
-    /// <summary>The server node's card profile map; it reads the card profiles from the main database.</summary>
+    /// <summary>
+    /// The server node's card profile map for card profiles 1 and 2; the page reads the card
+    /// profiles from the main database, shows each mapped one under its name there and drops a
+    /// mapping whose profile is not there.
+    /// </summary>
     private static Control CardProfilesPage(IClientService client)
     {
         var page = new CardProfiles();
-        page.Initialize(client, new List<MapCardProfile>(), false, true,
-            new List<CardFormat> { new CardFormat("Standard", "26 bit", 0) });
+        var map = new List<MapCardProfile>
+        {
+            new MapCardProfile { CardProfilePk = 1, CustomerCode = 1001, CardFormatName = "Standard" },
+            new MapCardProfile { CardProfilePk = 2, CustomerCode = 1002, CardFormatName = "Standard" },
+        };
+        page.Initialize(client, map, false, true, new List<CardFormat> { new CardFormat("Standard", "26 bit", 0) });
         return page;
     }
 

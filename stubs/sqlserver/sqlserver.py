@@ -10,7 +10,7 @@ About dialog, setup and the card-profile page send.
 
 A stored procedure or function of the platform's database is answered as done with no rows
 (the platform holds their bodies, not this project). The jobs call:
-    (none so far)
+    spUndefineNodes, spInitNodes   setup's status setup, for each top-level node of the driver
 
 Usage: python3 sqlserver.py [--port 14330] [--db main.sqlite] [--load rows.sql] [--verbose]
 --load runs a file of INSERT statements (T-SQL, as a client would send them) once at start.

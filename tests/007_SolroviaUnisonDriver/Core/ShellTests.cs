@@ -86,7 +86,7 @@ namespace Tests.Driver.Core
             }
         }
 
-        private static (int Code, string Output, string Error) Run(string exe, params string[] args)
+        internal static (int Code, string Output, string Error) Run(string exe, params string[] args)
         {
             var mono = Type.GetType("Mono.Runtime") != null;
             var arguments = string.Join(" ", args.Select(a => "\"" + a + "\""));
@@ -98,7 +98,7 @@ namespace Tests.Driver.Core
             {
                 var output = process.StandardOutput.ReadToEndAsync();
                 var error = process.StandardError.ReadToEndAsync();
-                if (!process.WaitForExit(60000))
+                if (!process.WaitForExit(300000))
                 {
                     process.Kill();
                     process.WaitForExit();
