@@ -584,7 +584,10 @@ def main():
     ap.add_argument("--verbose", action="store_true", help="print each statement on stderr")
     args = ap.parse_args()
     VERBOSE = args.verbose
-    prepare(args.db, args.load)
+    try:
+        prepare(args.db, args.load)
+    except SqlError as e:
+        sys.exit("%s: %s" % (args.load, e.message))
     server = Server(("127.0.0.1", args.port), Handler)
     server.db_path = args.db
     print("listening on 127.0.0.1:%d" % server.server_address[1], flush=True)
