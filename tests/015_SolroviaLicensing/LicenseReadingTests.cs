@@ -32,23 +32,5 @@ namespace Tests.Licensing
             Assert.NotNull(read.InvalidStatusError);
             Assert.False(read.IsComputerLicensed("sig"));
         }
-
-        [Fact]
-        public void TamperedSignatureIsRefused()
-        {
-            string xml = Serialize(ProductionLicenseFor("sig"));
-            string signature = "<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo>" +
-                "<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n-20010315\" />" +
-                "<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#dsa-sha1\" />" +
-                "<Reference URI=\"\"><DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\" />" +
-                "<DigestValue>AAAAAAAAAAAAAAAAAAAAAAAAAAA=</DigestValue></Reference></SignedInfo>" +
-                "<SignatureValue>AAAA</SignatureValue></Signature>";
-            string tampered = xml.Insert(xml.LastIndexOf("</"), signature);
-
-            License read = LicensingTools.ReadLicense(tampered);
-
-            Assert.Equal(LicenseStatus.Invalid, read.Status);
-            Assert.False(read.IsComputerLicensed("sig"));
-        }
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using Solrovia.Unison.Common.Tasks;
 using Solrovia.Unison.Driver.Core.TableTracker;
 using Solrovia.Unison.Model.Interfaces;
@@ -10,9 +12,22 @@ namespace Tests.Driver.Core
 {
     public class TableChangeTests
     {
+        /// <summary>A data context whose properties return the given sets.</summary>
+        private class ContextProxy : RealProxy
+        {
+            private readonly Dictionary<string, object> _sets;
+            public ContextProxy(Dictionary<string, object> sets) : base(typeof(IUnisonDataContext)) { _sets = sets; }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                _sets.TryGetValue(call.MethodName.Replace("get_", ""), out var value);
+                return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
         private class Factory : IUnisonDataContextFactory
         {
-            public IUnisonDataContext NewContext() => (IUnisonDataContext)new LicenceTests.ContextProxy(new Dictionary<string, object>
+            public IUnisonDataContext NewContext() => (IUnisonDataContext)new ContextProxy(new Dictionary<string, object>
             {
                 ["SpGetTableVersions"] = new TableVersionInfo[0]
             }).GetTransparentProxy();
