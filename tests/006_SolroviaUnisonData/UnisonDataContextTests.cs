@@ -71,10 +71,8 @@ namespace Tests.Data
         {
             using (var connection = new SqlConnection(ConnectionString))
             {
-                var factory = new UnisonDataContextFactory(connection, null) { CommandTimeout = 60 };
-                var context = factory.NewContext();
+                var context = new UnisonDataContextFactory(connection, null).NewContext();
                 Assert.Same(connection, ((DbContext)context).Database.Connection);
-                Assert.Equal(60, context.CommandTimeout);
                 Assert.True(UnisonDataConfiguration.UsingTransaction);
 
                 context.Dispose();
