@@ -19,15 +19,13 @@ namespace Tests.Common
             public string Name => "Test";
         }
 
-        private class TestBuilder : IDriverSchemaBuilder
+        /// <summary>Two node types sharing one id.</summary>
+        private class DuplicateIdBuilder : IDriverSchemaBuilder
         {
-            private readonly int _doorId;
-            public TestBuilder(int doorId) { _doorId = doorId; }
-
             public void Build(IDriverSchemaWriter writer)
             {
                 writer.NodeType<TestRoot>().Details.Detail(d => d.IsRoot, true).Detail(d => d.NodeTypeId, 1).Detail(d => d.Name, "Root");
-                writer.NodeType<TestDoor>().Details.Detail(d => d.NodeTypeId, _doorId).Detail(d => d.Name, "Door");
+                writer.NodeType<TestDoor>().Details.Detail(d => d.NodeTypeId, 1).Detail(d => d.Name, "Door");
             }
         }
 
@@ -40,13 +38,17 @@ namespace Tests.Common
             Assert.Equal(0, schema.GetCommandPropertyId<DisarmCustom>(c => c.EventPkList));
         }
 
+        /// <summary>
+        /// A schema that validates is built by 014's SsmsSchemaBuildsAndValidates; this one breaks a rule.
+        /// </summary>
         [Fact]
         public void BuildValidatesTheSchema()
         {
-            var schema = new DriverSchemaWriter(new TestBuilder(2), new TestInfo()).Build(true);
-            Assert.Equal(2, schema.GetNodeTypeId<TestDoor>());
+            var errors = new List<string>();
+            var writer = new DriverSchemaWriter(new DuplicateIdBuilder(), new TestInfo(), new ValidationReporter { ReportErrorAction = errors.Add });
 
-            Assert.Throws<DriverConfigurationValidationException>(() => new DriverSchemaWriter(new TestBuilder(1), new TestInfo()).Build(true));
+            Assert.Throws<DriverConfigurationValidationException>(() => writer.Build(true));
+            Assert.Contains(errors, e => e.Contains("<TestDoor> has a non-unique Id <1>"));
         }
 
         [Fact]
