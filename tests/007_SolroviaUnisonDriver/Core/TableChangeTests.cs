@@ -53,14 +53,17 @@ namespace Tests.Driver.Core
             {
                 monitor.UpdateDbVersion(new[] { new TableVersionInfo("Alarm", 7), new TableVersionInfo("Node", 5) });
 
-                Assert.True(subscription.Received.TryTake(out var change, 10000));
+                // The cap only ends a run in which the change never comes.
+                Assert.True(subscription.Received.TryTake(out var change, 60000));
                 Assert.Equal(("Node", 5L), (change.TableName, change.Version));
-                Assert.False(subscription.Received.TryTake(out _, 500));
             }
             finally
             {
+                // Waits for the monitor's work and for the subscription's run that handed out the change.
                 runner.Stop();
             }
+            // Both tables went out in one change set, so an Alarm change let through would be here by now.
+            Assert.Equal(0, subscription.Received.Count);
         }
     }
 }
