@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Solrovia.Unison.Common.FileSystem;
@@ -17,6 +18,9 @@ namespace Tests.Common
 {
     public class LoggingTests
     {
+        /// <summary>Wide enough for a busy machine: a wait that reaches it has failed.</summary>
+        private const int Cap = 60000;
+
         [Fact]
         public void UdpLoggerSendsRecordAsJsonToTarget()
         {
@@ -24,7 +28,7 @@ namespace Tests.Common
             {
                 ((UnisonLoggingTargets)UnisonLog.LogServiceProvider.GetRequiredService<IUnisonLoggingTargets>())
                     .SetUdpTargets(new System.Collections.Generic.List<IPEndPoint> { (IPEndPoint)receiver.Client.LocalEndPoint });
-                receiver.Client.ReceiveTimeout = 15000;
+                receiver.Client.ReceiveTimeout = Cap;
                 var category = "UdpTest" + Guid.NewGuid().ToString("N");
 
                 using (UnisonLog.Custom(category).BeginScope("Job"))
@@ -48,55 +52,75 @@ namespace Tests.Common
             var written = "FileTest" + Guid.NewGuid().ToString("N");
             var skipped = "FileTest" + Guid.NewGuid().ToString("N");
             ((IUnisonLogger)UnisonLog.Custom(written)).Configure(c => c.LogToFile = true);
-            UnisonLog.Custom(written).LogInformation("written to file");
             UnisonLog.Custom(skipped).LogInformation("not written");
+            UnisonLog.Custom(written).LogInformation("written to file");
 
-            var file = WaitForLogFiles(written, 1).Single();
-            Assert.Contains("INFO     written to file", WaitForText(file, "written"));
+            // One writer takes the records in order: once the second is in its file, the first
+            // has been handled.
+            string file = null;
+            WaitUntil(() => (file = LogFiles(written).SingleOrDefault()) != null && ReadText(file).Contains("written to file"));
+            Assert.Contains("INFO     written to file", ReadText(file));
             Assert.Empty(Directory.GetFiles(UnisonFileSystem.GetLogsFolderPath(), skipped + "*"));
             File.Delete(file);
+        }
+
+        /// <summary>The writer under test, signalling each record it has handled.</summary>
+        private sealed class SignallingFileLogWriter : UnisonFileLogWriter
+        {
+            public readonly SemaphoreSlim Handled = new SemaphoreSlim(0);
+
+            protected override async Task WriteAsync(DebugMessage message, CancellationToken cancellationToken)
+            {
+                await base.WriteAsync(message, cancellationToken).ConfigureAwait(false);
+                Handled.Release();
+            }
         }
 
         [Fact]
         public void FileLogWriterStartsNewFilePastMaxSize()
         {
             var source = "RollTest" + Guid.NewGuid().ToString("N");
-            var writer = new UnisonFileLogWriter { MaxLogFileSize = 10 };
-            writer.Enqueue(new DebugMessage { Source = source, Message = "first", TimeStamp = DateTimeOffset.Now });
-            WaitForLogFiles(source, 1);
-            // The file name carries the second it was opened in.
-            Thread.Sleep(1100);
-            writer.Enqueue(new DebugMessage { Source = source, Message = "second", TimeStamp = DateTimeOffset.Now });
+            var writer = new SignallingFileLogWriter { MaxLogFileSize = 10 };
+            try
+            {
+                writer.Enqueue(new DebugMessage { Source = source, Message = "first", TimeStamp = DateTimeOffset.Now });
+                Assert.True(writer.Handled.Wait(Cap));
+                // The file name carries the second it was opened in.
+                Thread.Sleep(1100);
+                writer.Enqueue(new DebugMessage { Source = source, Message = "second", TimeStamp = DateTimeOffset.Now });
+                Assert.True(writer.Handled.Wait(Cap));
+            }
+            finally
+            {
+                writer.Dispose();
+            }
 
-            var files = WaitForLogFiles(source, 2).OrderBy(f => f).ToList();
-            writer.Dispose();
-            Assert.Contains("first", WaitForText(files[0], "first"));
-            Assert.Contains("second", WaitForText(files[1], "second"));
+            var files = LogFiles(source).OrderBy(f => f).ToList();
+            Assert.Equal(2, files.Count);
+            Assert.Contains("first", ReadText(files[0]));
+            Assert.Contains("second", ReadText(files[1]));
             files.ForEach(File.Delete);
         }
 
-        private static string WaitForText(string file, string text)
+        private static string[] LogFiles(string source) => Directory.GetFiles(UnisonFileSystem.GetLogsFolderPath(), source + " [*].log");
+
+        private static string ReadText(string file)
         {
-            var content = string.Empty;
-            for (var i = 0; i < 50 && !content.Contains(text); i++)
-            {
-                Thread.Sleep(100);
-                using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                    content = reader.ReadToEnd();
-            }
-            return content;
+            using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd();
         }
 
-        private static string[] WaitForLogFiles(string source, int count)
+        /// <summary>
+        /// For the loggers the program sets up, which give no signal when a record is on disk.
+        /// </summary>
+        private static void WaitUntil(Func<bool> condition)
         {
-            string[] files = new string[0];
-            for (var i = 0; i < 50 && files.Length < count; i++)
+            var waited = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
             {
-                Thread.Sleep(100);
-                files = Directory.GetFiles(UnisonFileSystem.GetLogsFolderPath(), source + " [*].log");
+                Assert.True(waited.ElapsedMilliseconds < Cap, "Gave up waiting after " + Cap + " ms.");
+                Thread.Sleep(50);
             }
-            Assert.Equal(count, files.Length);
-            return files;
         }
     }
 }
