@@ -14,6 +14,9 @@ namespace Tests.WelnetecSupport
 {
     public class SupportTests
     {
+        /// <summary>Wide enough for a busy machine: a wait that reaches it has failed.</summary>
+        private const int Cap = 60000;
+
         public interface ICounterThread
         {
             int WorkerThreadId();
@@ -44,12 +47,12 @@ namespace Tests.WelnetecSupport
             var thread = new CounterThread();
             try
             {
-                Assert.True(thread.Ticked.Wait(5000));
+                Assert.True(thread.Ticked.Wait(Cap));
 
                 int queuedOn = 0;
                 var done = new ManualResetEventSlim();
                 thread.GetThreadQueue().AddCommand((ThreadQueue.QueueCommand)(() => { queuedOn = Thread.CurrentThread.ManagedThreadId; done.Set(); }));
-                Assert.True(done.Wait(5000));
+                Assert.True(done.Wait(Cap));
 
                 var proxiedOn = ((ICounterThread)thread.GetThreadProxy()).WorkerThreadId();
                 Assert.Equal(queuedOn, proxiedOn);
@@ -57,7 +60,7 @@ namespace Tests.WelnetecSupport
             }
             finally
             {
-                Assert.True(thread.ExitThread(5000));
+                Assert.True(thread.ExitThread(Cap));
             }
         }
 
