@@ -63,7 +63,7 @@ namespace Tests.Driver.Core
                 runner.Stop();
             }
             // Both tables went out in one change set, so an Alarm change let through would be here by now.
-            Assert.Equal(0, subscription.Received.Count);
+            Assert.Empty(subscription.Received);
         }
     }
 }
