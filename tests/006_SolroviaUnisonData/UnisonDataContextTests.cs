@@ -6,6 +6,7 @@ using System.Data.Entity.Infrastructure.DependencyResolution;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Solrovia.Unison.Data;
 using Solrovia.Unison.Data.Context;
 using Solrovia.Unison.Model.Entities;
@@ -26,7 +27,13 @@ namespace Tests.Data
             public string ResolveManifestToken(DbConnection connection) => "2012";
         }
 
-        static UnisonDataContextTests()
+        /// <summary>
+        /// EF takes its configuration once a process, from whichever test uses it first
+        /// (DriverContainerTests may come before this class), so the resolver goes in as the test
+        /// assembly loads.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void AddFixedManifestToken()
         {
             DbConfiguration.Loaded += (s, e) => e.AddDependencyResolver(new SingletonDependencyResolver<IManifestTokenResolver>(new FixedManifestToken()), true);
         }
@@ -81,4 +88,11 @@ namespace Tests.Data
             }
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The compiler's mark of a module initializer, which net48 does not define.</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
 }
