@@ -13,6 +13,7 @@ using Solrovia.Unison.Driver.Core.Behaviour;
 using Solrovia.Unison.Driver.Core.Drivers;
 using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Model.Interfaces;
+using Tests.Driver.Core;
 using Xunit;
 using CoreDriver = Solrovia.Unison.Driver.Core.Drivers.Driver;
 
@@ -44,7 +45,9 @@ namespace Tests.Modules
         }
 
         [Fact]
-        public void Discovery_LoadsEachModule_WhoseManagerMakesTasksForRegisteredHandlers()
+        public void Discovery_LoadsEachModule_WhoseManagerMakesTasksForRegisteredHandlers() => DriverContainerTests.InOwnAppDomain(DiscoverAndRegisterHandlers);
+
+        private static void DiscoverAndRegisterHandlers()
         {
             var loaders = (List<IDriverModuleLoader>)typeof(CoreDriver)
                 .GetMethod("LocateDynamicModules", BindingFlags.NonPublic | BindingFlags.Instance)

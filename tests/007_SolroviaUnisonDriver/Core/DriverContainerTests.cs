@@ -22,12 +22,49 @@ namespace Tests.Driver.Core
     public class DriverContainerTests
     {
         /// <summary>
+        /// Runs a test body in an AppDomain of its own, as DriverMonitorTask runs each driver.
+        /// Driver.LocateDynamicModules reads the types of every assembly in its domain, and other
+        /// tests build dynamic assemblies in the test domain as they run (the shell test's host,
+        /// WCF and EF proxies): a type not yet finished there makes that read throw.
+        /// </summary>
+        internal static void InOwnAppDomain(CrossAppDomainDelegate body)
+        {
+            var domain = AppDomain.CreateDomain(body.Method.Name, null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.SetData("body", body);
+                domain.DoCallBack(RunBody);
+                var failure = (string)domain.GetData("failure");
+                Assert.True(failure == null, failure);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>Assert's exceptions do not cross domains: the failure comes back as text.</summary>
+        private static void RunBody()
+        {
+            try
+            {
+                ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("body"))();
+            }
+            catch (Exception e)
+            {
+                AppDomain.CurrentDomain.SetData("failure", e.ToString());
+            }
+        }
+
+        /// <summary>
         /// The SSMS driver's own container, as Driver.Launch builds it in a driver's AppDomain from
         /// the types SSMS.Driver's Main registers: schema and behaviour go in without a database,
         /// and the first thing that fails is the database connection.
         /// </summary>
         [Fact]
-        public void SsmsDriverContainerBuildsUpToTheDatabase()
+        public void SsmsDriverContainerBuildsUpToTheDatabase() => InOwnAppDomain(LaunchTheSsmsDriver);
+
+        private static void LaunchTheSsmsDriver()
         {
             var shell = UnisonDriverMain.ResolveDriver(new[] { "--MainDB=Data Source=127.0.0.1;Initial Catalog=Unison;Integrated Security=True;Connect Timeout=1" });
             shell.DependencyRegister.RegisterType<SSMS.Schema.SsmsDriverInformation>().As<IDriverInfo>();
