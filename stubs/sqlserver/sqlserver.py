@@ -186,7 +186,8 @@ def plp(data):
     """A value of a (max) type: its length, one chunk and the terminator."""
     if data is None:
         return b"\xff" * 8
-    return struct.pack("<QI", len(data), len(data)) + data + b"\x00\x00\x00\x00"
+    chunk = struct.pack("<I", len(data)) + data if data else b""
+    return struct.pack("<Q", len(data)) + chunk + b"\x00\x00\x00\x00"
 
 
 class Column:
