@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -59,12 +60,13 @@ VALUES (0, 1, 30, 0, 0), (1, 2, 30, 0, 0), (0, 3, 30, 1, 0);";
                                         "WHERE dt.DeviceTypeID = @id AND dt.IsDeleted = 0 AND nt.IsDeleted = 0", new SqlParameter("@id", info.Id));
                 Assert.Equal(schema.NodeTypeRepository.Decorations.Select(d => d.Decoration.NodeTypeId).OrderBy(id => id),
                     nodeTypes.Select(r => (int)r[0]).OrderBy(id => id));
-                var counts = RegistrationTables.Select(t => db.Rows($"SELECT COUNT(*), COUNT(CASE WHEN IsDeleted = 1 THEN 1 END) FROM {t}")[0]).ToList();
+                List<object[]> Counts() => RegistrationTables.Select(t => db.Rows($"SELECT COUNT(*), COUNT(CASE WHEN IsDeleted = 1 THEN 1 END) FROM {t}")[0]).ToList();
+                var counts = Counts();
 
                 var again = ShellTests.Run(exe, "--setup", "--force", mainDb);
 
                 Assert.True(again.Code == 0, again.Output + again.Error);
-                Assert.Equal(counts, RegistrationTables.Select(t => db.Rows($"SELECT COUNT(*), COUNT(CASE WHEN IsDeleted = 1 THEN 1 END) FROM {t}")[0]));
+                Assert.Equal(counts, Counts());
             }
         }
     }
