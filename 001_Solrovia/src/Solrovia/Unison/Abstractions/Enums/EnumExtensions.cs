@@ -28,9 +28,9 @@ namespace Solrovia.Unison.Abstractions.Enums
                 // can match.
                 if (entry.Value is string && (string)entry.Value == enumResourceString && entry.Key.ToString().StartsWith(typeof(T).Name + "_"))
                 {
-                    // Takes the text after the first underscore. A key like A_B_C yields B, so
-                    // enum names containing underscores are cut short.
-                    return (T)Enum.Parse(typeof(T), entry.Key.ToString().Split('_')[1]);
+                    // Takes the text after the type name prefix. A key like A_B_C yields B_C, so
+                    // enum names containing underscores are kept whole.
+                    return (T)Enum.Parse(typeof(T), entry.Key.ToString().Substring(typeof(T).Name.Length + 1));
                 }
             }
 
