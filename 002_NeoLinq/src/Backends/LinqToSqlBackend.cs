@@ -75,7 +75,7 @@ namespace NeoLinq.Backends
 		protected int DeadLockRetries { get; set; }
 		public string ConnectionString
 		{
-			get { return _connection.ConnectionString; }
+			get { return Connection.ConnectionString; }
 		}
 
         Dictionary<string, string> _tableTypeMap = new Dictionary<string, string>();
@@ -664,7 +664,7 @@ namespace NeoLinq.Backends
 					if (_executeInfo == null)
 						throw new NullReferenceException("System.Data.Linq.Provider.ICompiledQuery.Execute");
 				}
-				IExecuteResult result = (IExecuteResult)_executeInfo.Invoke(CompiledQuery, new object[] { args });
+				IExecuteResult result = (IExecuteResult)_executeInfo.Invoke(CompiledQuery, new object[] { provider, args });
 				return result.ReturnValue;
 			}
 		}
