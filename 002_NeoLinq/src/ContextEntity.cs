@@ -308,7 +308,7 @@ namespace NeoLinq
 			{
 				// The stored key already matches, so only the cached object is swapped and no
 				// events are raised.
-				if (newRef != null && newRef.EntityId == foreignKey)
+				if (newRef != null && newRef.EntityId != 0 && newRef.EntityId == foreignKey)
 				{
 					currentRef = newRef;
 					return;
