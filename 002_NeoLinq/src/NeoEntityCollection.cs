@@ -50,6 +50,16 @@ namespace NeoLinq
             // list.
             _resultList = null;
         }
+
+        public new IEnumerator<T> GetEnumerator()
+        {
+            return ResultList.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return ResultList.GetEnumerator();
+        }
         #region IList<T> Members
 
         void ICollection<T>.Add(T entity)
