@@ -39,7 +39,10 @@ namespace NeoLinq
             {
                 // TrySetCanceled rather than SetCanceled, so a token firing after the result is
                 // set does not throw.
-                cancelToken.Register(() => TaskSource.TrySetCanceled());
+                CancellationTokenRegistration registration = cancelToken.Register(() => TaskSource.TrySetCanceled());
+                // The registration is released once the task completes, so a long-lived token
+                // does not keep callbacks and work items alive.
+                TaskSource.Task.ContinueWith(_ => registration.Dispose(), TaskContinuationOptions.ExecuteSynchronously);
             }
         }
 
