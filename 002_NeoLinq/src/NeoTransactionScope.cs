@@ -66,6 +66,7 @@ namespace NeoLinq
 
         public void Dispose()
         {
+            if (Disposed) return;
             // Pops whatever scope is on top, so disposing out of order removes the wrong context.
             var ctx = _Contexts.Pop();
             if (ctx != null)
