@@ -92,7 +92,7 @@ namespace NeoLinq
                 {
                     // Other captured values are frozen into constants at the time of the call, so
                     // later changes to the variable do not affect the queued query.
-                    return Expression.Constant(value);
+                    return Expression.Constant(value, node.Type);
                 }
             }
 
