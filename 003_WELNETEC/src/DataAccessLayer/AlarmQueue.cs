@@ -42,7 +42,7 @@ namespace WELNETEC.DataAccessLayer
             set {
                 // Any text other than the resource string for "once" maps to continuous play,
                 // including null or a string from another culture.
-                if (value.Equals(Properties.Resources.PlayAlarmType_Once))
+                if (string.Equals(value, Properties.Resources.PlayAlarmType_Once))
                 {
                     PlayType = (int)Solrovia.Unison.Abstractions.Enums.PlayAlarmType.Once;
                 }
