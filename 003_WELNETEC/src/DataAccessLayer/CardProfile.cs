@@ -61,13 +61,13 @@ namespace WELNETEC.DataAccessLayer
 
 		/// <summary>
 		/// Queries the database instead of the loaded collection. Max over an empty set has no
-		/// result, so a profile with no live fields does not return 0 here as Length does.
+		/// result, so it is taken as nullable and a profile with no live fields returns 0 here as Length does.
 		/// </summary>
 		public int GetProfileLength(WELNETEC4Main pDB)
 		{
 			// Pk is copied into a local so the query captures a plain value, not this entity.
 			var iProfilePK = Pk;
-			return pDB.CardProfileFields.Where(pf => pf.CardProfile_fk == iProfilePK && !pf.IsDeleted).Max(pf => pf.FieldLength + pf.StartPos);
+			return pDB.CardProfileFields.Where(pf => pf.CardProfile_fk == iProfilePK && !pf.IsDeleted).Max(pf => (int?)(pf.FieldLength + pf.StartPos)) ?? 0;
 		}
 
 		/// <summary>
