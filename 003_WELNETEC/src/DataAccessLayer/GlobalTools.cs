@@ -443,12 +443,15 @@ namespace WELNETEC.DataAccessLayer
 
             if (pAlr != null)
             {
-                // Same order for "$apk", "$epk" and "$cpk" ahead of "$e" and "$c". This block
-                // expects Term to be set whenever an alarm is given.
+                // Same order for "$apk", "$epk" and "$cpk" ahead of "$e" and "$c". The event
+                // tokens are only filled when the alarm has a Term.
                 strRetVal = strRetVal.Replace("$apk", pAlr.Pk.ToString());
                 strRetVal = strRetVal.Replace("$et", pAlr.EventText);
-                strRetVal = strRetVal.Replace("$epk", pAlr.Term.Event_fk.ToString());
-                strRetVal = strRetVal.Replace("$e", pAlr.Term.Event.Name);
+                if (pAlr.Term != null)
+                {
+                    strRetVal = strRetVal.Replace("$epk", pAlr.Term.Event_fk.ToString());
+                    strRetVal = strRetVal.Replace("$e", pAlr.Term.Event.Name);
+                }
                 strRetVal = strRetVal.Replace("$cpk", pAlr.AlarmType_fk.ToString());
                 strRetVal = strRetVal.Replace("$c", pAlr.AlarmType.Name);
                 strRetVal = strRetVal.Replace("$d", pAlr.SourceDateLocal.ToShortDateString());
