@@ -38,9 +38,9 @@ namespace WELNETEC.DataAccessLayer
 			int compareResult;
 			HostMachine hostMachine;
 
-			// A null argument or a null IP on this machine both sort this machine after the other,
+			// A null argument sorts this machine after it, and a null IP sorts after any set IP,
 			// so the default machine (null IP) sorts last.
-			if ((null == obj) || (null == IP))
+			if (null == obj)
 			{
 				compareResult = 1;
 			}
@@ -49,7 +49,14 @@ namespace WELNETEC.DataAccessLayer
 				// An argument that is not a HostMachine leaves hostMachine null and the next line
 				// throws NullReferenceException.
 				hostMachine = obj as HostMachine;
-				compareResult = IP.CompareTo(hostMachine.IP);
+				if ((null == IP) || (null == hostMachine.IP))
+				{
+					compareResult = ((null == IP) ? 1 : 0) - ((null == hostMachine.IP) ? 1 : 0);
+				}
+				else
+				{
+					compareResult = IP.CompareTo(hostMachine.IP);
+				}
 			}
 
 			return compareResult;
