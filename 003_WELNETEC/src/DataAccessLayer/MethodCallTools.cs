@@ -85,7 +85,7 @@ namespace WELNETEC.DataAccessLayer
                         {
                             DescID = y.ParamDescID,
                             Value = y.ParamValue ?? y.ParamDefaultValue,
-                            IsDefault = y.ParamValue == y.ParamDefaultValue,
+                            IsDefault = y.ParamValue == null || y.ParamValue == y.ParamDefaultValue,
                         }).ToList());
                 }
 
@@ -310,6 +310,9 @@ namespace WELNETEC.DataAccessLayer
 
             // Everything in this lambda runs in one transaction, so the method call row and the
             // saved page data commit or roll back together.
+            var bRetryFailed = false;
+            try
+            {
             db.PerformInTransaction(() =>
             {
                 try
@@ -349,6 +352,8 @@ namespace WELNETEC.DataAccessLayer
                         throw;
                     }
                     DebugTools.DebugTools.DebugLog(DebugLevel.Error, $"DoTransactionWork throws an TransactionAbortedException: {txnEx}");
+                    bRetryFailed = true;
+                    throw;
                 }
                 catch (InvalidOperationException InvOpEx)
                 {
@@ -358,6 +363,8 @@ namespace WELNETEC.DataAccessLayer
                         throw;
                     }
                     DebugTools.DebugTools.DebugLog(DebugLevel.Error, $"DoTransactionWork throws an InvalidOperationException: {InvOpEx}");
+                    bRetryFailed = true;
+                    throw;
                 }
                 catch (NullReferenceException NulRefEx)
                 {
@@ -367,8 +374,15 @@ namespace WELNETEC.DataAccessLayer
                         throw;
                     }
                     DebugTools.DebugTools.DebugLog(DebugLevel.Error, $"DoTransactionWork throws an NullReferenceException: {NulRefEx}");
+                    bRetryFailed = true;
+                    throw;
                 }
             });
+            }
+            catch (Exception) when (bRetryFailed)
+            {
+                // Already logged; the transaction was rolled back and iResult stays 0.
+            }
 
             return iResult;
         }
