@@ -187,7 +187,7 @@ namespace WELNETEC.DataAccessLayer
 		/// </summary>
 		public bool IsParentToByTreePath(Node pChild)
 		{
-			return pChild.TreePath.StartsWith(TreePath);
+			return pChild.TreePath == TreePath || pChild.TreePath.StartsWith(TreePath.TrimEnd('/') + "/");
 		}
 
 		/// <summary>
@@ -206,7 +206,7 @@ namespace WELNETEC.DataAccessLayer
 
 		public bool IsChildOf(Node pParent)
 		{
-			return TreePath.StartsWith(pParent.TreePath);
+			return TreePath == pParent.TreePath || TreePath.StartsWith(pParent.TreePath.TrimEnd('/') + "/");
 		}
 
 		public int GetChildCount(WELNETEC4Main pDB)
