@@ -67,7 +67,7 @@ namespace WELNETEC.DataAccessLayer
                 OperatorGroup = OperatorGroup,
                 SegmentationProfile = SegmentationProfile,
 
-                OperatorGroup_fk = Pk,
+                OperatorGroup_fk = OperatorGroup_fk,
                 SegmentationProfile_fk = SegmentationProfile_fk,
                 Option = Option,
             };
