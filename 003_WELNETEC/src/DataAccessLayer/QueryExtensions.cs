@@ -44,7 +44,7 @@ namespace WELNETEC.DataAccessLayer
             Expression predicateToUse = null;
 
             // Each value adds one equality test joined by Or, so the predicate grows with the
-            // list. An empty list leaves the query unfiltered rather than returning nothing.
+            // list. An empty list matches no rows.
             foreach (TKey pValue in pValues)
             { 
                 predicateToUse = Expression.Equal(keySelector.Body, Expression.Constant(pValue)); ;
@@ -65,8 +65,8 @@ namespace WELNETEC.DataAccessLayer
             }
             else
             {
-                // No values means no filter, so every row comes back.
-                return pQuery;
+                // No values means nothing can match, so no row comes back.
+                return pQuery.Where(o => false);
             }
 
         }
