@@ -9,8 +9,8 @@ namespace WELNETEC.DataAccessLayer
 #pragma warning disable 1591
 
     /// <summary>
-    /// Read-only result row for spGetAllMethodCallParams. The properties have getters only, so
-    /// values reach the fields through the data contract serializer or the mapper writing the
+    /// Read-only result row for spGetAllMethodCallParams. The properties have private setters only,
+    /// so values reach the fields through the data contract serializer or the mapper writing the
     /// private fields directly.
     /// </summary>
     [DataContract]
@@ -34,31 +34,35 @@ namespace WELNETEC.DataAccessLayer
         }
 
         /// <summary>
-        /// DataMember on a get-only property still serializes the value, but it cannot be written
-        /// back through this property.
+        /// DataMember on a property with a private setter lets the serializer read and write the
+        /// value, while callers outside the class can only read it.
         /// </summary>
         [DataMember]
         public int MethodCallPK
         {
             get { return this._methodCallPK; }
+            private set { this._methodCallPK = value; }
         }
 
         [DataMember]
         public string ParamDefaultValue
         {
             get { return this._paramDefaultValue; }
+            private set { this._paramDefaultValue = value; }
         }
 
         [DataMember]
         public int ParamDescID
         {
             get { return this._paramDescID; }
+            private set { this._paramDescID = value; }
         }
 
         [DataMember]
         public string ParamValue
         {
             get { return this._paramValue; }
+            private set { this._paramValue = value; }
         }
     }
 
@@ -86,6 +90,7 @@ namespace WELNETEC.DataAccessLayer
         public string DbName
         {
             get { return this._dbName; }
+            private set { this._dbName = value; }
         }
     }
 
@@ -134,36 +139,42 @@ namespace WELNETEC.DataAccessLayer
         public string DeviceName
         {
             get { return this._deviceName; }
+            private set { this._deviceName = value; }
         }
 
         [DataMember]
         public int? DevicePK
         {
             get { return this._devicePK; }
+            private set { this._devicePK = value; }
         }
 
         [DataMember]
         public DateTime? LastPing
         {
             get { return this._lastPing; }
+            private set { this._lastPing = value; }
         }
 
         [DataMember]
         public int? PingSeconds
         {
             get { return this._pingSeconds; }
+            private set { this._pingSeconds = value; }
         }
 
         [DataMember]
         public string ServerNodeName
         {
             get { return this._serverNodeName; }
+            private set { this._serverNodeName = value; }
         }
 
         [DataMember]
         public int ServerNodePK
         {
             get { return this._serverNodePK; }
+            private set { this._serverNodePK = value; }
         }
     }
 
@@ -191,6 +202,7 @@ namespace WELNETEC.DataAccessLayer
         public string HostName
         {
             get { return this._hostName; }
+            private set { this._hostName = value; }
         }
     }
 
@@ -220,12 +232,14 @@ namespace WELNETEC.DataAccessLayer
         public string AreaName
         {
             get { return this._areaName; }
+            private set { this._areaName = value; }
         }
 
         [DataMember]
         public int AreaPK
         {
             get { return this._areaPK; }
+            private set { this._areaPK = value; }
         }
     }
 
@@ -267,24 +281,28 @@ namespace WELNETEC.DataAccessLayer
         public string Cookie
         {
             get { return this._cookie; }
+            private set { this._cookie = value; }
         }
 
         [DataMember]
         public int MethodCallPK
         {
             get { return this._methodCallPK; }
+            private set { this._methodCallPK = value; }
         }
 
         [DataMember]
         public string ResponseData
         {
             get { return this._responseData; }
+            private set { this._responseData = value; }
         }
 
         [DataMember]
         public Solrovia.Unison.Abstractions.Enums.MethodResponseStatus ResponseStatus
         {
             get { return this._responseStatus; }
+            private set { this._responseStatus = value; }
         }
     }
 
@@ -317,18 +335,21 @@ namespace WELNETEC.DataAccessLayer
         public int NextSeed
         {
             get { return this._nextSeed; }
+            private set { this._nextSeed = value; }
         }
 
         [DataMember]
         public int RangeLength
         {
             get { return this._rangeLength; }
+            private set { this._rangeLength = value; }
         }
 
         [DataMember]
         public int ReseedCount
         {
             get { return this._reseedCount; }
+            private set { this._reseedCount = value; }
         }
     }
 
@@ -360,18 +381,21 @@ namespace WELNETEC.DataAccessLayer
         public string Name
         {
             get { return this._name; }
+            private set { this._name = value; }
         }
 
         [DataMember]
         public int Node_fk
         {
             get { return this._node_fk; }
+            private set { this._node_fk = value; }
         }
 
         [DataMember]
         public string Value
         {
             get { return this._value; }
+            private set { this._value = value; }
         }
     }
 
@@ -411,30 +435,35 @@ namespace WELNETEC.DataAccessLayer
         public int? ControlEventPK
         {
             get { return this._controlEventPK; }
+            private set { this._controlEventPK = value; }
         }
 
         [DataMember]
         public bool? Enabled
         {
             get { return this._enabled; }
+            private set { this._enabled = value; }
         }
 
         [DataMember]
         public bool Hidden
         {
             get { return this._hidden; }
+            private set { this._hidden = value; }
         }
 
         [DataMember]
         public int MethodPK
         {
             get { return this._methodPK; }
+            private set { this._methodPK = value; }
         }
 
         [DataMember]
         public int NodeTypeMethodPK
         {
             get { return this._nodeTypeMethodPK; }
+            private set { this._nodeTypeMethodPK = value; }
         }
     }
 
@@ -462,6 +491,7 @@ namespace WELNETEC.DataAccessLayer
         public string Path
         {
             get { return this._path; }
+            private set { this._path = value; }
         }
     }
 
@@ -500,36 +530,42 @@ namespace WELNETEC.DataAccessLayer
         public int PercentUsed
         {
             get { return this._percentUsed; }
+            private set { this._percentUsed = value; }
         }
 
         [DataMember]
         public int SeqCurrent
         {
             get { return this._seqCurrent; }
+            private set { this._seqCurrent = value; }
         }
 
         [DataMember]
         public int SeqFrom
         {
             get { return this._seqFrom; }
+            private set { this._seqFrom = value; }
         }
 
         [DataMember]
         public string SeqName
         {
             get { return this._seqName; }
+            private set { this._seqName = value; }
         }
 
         [DataMember]
         public int SeqUntil
         {
             get { return this._seqUntil; }
+            private set { this._seqUntil = value; }
         }
 
         [DataMember]
         public string TableName
         {
             get { return this._tableName; }
+            private set { this._tableName = value; }
         }
     }
 
@@ -559,12 +595,14 @@ namespace WELNETEC.DataAccessLayer
         public string Name
         {
             get { return this._name; }
+            private set { this._name = value; }
         }
 
         [DataMember]
         public int Pk
         {
             get { return this._pk; }
+            private set { this._pk = value; }
         }
     }
 
@@ -592,6 +630,7 @@ namespace WELNETEC.DataAccessLayer
         public long LastVersion
         {
             get { return this._lastVersion; }
+            private set { this._lastVersion = value; }
         }
     }
 
@@ -624,18 +663,21 @@ namespace WELNETEC.DataAccessLayer
         public string Password
         {
             get { return this._password; }
+            private set { this._password = value; }
         }
 
         [DataMember]
         public bool SwitchAccount
         {
             get { return this._switchAccount; }
+            private set { this._switchAccount = value; }
         }
 
         [DataMember]
         public string UserName
         {
             get { return this._userName; }
+            private set { this._userName = value; }
         }
     }
 
@@ -666,12 +708,14 @@ namespace WELNETEC.DataAccessLayer
         public string AreaName
         {
             get { return this._areaName; }
+            private set { this._areaName = value; }
         }
 
         [DataMember]
         public int AreaPK
         {
             get { return this._areaPK; }
+            private set { this._areaPK = value; }
         }
     }
 
@@ -701,12 +745,14 @@ namespace WELNETEC.DataAccessLayer
         public string Name
         {
             get { return this._name; }
+            private set { this._name = value; }
         }
 
         [DataMember]
         public int Pk
         {
             get { return this._pk; }
+            private set { this._pk = value; }
         }
     }
 
@@ -739,18 +785,21 @@ namespace WELNETEC.DataAccessLayer
         public bool Failed
         {
             get { return this._failed; }
+            private set { this._failed = value; }
         }
 
         [DataMember]
         public string ResultName
         {
             get { return this._resultName; }
+            private set { this._resultName = value; }
         }
 
         [DataMember]
         public int ResultPK
         {
             get { return this._resultPK; }
+            private set { this._resultPK = value; }
         }
     }
 
