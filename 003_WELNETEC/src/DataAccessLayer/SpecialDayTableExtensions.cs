@@ -226,13 +226,12 @@ namespace WELNETEC.DataAccessLayer
                 var step = 0;
                 var currentDate = specialDay.NextDate.Date;
                 
-                // Each pass yields the date it has just computed before checking the loop
-                // condition again, so one date before startDate can be produced. The endDate check
-                // only filters which dates are yielded.
+                // Each pass computes a date before checking the loop condition again, so the last
+                // one can fall before startDate; both bounds filter what is yielded.
                 while (currentDate > startDate.Date)
                 {
                     currentDate = specialDays.GetNextDate(specialDay.Recurring, specialDay.NextDate, --step);
-                    if (currentDate.Date <= endDate.Date)
+                    if (currentDate.Date <= endDate.Date && currentDate.Date >= startDate.Date)
                     {
                         yield return currentDate;
                     }
@@ -243,7 +242,7 @@ namespace WELNETEC.DataAccessLayer
                 while (currentDate < endDate.Date)
                 {
                     currentDate = specialDays.GetNextDate(specialDay.Recurring, specialDay.NextDate, ++step);
-                    if (currentDate.Date >= startDate.Date)
+                    if (currentDate.Date >= startDate.Date && currentDate.Date <= endDate.Date)
                     {
                         yield return currentDate;
                     }
@@ -258,7 +257,7 @@ namespace WELNETEC.DataAccessLayer
                 while (currentDate.Date > startDate.Date)
                 {
                     currentDate = specialDays.GetPreviousDate(specialDay.Recurring, currentDate);
-                    if (currentDate.Date <= endDate.Date)
+                    if (currentDate.Date <= endDate.Date && currentDate.Date >= startDate.Date)
                     {
                         yield return currentDate;
                     }
@@ -268,7 +267,7 @@ namespace WELNETEC.DataAccessLayer
                 while (currentDate.Date < endDate.Date)
                 {
                     currentDate = specialDays.GetNextDate(specialDay.Recurring, currentDate);
-                    if (currentDate.Date >= startDate.Date)
+                    if (currentDate.Date >= startDate.Date && currentDate.Date <= endDate.Date)
                     {
                         yield return currentDate;
                     }
