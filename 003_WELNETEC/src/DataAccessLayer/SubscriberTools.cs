@@ -136,7 +136,7 @@ namespace WELNETEC.DataAccessLayer
             // due and allowed. Otherwise only the local version is updated.
             if ((bWriteLock && iVersion != pSubscriber.LastVersion) || (canPing && pSubscriber.NeedsPing))
             {
-                if (!pDatastore.SpSetSubscriberLock(pSubscriber.Pk, iVersion, false))
+                if (!pDatastore.SpSetSubscriberLock(pSubscriber.Pk, bWriteLock ? (long?)iVersion : null, false))
                 {
                     throw new EHistoryUnsyncronized(pSubscriber);
                 }
