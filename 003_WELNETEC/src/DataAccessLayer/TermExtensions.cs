@@ -23,9 +23,9 @@ namespace WELNETEC.DataAccessLayer
         throw new Exception("Cannot lock un-initialized node!");
 
       var db = pThis.Context;
-      // A null lock end is passed here. LockTerms swallows any failure, so the lookup runs even
-      // when the lock failed.
-      pThis.LockTerms(pNode, pSubscriber, null);
+      // A null lock end is passed here. The procedure is called directly so a lock failure
+      // reaches the caller instead of the lookup running without the lock.
+      db.SpLockTerms(pNode.Pk, pSubscriber.Pk, null);
       var iTerm = (from t in pThis where t.Node == pNode && t.Event == pEvent && t.Expression == null select t).NotDeleted().FirstOrDefault();
       //another operator might have deleted it, in a very small window
       if (iTerm == null)
