@@ -70,7 +70,7 @@ SELECT [t0].[CreateVersion], [t0].[pk], [t0].[Version] FROM @autosync AS [t0]
 		
 		void InsertAccessLog(AccessLog obj)
 		{
-			var r = PerformInsert<AccessLog>(@"DECLARE @autosync TABLE([pk] INT NOT NULL IDENTITY, [Version] BIGINT);
+			var r = PerformInsert<AccessLog>(@"DECLARE @autosync TABLE([pk] INT NOT NULL, [Version] BIGINT);
 INSERT INTO [dbo].[AccessLog]([AccessDate], [CardName], [CardPK], [EventName], [EventPK], [LogDate], [LogMessage], [NodeLabel], [NodeName], [NodePK], [UserName], [UserPK])
 OUTPUT INSERTED.[pk], INSERTED.[Version] INTO @autosync([pk], [Version])
 VALUES(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11);
@@ -1146,7 +1146,7 @@ SELECT [t0].[CreateVersion], [t0].[pk], [t0].[Version] FROM @autosync AS [t0]
 		/// </summary>
 		void InsertOperatorLog(OperatorLog obj)
 		{
-			var r = PerformInsert<OperatorLog>(@"DECLARE @autosync TABLE([pk] INT NOT NULL IDENTITY, [Version] BIGINT);
+			var r = PerformInsert<OperatorLog>(@"DECLARE @autosync TABLE([pk] INT NOT NULL, [Version] BIGINT);
 INSERT INTO [dbo].[OperatorLog]([BatchID], [ClientName], [DBAction], [IsMaster], [LogDate], [LogMessage], [ObjectName], [ObjectPK], [ObjectTable], [OperatorName], [OperatorPK], [ViewID])
 OUTPUT INSERTED.[pk], INSERTED.[Version] INTO @autosync([pk], [Version])
 VALUES(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11);
@@ -1328,7 +1328,7 @@ SELECT [t0].[CreateVersion], [t0].[pk], [t0].[Version] FROM @autosync AS [t0]
 		/// </summary>
 		void InsertSubscriber_DbSnapshot(Subscriber_DbSnapshot obj)
 		{
-			var r = PerformInsert<Subscriber_DbSnapshot>(@"DECLARE @autosync TABLE([pk] INT NOT NULL IDENTITY, [Version] BIGINT);
+			var r = PerformInsert<Subscriber_DbSnapshot>(@"DECLARE @autosync TABLE([pk] INT NOT NULL, [Version] BIGINT);
 INSERT INTO [dbo].[Subscriber_DbSnapshot]([DatabaseServer_fk], [Subscriber_fk], [SyncVersion])
 OUTPUT INSERTED.[pk], INSERTED.[Version] INTO @autosync([pk], [Version])
 VALUES(@p0, @p1, @p2);
@@ -1356,7 +1356,7 @@ SELECT [t0].[CreateVersion], [t0].[pk], [t0].[Version] FROM @autosync AS [t0]
 		/// </summary>
 		void InsertSubscriber_State(Subscriber_State obj)
 		{
-			var r = PerformInsert<Subscriber_State>(@"DECLARE @autosync TABLE([pk] INT NOT NULL IDENTITY, [Version] BIGINT);
+			var r = PerformInsert<Subscriber_State>(@"DECLARE @autosync TABLE([pk] INT NOT NULL, [Version] BIGINT);
 INSERT INTO [dbo].[Subscriber_State]([AppName], [HostName], [LastPing], [LastVersion], [Subscriber_fk])
 OUTPUT INSERTED.[pk], INSERTED.[Version] INTO @autosync([pk], [Version])
 VALUES(@p0, @p1, @p2, @p3, @p4);
