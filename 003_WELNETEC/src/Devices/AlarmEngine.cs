@@ -105,9 +105,9 @@ namespace WELNETEC.Devices
 
         public bool SetEventStatus(Node pNode, Event pEvent, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime)
         {
-            // A plain call resends by default, so it reaches HandleEventStatus even when the
-            // cached state is unchanged.
-            return SetEventStatus(pNode, pEvent, iStatus, bTestMode, strMessage, dtEventTime, true);
+            // A plain call does not resend, so it reaches HandleEventStatus only when the
+            // cached state changed.
+            return SetEventStatus(pNode, pEvent, iStatus, bTestMode, strMessage, dtEventTime, false);
         }
 
         public bool SetEventStatus(Node pNode, Event pEvent, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime, bool bResend)
