@@ -1490,8 +1490,8 @@ namespace WELNETEC.Devices
 
                 pDevice.SubscriberObject = Subscriber.NewDefault(pDevice.DeviceObject);
 
-                MainDB.Subscribers.InsertOnSubmit(pDevice.SubscriberObject);
-                MainDB.SubmitChanges();
+                pDevice.MainDB.Subscribers.InsertOnSubmit(pDevice.SubscriberObject);
+                pDevice.MainDB.SubmitChanges();
             }
 
             // An instance runs in failover mode on every server that is not the primary for its
