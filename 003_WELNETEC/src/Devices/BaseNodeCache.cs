@@ -249,10 +249,13 @@ namespace WELNETEC.Devices
 
             if (ReverseLookup(pNode, out pKey))
             {
-                // If the reverse-looked-up key is already cached for a different node, AddToCache
-                // throws.
-                TValue pElement = CreateElement(pKey, pNode);
-                AddToCache(pKey, pElement);
+                // If the reverse-looked-up key is already cached for a different node, the cached
+                // entry is kept.
+                if (!Cache.ContainsKey(pKey))
+                {
+                    TValue pElement = CreateElement(pKey, pNode);
+                    AddToCache(pKey, pElement);
+                }
 
                 return true;
             }
