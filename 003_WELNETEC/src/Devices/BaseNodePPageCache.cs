@@ -70,6 +70,11 @@ namespace WELNETEC.Devices
         /// </summary>
         protected override bool ReverseLookup(Node pNode, out TKey pKey)
         {
+            if (Descs == null)
+            {
+                pKey = default(TKey);
+                return false;
+            }
             pKey = ConvertObjectToKey(pNode.GetPropertyPageData<int>(MainDB)[Descs[0].DescID]);
             return true;
         }
