@@ -73,7 +73,7 @@ namespace WELNETEC.Devices
         /// The event time is the construction time in UTC.
         /// </summary>
         public EventStatusParams(TT eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage) : this(eEventID, pNode, iStatus, bTestMode, strMessage, DateTime.UtcNow) { }
-        public EventStatusParams(TT eEventID, Node pNode, bool bStatus, bool bTestMode, string strMessage, DateTime dtEventTime) : this(eEventID, pNode, bStatus ? 1 : 0, bTestMode, strMessage, DateTime.UtcNow) {}
+        public EventStatusParams(TT eEventID, Node pNode, bool bStatus, bool bTestMode, string strMessage, DateTime dtEventTime) : this(eEventID, pNode, bStatus ? 1 : 0, bTestMode, strMessage, dtEventTime) {}
         public EventStatusParams(TT eEventID, Node pNode, bool bStatus, bool bTestMode, string strMessage) : this(eEventID, pNode, bStatus, bTestMode, strMessage, DateTime.UtcNow) { }
         /// <summary>
         /// Sets a cookie with the current UTC time and Blocked false. The subscriber ends up null
