@@ -65,7 +65,7 @@ namespace WELNETEC.Devices
         /// </summary>
         public EventStatusParams(ReservedEvent eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime, bool bBlocked, string strCookie) : base(eEventID, pNode, iStatus, bTestMode, strMessage, dtEventTime, bBlocked, strCookie) { }
         public EventStatusParams(ReservedEvent eEventID, Node pNode, bool bStatus, bool bTestMode, string strMessage, DateTime dtEventTime, bool bBlocked, string strCookie) : base(eEventID, pNode, bStatus, bTestMode, strMessage, dtEventTime, bBlocked, strCookie) { }
-        public EventStatusParams(ReservedEvent eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime) : base(eEventID, pNode, iStatus, bTestMode, strMessage, DateTime.UtcNow) { }
+        public EventStatusParams(ReservedEvent eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime) : base(eEventID, pNode, iStatus, bTestMode, strMessage, dtEventTime) { }
         public EventStatusParams(ReservedEvent eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage) : base(eEventID, pNode, iStatus, bTestMode, strMessage) { }
         /// <summary>
         /// The boolean is converted to 1 or 0 here, and the call goes to the int overload with
