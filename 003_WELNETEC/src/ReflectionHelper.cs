@@ -46,10 +46,32 @@ namespace WELNETEC
         /// <returns></returns>
         public static GetValueDelegate CreateGetPropertyDelegate(PropertyInfo pi)
         {
-            // Binding the getter directly to a delegate that takes object only works when the
-            // declaring type is a reference type and the property type is one as well, because no
-            // boxing or cast is emitted here.
-            return (GetValueDelegate)Delegate.CreateDelegate(typeof(GetValueDelegate), pi.GetGetMethod(true));
+            // The instance is cast or unboxed to the declaring type, and value-type results are
+            // boxed to match the object return type.
+            MethodInfo getter = pi.GetGetMethod(true);
+            DynamicMethod dynamicGet = new DynamicMethod("DynamicGetProperty",
+                                                         typeof(object),
+                                                         new Type[] { typeof(object) },
+                                                         pi.DeclaringType,
+                                                         true);
+            ILGenerator getGenerator = dynamicGet.GetILGenerator();
+            getGenerator.Emit(OpCodes.Ldarg_0);
+            if (pi.DeclaringType.IsValueType)
+            {
+                getGenerator.Emit(OpCodes.Unbox, pi.DeclaringType);
+                getGenerator.EmitCall(OpCodes.Call, getter, null);
+            }
+            else
+            {
+                getGenerator.Emit(OpCodes.Castclass, pi.DeclaringType);
+                getGenerator.EmitCall(OpCodes.Callvirt, getter, null);
+            }
+            if (pi.PropertyType.IsValueType)
+            {
+                getGenerator.Emit(OpCodes.Box, pi.PropertyType);
+            }
+            getGenerator.Emit(OpCodes.Ret);
+            return (GetValueDelegate)dynamicGet.CreateDelegate(typeof(GetValueDelegate));
         }
 
         /// <summary>
@@ -88,9 +110,29 @@ namespace WELNETEC
         /// <returns></returns>
         public static SetValueDelegate CreateSetPropertyDelegate(PropertyInfo pi)
         {
-            // The same binding rule applies here, and a property without a setter passes null,
-            // which makes CreateDelegate throw.
-            return (SetValueDelegate)Delegate.CreateDelegate(typeof(SetValueDelegate), pi.GetSetMethod(true));
+            // The same cast rule applies here, and a property without a setter passes null,
+            // which makes EmitCall throw.
+            MethodInfo setter = pi.GetSetMethod(true);
+            DynamicMethod dynamicSet = new DynamicMethod("DynamicSetProperty",
+                                                         typeof(void),
+                                                         new Type[] { typeof(object), typeof(object) },
+                                                         pi.DeclaringType,
+                                                         true);
+            ILGenerator setGenerator = dynamicSet.GetILGenerator();
+            setGenerator.Emit(OpCodes.Ldarg_0);
+            if (pi.DeclaringType.IsValueType)
+            {
+                setGenerator.Emit(OpCodes.Unbox, pi.DeclaringType);
+            }
+            else
+            {
+                setGenerator.Emit(OpCodes.Castclass, pi.DeclaringType);
+            }
+            setGenerator.Emit(OpCodes.Ldarg_1);
+            setGenerator.Emit(OpCodes.Unbox_Any, pi.PropertyType);
+            setGenerator.EmitCall(pi.DeclaringType.IsValueType ? OpCodes.Call : OpCodes.Callvirt, setter, null);
+            setGenerator.Emit(OpCodes.Ret);
+            return (SetValueDelegate)dynamicSet.CreateDelegate(typeof(SetValueDelegate));
         }
 
         public delegate object GetValueDelegate(object pObject);
