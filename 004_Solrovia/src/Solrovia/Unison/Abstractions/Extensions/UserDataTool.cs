@@ -151,9 +151,9 @@ namespace Solrovia.Unison.Abstractions.Extensions
     /// <returns>Dezimalzahl aus der Zeichenkette</returns>
     public static double StringToDouble(string value)
     {
-      // NumberStyles.Number accepts a sign, '.' and ',' as a group separator, but no exponent. So
-      // "1,234.5" gives 1234.5, while "1E3" fails and returns 0.
-      if (double.TryParse(value?.Trim(), System.Globalization.NumberStyles.Number, NumberFormatInfo.InvariantInfo, out double k))
+      // NumberStyles.Number with AllowExponent accepts a sign, '.', ',' as a group separator and an
+      // exponent. So "1,234.5" gives 1234.5, and "1E3" gives 1000.
+      if (double.TryParse(value?.Trim(), System.Globalization.NumberStyles.Number | System.Globalization.NumberStyles.AllowExponent, NumberFormatInfo.InvariantInfo, out double k))
         return k;
       return 0;
     }
@@ -202,7 +202,7 @@ namespace Solrovia.Unison.Abstractions.Extensions
     /// <returns>Dezimalzahl aus der Zeichenkette</returns>
     public static decimal StringToDecimal(string value)
     {
-      // Same number rules as StringToDouble. Unparseable or out-of-range text returns 0.
+      // Same number rules as StringToDouble, but without an exponent. Unparseable or out-of-range text returns 0.
       if (decimal.TryParse(value?.Trim(), System.Globalization.NumberStyles.Number, NumberFormatInfo.InvariantInfo, out decimal k))
         return k;
       return 0;
