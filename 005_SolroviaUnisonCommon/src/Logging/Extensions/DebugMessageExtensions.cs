@@ -67,7 +67,18 @@ namespace Solrovia.Unison.Common.Logging.Extensions
                 maxMessageSize = spaceForMessageWithNoException;
 
             // Remaining size is used for the main message
-            message = message.Length <= maxMessageSize ? message : message.Substring(0, maxMessageSize) + " ...";
+            if (JsonSize(message) > maxMessageSize)
+            {
+                // The " ..." suffix (4 bytes) must fit in the budget too.
+                int budget = maxMessageSize - 4;
+                int low = 0, high = Math.Min(message.Length, budget);
+                while (low < high)
+                {
+                    int mid = low + (high - low + 1) / 2;
+                    if (JsonSize(message.Substring(0, mid)) <= budget) low = mid; else high = mid - 1;
+                }
+                message = message.Substring(0, low) + " ...";
+            }
             debugMessage.Message = message;
             return debugMessage;
         }
@@ -103,5 +114,9 @@ namespace Solrovia.Unison.Common.Logging.Extensions
             return debugMessage;
         }
         private static DateTime LastHostnameCheckAt { get; set; } = DateTime.MinValue;
+        private static int JsonSize(string text)
+        {
+            return Encoding.UTF8.GetByteCount(JsonSerializer.Serialize(text)) - 2;
+        }
     }
 }
