@@ -15,6 +15,7 @@ namespace Solrovia.Unison.Common.Logging
         /// caller's.
         /// </summary>
         private readonly IExternalScopeProvider externalScopeProvider = new LoggerExternalScopeProvider();
+        private readonly List<object> fixedScopes = new List<object>();
         private readonly ILogger logger;
 
         public ScopedLogger(ILogger logger, IExternalScopeProvider externalScopeProvider)
@@ -24,12 +25,12 @@ namespace Solrovia.Unison.Common.Logging
         }
 
         /// <summary>
-        /// The pushed scope is never disposed, so it lasts as long as this logger.
+        /// The scope is stored on this logger and replayed on every Log call, so it lasts as long as this logger.
         /// </summary>
         public ScopedLogger(ILogger logger, string loggingScope)
         {
             this.logger = logger;
-            externalScopeProvider.Push(loggingScope);
+            fixedScopes.Add(loggingScope);
         }
 
         public ScopedLogger(ILogger logger, List<string> loggingScopes)
@@ -37,14 +38,14 @@ namespace Solrovia.Unison.Common.Logging
             this.logger = logger;
             loggingScopes.ForEach(loggingScope =>
             {
-                externalScopeProvider.Push(loggingScope);
+                fixedScopes.Add(loggingScope);
             });
         }
 
         public ScopedLogger(ILogger logger, string propertyName, object propertyValue)
         {
             this.logger = logger;
-            externalScopeProvider.Push(new Dictionary<string, object> { [propertyName] = propertyValue });
+            fixedScopes.Add(new Dictionary<string, object> { [propertyName] = propertyValue });
         }
 
         /// <summary>
@@ -64,6 +65,7 @@ namespace Solrovia.Unison.Common.Logging
         public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception, Func<TState, Exception?, string> formatter)
         {
             var scopes = new List<IDisposable>();
+            fixedScopes.ForEach(fixedScope => scopes.Add(logger.BeginScope(fixedScope)));
             // Scopes are visited outermost first, so nesting on the inner logger mirrors the
             // stored order.
             externalScopeProvider?.ForEachScope((logScope, scopedLogger) =>
