@@ -22,11 +22,11 @@ public class UnisonNullLoggerWrapper : IUnisonLogger
    public UnisonLogCategory CategoryType => UnisonLogCategory.Null;
 
    /// <summary>
-   /// Returns null rather than this instance, so callers must not chain on the result.
+   /// Returns this instance.
    /// </summary>
    public IUnisonLogger Configure(Action<UnisonLogFilterSettings>? configureOptions)
    {
-      return default!;
+      return this;
    }
 
    public bool TryGetConfiguration(out UnisonLogFilterSettings? configureOptions)
@@ -36,11 +36,11 @@ public class UnisonNullLoggerWrapper : IUnisonLogger
    }
 
    /// <summary>
-   /// Returns null, not a sub-logger.
+   /// Returns this instance, not a sub-logger.
    /// </summary>
    public IUnisonLogger CreateSubCategory(string subCategoryName)
    {
-      return default!;
+      return this;
    }
 
    /// <summary>
