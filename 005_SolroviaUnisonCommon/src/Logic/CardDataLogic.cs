@@ -484,13 +484,13 @@ namespace Solrovia.Unison.Common.Logic
         }
 
         /// <summary>
-        /// Pads to bitLength / 4 digits, rounded down: bitLength 16 turns "A" into "000A", giving
+        /// Pads to bitLength / 4 digits, rounded up: bitLength 16 turns "A" into "000A", giving
         /// {0x00, 0x0A}.
         /// </summary>
         public static byte[] HexToBytes(string hex, int bitLength)
         {
             // Force pairings by padding a 0 on the left if necessary
-            hex = hex.PadLeft(bitLength / 4, '0');
+            hex = hex.PadLeft(bitLength / 4 + (bitLength % 4 != 0 ? 1 : 0), '0');
 
             if (hex.Length % 2 != 0)
                 hex = "0" + hex;
