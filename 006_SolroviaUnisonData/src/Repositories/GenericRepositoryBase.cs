@@ -79,7 +79,10 @@ namespace Solrovia.Unison.Data.Repositories
         protected void Update<T>(IDbSet<T> dbSet, T entity) where T : class
         {
             if (UnisonDataContext.Entry(entity).State == EntityState.Detached)
+            {
                 dbSet.Attach(entity);
+                UnisonDataContext.Entry(entity).State = EntityState.Modified;
+            }
             UnisonDataContext.Entry(entity).CurrentValues.SetValues(entity);
         }
 
