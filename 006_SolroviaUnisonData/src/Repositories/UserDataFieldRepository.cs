@@ -102,8 +102,13 @@ namespace Solrovia.Unison.Data.Repositories {
             // Get max tabDesignerGroup that exist
             var tabInfos = this.Query().NotDeleted().ToList().OrderByDescending(uf => this.GetTabGroupInfo(uf.DesignerGroup, ';')).Select(uf => uf.DesignerGroup).ToArray();
 
-            // This assumes at least one non-deleted field exists and that every DesignerGroup
-            // holds a ';'. Otherwise the indexing here or in GetTabGroupInfo throws.
+            // With no non-deleted field yet, the first field opens a fresh first tab at 10 with
+            // no index.
+            if (tabInfos.Length == 0)
+                return $"{string.Empty};A10";
+
+            // This assumes that every DesignerGroup holds a ';'. Otherwise the indexing in
+            // GetTabGroupInfo throws.
             var maxTabInfo = tabInfos[0].ToString();
 
             // Finds the value whose first letter has the highest character code. This means
