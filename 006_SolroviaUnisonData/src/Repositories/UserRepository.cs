@@ -123,9 +123,9 @@ namespace Solrovia.Unison.Data.Repositories
 
         public IQueryable<AccessGroupMember> GetPersonalAccess(User user)
         {
-            // Personal access is the members of groups whose PrivateUserFk points at a user; the
-            // user argument is not used, so members of all live users are returned.
-            return from u in Query().NotDeleted() join accessGroup in UnisonDataContext.AccessGroups.NotDeleted() on (int?)u.Pk equals accessGroup.PrivateUserFk join accessGroupMember in UnisonDataContext.AccessGroupMembers.NotDeleted() on accessGroup.Pk equals accessGroupMember.AccessGroupFk select accessGroupMember;
+            // Personal access is the members of groups whose PrivateUserFk points at a user; only
+            // members belonging to the given live user are returned.
+            return from u in Query().NotDeleted() where u.Pk == user.Pk join accessGroup in UnisonDataContext.AccessGroups.NotDeleted() on (int?)u.Pk equals accessGroup.PrivateUserFk join accessGroupMember in UnisonDataContext.AccessGroupMembers.NotDeleted() on accessGroup.Pk equals accessGroupMember.AccessGroupFk select accessGroupMember;
         }
 
         public AccessGroupMember AddPersonalAccess(User user, int accessNodeId, DateTime validFromUtc, DateTime validUntilUtc,
