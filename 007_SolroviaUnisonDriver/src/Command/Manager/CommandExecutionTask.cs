@@ -132,8 +132,9 @@ namespace Solrovia.Unison.Driver.Command.Manager
                     // The Execute overload is picked by reflection because the details type is
                     // only known at run time.
                     var exMethod = handler.GetType().GetMethods().First(m => m.Name == "Execute" && m.GetParameters().Length == 2 && m.GetParameters()[1].ParameterType.IsInstanceOfType(commandDetails));
-                    // A handler returning something other than ICommandResult leaves result null.
-                    result = exMethod.Invoke(handler, new object[] { commandContext, commandDetails }) as ICommandResult;
+                    // A handler returning something other than ICommandResult cancels the command.
+                    result = exMethod.Invoke(handler, new object[] { commandContext, commandDetails }) as ICommandResult
+                             ?? CommandResult.Canceled("Canceled as handler returned no command result");
                 }
                 else
                 {
