@@ -124,6 +124,8 @@ namespace Solrovia.Unison.Driver.Command.Modifier
                 // The descriptions are listed once because they are searched again for every
                 // captured entry.
                 var pInfos = propertyInfos as IList<PropertyInfo> ?? propertyInfos.ToList();
+                // Rows added in this commit are not yet visible to queries, so they are kept here.
+                var addedParams = new Dictionary<PropertyInfo, MethodCallParam>();
 
                 foreach (var entry in _propertyData)
                 {
@@ -143,10 +145,11 @@ namespace Solrovia.Unison.Driver.Command.Modifier
                     // Only a live parameter row is reused; if none exists a new row is added
                     // below, so a soft-deleted row is never revived.
                     var mcParam = ctx.MethodCallParams.FirstOrDefault(cp => cp.MethodCall_fk == MethodCallPk && cp.MethodParamDesc_fk == paramDescKey!.Value && cp.IsDeleted == false);
-                    if (mcParam == null)
+                    if (mcParam == null && !addedParams.TryGetValue(cPInfo, out mcParam))
                     {
                         mcParam = new MethodCallParam() { MethodCall_fk = MethodCallPk, MethodParamDesc_fk = paramDescKey!.Value };
                         ctx.MethodCallParams.Add(mcParam);
+                        addedParams[cPInfo] = mcParam;
                     }
 
                     // Each value goes through the property's own serializer before it is stored.
