@@ -77,16 +77,19 @@ namespace Solrovia.Unison.Driver.Core.Behaviour
         {
             // Idle activates at once. IsProcessing defers the request to the end of DoWork.
             // IsWaitingForTimer leaves it to the timer.
-            switch (_currentState)
+            lock (_runLock)
             {
-                case HandlerState.Idle:
-                    Activator.Set();
-                    break;
-                case HandlerState.IsProcessing:
-                    _activateRequested = true;
-                    break;
-                case HandlerState.IsWaitingForTimer:
-                    break;
+                switch (_currentState)
+                {
+                    case HandlerState.Idle:
+                        Activator.Set();
+                        break;
+                    case HandlerState.IsProcessing:
+                        _activateRequested = true;
+                        break;
+                    case HandlerState.IsWaitingForTimer:
+                        break;
+                }
             }
         }
         public virtual void OnStart()
@@ -135,13 +138,16 @@ namespace Solrovia.Unison.Driver.Core.Behaviour
                 {
                     // IsWaitingForTimer makes SetActivation drop new requests, because the pending
                     // retry will activate the task anyway.
-                    _currentState = Success ? HandlerState.Idle : HandlerState.IsWaitingForTimer;
-                    SetupRetry(Success);
-                    TriggerActivation(Success);
-                    // Cleared only after TriggerActivation has read it. A request made during a
-                    // successful run gives exactly one more run. After a failed run the retry
-                    // timer stands in for it.
-                    _activateRequested = false;
+                    lock (_runLock)
+                    {
+                        _currentState = Success ? HandlerState.Idle : HandlerState.IsWaitingForTimer;
+                        SetupRetry(Success);
+                        TriggerActivation(Success);
+                        // Cleared only after TriggerActivation has read it. A request made during a
+                        // successful run gives exactly one more run. After a failed run the retry
+                        // timer stands in for it.
+                        _activateRequested = false;
+                    }
                 }
             }
         }
