@@ -47,6 +47,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
 				var dbContextFactory = scope.Resolve<Model.Interfaces.IUnisonDataContextFactory>();
 
 				SupervisorLog.Info("Installing driver", nameof(Install));
+				bool committed = false;
 				try
 				{
 					DriverSnapshotBuilder snapshotBuilder =
@@ -84,8 +85,9 @@ namespace Solrovia.Unison.Driver.Core.Installation
 					}
 
 					// Commit happens before the "after" snapshot, so a failure building it is
-					// still caught and attempts a rollback of a committed transaction.
+					// still caught but does not roll back the committed transaction.
 					transaction.Commit();
+					committed = true;
 
 					if (preInstallationSnapshot != null &&
 					    processor.NodesRequireMigration)
@@ -97,7 +99,8 @@ namespace Solrovia.Unison.Driver.Core.Installation
 				catch
 				{
 					// Any failure before commit rolls back registration and migration together.
-					transaction.Rollback();
+					if (!committed)
+						transaction.Rollback();
 					throw;
 				}
 			}
