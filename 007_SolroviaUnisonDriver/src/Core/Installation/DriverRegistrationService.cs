@@ -429,7 +429,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
             udf.Name = fieldName;
             udf.FieldType = fieldType;
             udf.IsUnique = isUnique;
-            udf.IsUnique = isRequired;
+            udf.IsRequired = isRequired;
             udf.InputMask = mask;
             udf.PossibleValues = possibleValues;
             udf.DefaultValue = defaultValue;
@@ -448,10 +448,14 @@ namespace Solrovia.Unison.Driver.Core.Installation
             if (string.IsNullOrEmpty(currentDesignerGroup))
             {
                 var designerGroups = dataSource.UserDataFields.Where(f => f.IsDeleted == false).ToList().OrderByDescending(uf => GetTabGroupInfo(uf.DesignerGroup, ';')).Select(uf => uf.DesignerGroup).ToArray();
+                // With no non-deleted field yet, the first field opens a fresh first tab at 10 with
+                // no index.
+                if (designerGroups.Length == 0)
+                    return $"{string.Empty};A10";
+
                 // With no designer group supplied, the starting point is the first entry after
                 // sorting by the part after ';'. The loop then moves to any group whose first
-                // letter is higher. This throws if no non-deleted user data field exists, or if a
-                // group has no letter.
+                // letter is higher. This throws if a group has no letter.
                 currentDesignerGroup = designerGroups[0].ToString();
                 for (var i = 1; i < designerGroups.Length; i++)
                 {
