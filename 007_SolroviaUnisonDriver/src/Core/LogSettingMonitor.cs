@@ -67,7 +67,12 @@ namespace Solrovia.Unison.Driver.Core
         /// </summary>
         private ILogger AddLoggerFactory(ILogger log)
         {
+            long rootNodeVersion = _rootNodeVersion;
+            long deviceVersion = _deviceVersion;
             TryGetLoggingDetails(out bool isEnabled, out LogLevel level, out bool writeToFile, out string rootNodeName);
+            // The versions are left for TableVersionChanged, so the other loggers still receive the change.
+            _rootNodeVersion = rootNodeVersion;
+            _deviceVersion = deviceVersion;
             log.Enabled = isEnabled;
             log.MinimumLogLevel = level;
             log.LogToFile = writeToFile;
