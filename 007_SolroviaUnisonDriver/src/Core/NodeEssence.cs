@@ -1,4 +1,5 @@
 using Solrovia.Unison.Model.Entities;
+using System;
 using System.Linq;
 
 namespace Solrovia.Unison.Driver.Core
@@ -38,7 +39,7 @@ namespace Solrovia.Unison.Driver.Core
             int[] xTreePathArray = x.TreePathToArray();
             int[] yTreePathArray = y.TreePathToArray();
             int index = 0;
-            do
+            while (xTreePathArray.Length > index && yTreePathArray.Length > index)
             {
                 if (xTreePathArray[index] < yTreePathArray[index])
                 {
@@ -49,7 +50,7 @@ namespace Solrovia.Unison.Driver.Core
                     return 1;
                 }
                 index++;
-            } while (xTreePathArray.Length > index && yTreePathArray.Length > index);
+            }
 
             // reach the end of xTreePathArray
             if (xTreePathArray.Length == index && yTreePathArray.Length > index)
@@ -83,7 +84,7 @@ namespace Solrovia.Unison.Driver.Core
             // When the node is the root node, its TreePath = "/". Typically, TreePathToArray. Split method will return "empty" array. It will cause wrong comparision
             // between two nodes' tree path. For example, /1/2/ and /1/
             // We will trim the last '/'.
-            return nodeEssence.TreePath.TrimEnd('/').Split('/').Select(int.Parse).ToArray();
+            return nodeEssence.TreePath.TrimEnd('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
         }
     }
 }
