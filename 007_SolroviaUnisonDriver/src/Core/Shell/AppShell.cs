@@ -91,14 +91,15 @@ namespace Solrovia.Unison.Driver.Core.Shell
         }
 
         /// <summary>
-        /// Uses the schema built by the last language change, so setup registers a null schema if
-        /// no language was chosen first.
+        /// Uses the schema built by the last language change, or builds one in the current culture
+        /// if no language was chosen first.
         /// </summary>
         private void InstallDriver()
         {
+            var schema = _schema ?? _container.Resolve<DriverSchemaWriter>().Build(true);
             var childContainer = _container.BeginLifetimeScope(cb =>
             {
-                cb.RegisterInstance(_schema)
+                cb.RegisterInstance(schema)
                     .As<DriverSchema>()
                     .SingleInstance();
             });
