@@ -144,7 +144,14 @@ namespace Solrovia.Unison.Driver.Core.Supervisors
             _driverTasks.Add(info.RootNodePk, new Tuple<ILifetimeScope, DriverMonitorTask>(driverScope, driverMonitor));
 
             // Ping the driver immediately.
-            ForcePingDriver(driverMonitor.DriverPk);
+            try
+            {
+                ForcePingDriver(driverMonitor.DriverPk);
+            }
+            catch (SqlException ex)
+            {
+                Common.Logger.SupervisorLog.Warning(ex.Message);
+            }
         }
 
         /// <summary>
