@@ -59,7 +59,8 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
             var tableChangeSubscription = new TableChangeSubscription(
                 subscription.Filter, subscription.TableVersionChanged);
             
-            _subscriptions.Add(tableChangeSubscription);
+            lock (_subscriptions)
+                _subscriptions.Add(tableChangeSubscription);
             _subscriptionManager.RegisterTask(tableChangeSubscription);
             // A new subscriber gets the whole known version set at once, so it catches up without
             // waiting for the next change.
@@ -74,7 +75,8 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
             var databaseChangeSubscription = new DatabaseChangeSubscription(subscription.Filter,
                 subscription.DatabaseVersionChanged);
 
-            _subscriptions.Add(databaseChangeSubscription);
+            lock (_subscriptions)
+                _subscriptions.Add(databaseChangeSubscription);
             _subscriptionManager.RegisterTask(databaseChangeSubscription);
             var changes = _versionSet.ToList().ConvertAll(x => new TableVersionInfo
             (x.Key, x.Value));
@@ -87,6 +89,7 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
         {
             try
             {
+                lock (_subscriptions)
                 if (_subscriptions.Contains(subscription))
                 {
                     _subscriptions.Remove(subscription);
@@ -167,7 +170,11 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
                 LastCheckDatabaseVersion = changes.Max(c => c.Version);
             }
 
-            foreach (ChangeSubscription subscription in _subscriptions)
+            List<ChangeSubscription> subscriptions;
+            lock (_subscriptions)
+                subscriptions = _subscriptions.ToList();
+
+            foreach (ChangeSubscription subscription in subscriptions)
             {
                 EnqueVersionUpdates(subscription, changes);
             }
