@@ -102,10 +102,12 @@ namespace Solrovia.Unison.Driver.Core.Version
             lock (_updateLock)
             {
                 _lastPing = DateTime.UtcNow;
-                _provider.UpdateSubscriptionVersion(Name, Node.Pk, newVersion);
                 // The database is written before the in-memory value, so readers never see a
                 // version the database has not accepted.
-                Interlocked.Exchange(ref _version, newVersion);
+                if (_provider.UpdateSubscriptionVersion(Name, Node.Pk, newVersion))
+                {
+                    Interlocked.Exchange(ref _version, newVersion);
+                }
             }
         }
 
@@ -266,7 +268,7 @@ namespace Solrovia.Unison.Driver.Core.Version
             // versions
             // if domainVersion is <=versionWhenActivitiesComputed then no changes were made and the serverVersions collection will also contain no history,
             // meaning we have an empty collection and we do not want to update the database
-            if (domainVersion <= Version)
+            if (domainVersion > Version)
             {
                 UpdateDbSubscriptionState(serverVersions);
             }
