@@ -93,7 +93,7 @@ namespace Solrovia.Unison.Driver.Core.Version
 
     public void Drop(IVersion version)
     {
-      _versionsLock.EnterReadLock();
+      _versionsLock.EnterWriteLock();
       try
       {
         var existingVersion = _versions.FirstOrDefault(v => v.Node.Pk == version.Node.Pk && v.Name == version.Name);
@@ -102,7 +102,7 @@ namespace Solrovia.Unison.Driver.Core.Version
       }
       finally
       {
-        _versionsLock.ExitReadLock();
+        _versionsLock.ExitWriteLock();
       }
     }
 
