@@ -139,13 +139,9 @@ namespace Solrovia.Unison.Driver.IdResolvers.Engine
                     return;
                 }
 
-                var saved = string.Empty;
-                // Retries until the save succeeds; a database that keeps failing keeps this thread
-                // here while it holds the lock.
-                while (string.IsNullOrEmpty(saved))
-                {
-                    saved = PersistMap();
-                }
+                // A failed save leaves the stored string empty, so the next load parses and saves
+                // again.
+                var saved = PersistMap();
                 _serialisedString = saved;
             }
         }
@@ -241,10 +237,17 @@ namespace Solrovia.Unison.Driver.IdResolvers.Engine
 
                 // An empty string means the save failed, for example on an optimistic-concurrency
                 // conflict; the reload then takes in the other writer's map before trying again.
+                var loadedBefore = _serialisedString;
                 saved = (PersistMap(newPk, initialId) != string.Empty);
 
                 //Reload
                 LoadCache();
+
+                // Nothing new was stored by another writer, so a retry would fail the same way.
+                if (!saved && string.Equals(loadedBefore, _serialisedString))
+                {
+                    return;
+                }
             }
         }
 
