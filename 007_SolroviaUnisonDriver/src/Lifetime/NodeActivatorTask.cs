@@ -138,6 +138,8 @@ namespace Solrovia.Unison.Driver.Lifetime
             }
             catch
             {
+                // The version is left as it was, so a later pass loads these changes again.
+                return false;
             }
 
             if (hasChange)
