@@ -73,7 +73,7 @@ namespace Solrovia.Unison.Driver.Loading
                         }
                         // Stored strings go through the registered deserialiser. If none is
                         // registered, a warning is logged and the property is skipped.
-                        if (value is string && property.GetType() != typeof(string))
+                        if (value is string && property.PropertyType != typeof(string))
                         {
                             var deserializer = Resolver.ResolvePropertyDeserialiserFromKey(nextKey);
                             if (deserializer == null)
