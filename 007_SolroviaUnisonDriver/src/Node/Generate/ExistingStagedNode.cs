@@ -134,10 +134,11 @@ namespace Solrovia.Unison.Driver.Node.Generate
         private IStagedNode Set(PropertyInfo propertyInfo, object value, bool forced = false)
         {
             // Is there an existing value populated by the current Node in DB?
-            var currentValue = propertyInfo.GetValue(_details) as string;
+            var currentValue = propertyInfo.GetValue(_details);
             // Only empty values are filled, so values already in the database survive generation
             // unless forced is set.
-            if (forced || string.IsNullOrEmpty(currentValue))
+            if (forced || currentValue == null || string.Empty.Equals(currentValue)
+                || (propertyInfo.PropertyType.IsValueType && currentValue.Equals(Activator.CreateInstance(propertyInfo.PropertyType))))
             {
                 // only empty values allowed to be set, we want to keep the value
                 // which is now in the database.
