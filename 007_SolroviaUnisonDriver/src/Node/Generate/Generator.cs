@@ -223,17 +223,17 @@ namespace Solrovia.Unison.Driver.Node.Generate
                 }
                 else
                 {
-                    // The obsolete callbacks are only wrapped into _generateCompleteAction here;
-                    // nothing in this method invokes them afterwards.
+                    // The obsolete callbacks are invoked here only when no completion callback
+                    // is set.
                     if (report.Failures.Any() && _generateFailureAction != null)
                     {
-                        _generateCompleteAction = (r, e) => _driverLevelCodeHandler.Handle(
+                        _driverLevelCodeHandler.Handle(
                             () => _generateFailureAction(), "RunGenerate->_generateFailureAction");
                     }
 
                     if (!report.Failures.Any() && _generateSuccessAction != null)
                     {
-                        _generateCompleteAction = (r, e) => _driverLevelCodeHandler.Handle(
+                        _driverLevelCodeHandler.Handle(
                             () => _generateSuccessAction(), "RunGenerate->_generateSuccessAction");
                     }
                 }
