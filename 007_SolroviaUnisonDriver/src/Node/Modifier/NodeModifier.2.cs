@@ -1,6 +1,7 @@
 namespace Solrovia.Unison.Driver.Node.Modifier
 {
     using System;
+    using System.Collections;
     using System.Linq.Expressions;
     using System.Reflection;
     using Solrovia.Unison.Driver.IdResolvers;
@@ -46,6 +47,19 @@ namespace Solrovia.Unison.Driver.Node.Modifier
         {
             // Get the type of source object and create a new instance of that type
             Type typeSource = objSource.GetType();
+            Array sourceArray = objSource as Array;
+            if (sourceArray != null)
+            {
+                Array targetArray = (Array)sourceArray.Clone();
+                if (sourceArray.Rank == 1)
+                {
+                    for (int i = sourceArray.GetLowerBound(0); i <= sourceArray.GetUpperBound(0); i++)
+                    {
+                        targetArray.SetValue(CloneValue(sourceArray.GetValue(i)), i);
+                    }
+                }
+                return targetArray;
+            }
             // Requires a public parameterless constructor on every type reached, or Activator
             // throws.
             object objTarget = Activator.CreateInstance(typeSource);
@@ -55,7 +69,7 @@ namespace Solrovia.Unison.Driver.Node.Modifier
             foreach (PropertyInfo property in propertyInfo)
             {
                 // Check whether property can be written to
-                if (!property.CanWrite)
+                if (!property.CanWrite || property.GetIndexParameters().Length > 0)
                 {
                     // Read-only properties are skipped, so state held only behind getters or in
                     // fields is not carried over to the copy.
@@ -82,7 +96,25 @@ namespace Solrovia.Unison.Driver.Node.Modifier
                     }
                 }
             }
+            IList sourceList = objSource as IList;
+            if (sourceList != null)
+            {
+                IList targetList = (IList)objTarget;
+                foreach (object item in sourceList)
+                {
+                    targetList.Add(CloneValue(item));
+                }
+            }
             return objTarget;
+        }
+
+        private object CloneValue(object value)
+        {
+            if (value == null || value.GetType().IsValueType || value is string)
+            {
+                return value;
+            }
+            return CloneObject(value);
         }
 
         #endregion
