@@ -66,7 +66,7 @@ namespace Solrovia.Unison.Driver.Node.Modifier
 				var paramKey = _unisonNodeTypeResolver.ResolveKeyFromPropertyInfo(descProperty);
 
 				var finder = ctx.NodeParams.Where(np => np.NodeTypeParamDesc_fk == paramKey && np.Value == propertyValue && !np.IsDeleted &&
-														np.Node.TreePath.StartsWith(commonTreePath)).Select(np => np.Node).ToList();
+														(np.Node.TreePath == commonTreePath || np.Node.TreePath.StartsWith(commonTreePath + "/"))).Select(np => np.Node).ToList();
 				if (finder.Count == 0) continue;
 
 				// An ambiguous match returns null straight away, and later subclasses are not
