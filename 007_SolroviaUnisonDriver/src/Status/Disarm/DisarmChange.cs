@@ -84,7 +84,7 @@ namespace Solrovia.Unison.Driver.Status.Disarm
             {
                 NodePk = record.NodePk,
                 NodePath = record.NodePath,
-                Disarmed = type == DisarmChangeType.Removed | record.Disarmed, // removed is always set to true
+                Disarmed = type != DisarmChangeType.Removed && record.Disarmed, // removed is always set to false
             });
         }
 
