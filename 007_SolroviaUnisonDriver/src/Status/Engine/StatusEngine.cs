@@ -1004,6 +1004,7 @@ namespace Solrovia.Unison.Driver.Status.Engine
         /// </summary>
         public void HideStatus(int nodePk, StatusDefinition statusDefinition)
         {
+            lock (_recordsLock)
             lock (GetStatusLock(nodePk, statusDefinition.Status.Pk))
             {
                 bool? hidden = null;
