@@ -265,6 +265,8 @@ namespace Solrovia.Unison.Driver.AccessControl.Inquiry
                 }
             }
 
+            result.RemoveAll(am => am.ValidFrom >= am.ValidUntil);
+
             return result;
         }
 
