@@ -95,7 +95,7 @@ namespace Solrovia.Unison.Driver.CardProfiles.Manager
             }
 
             // calculate new max version
-            newVersion = MaxRowVersion(cardProfiles);
+            newVersion = Math.Max(fromVersion, Math.Min(MaxRowVersion(cardProfiles), safeMaxVersion));
 
             var list = new List<Core.Change<CardProfileInfo>>(cardProfiles.Count);
 
