@@ -101,7 +101,7 @@ namespace Solrovia.Unison.Driver.Schedules
             }
 
             // note: don't bother comparing name
-            if (other.Pk == Pk && other.Id == Id && other.TypeName == TypeName && other.Days.SequenceEqual(Days))
+            if (other.Pk == Pk && Equals(other.Id, Id) && other.TypeName == TypeName && other.Days.SequenceEqual(Days))
             {
                 return true;
             }
