@@ -336,9 +336,9 @@ namespace SSMS.Driver.Commands
             {
                 var config = DeviceToNodeConfig<T>(cameraDevice);
 
-                // Nodes are matched by Id alone within their folder. The name is overwritten only
+                // Nodes are matched by Id and CompanyId within their folder. The name is overwritten only
                 // when _forceNames is set, so user renames otherwise survive.
-                parent.FirstChildOrCreate<T>(n => n.Id == config.Id).Stage(config)
+                parent.FirstChildOrCreate<T>(n => n.Id == config.Id && n.CompanyId == config.CompanyId).Stage(config)
                     .Set(p => p.Name, cameraDevice.Header.DeviceDescription, _forceNames)
                     .Set(p => p.NodeFlags,
                         UnisonNodeInstanceFlags.ExternallyUpdatePropertyData |
