@@ -118,9 +118,8 @@ namespace SSMS.Driver.Import
             Dictionary<int, Tuple<string, int>> ssmsScheduleDictionary = new Dictionary<int, Tuple<string, int>>();
             var root = DriverContext.Current.NodeSnapshot().Get().Root;
             var userIdMap = new CardHolderIdMap(DriverContext.Current.NodeDataProvider().For(root));
-            // The ID map is cleared and rebuilt from this run's successes, so holders that fail or
-            // are skipped no longer have an entry once it is committed.
-            userIdMap.Clear();
+            // The ID map keeps entries from earlier runs and adds or updates this run's successes,
+            // so holders that fail or are skipped keep their previous entry.
 
             _report.SetProgress(StartProgress);
             _report.ReportMessage(Resource.UserImporter_Start, false);
@@ -225,6 +224,7 @@ namespace SSMS.Driver.Import
                                     // named.
                                     if (!isReported)
                                     {
+                                        _userRepo = DriverContext.Current.RepositoryFactory.GetUserRepository();
                                         var card = ssmsUser.CardInfo.FirstOrDefault();
                                         _report.ReportMessage($"{string.Format(Resource.UserImporter_DatabaseError_Card, $"[{ssmsUser.CardHolderID}] {updatedUnisonUser?.Name}, {Resource.UserImporter_Card} {card?.CardNumberString}", message)}", true);
                                     }
@@ -239,6 +239,7 @@ namespace SSMS.Driver.Import
                                     {
                                         throw;
                                     }
+                                    _userRepo = DriverContext.Current.RepositoryFactory.GetUserRepository();
                                 }
                                 catch (Exception ex)
                                 {
@@ -652,7 +653,7 @@ namespace SSMS.Driver.Import
                     //If still not found create a new record
                     _report.Log.Info("Creating new user {0} for cardholder {1} ({2} {3})", userId, ssmsUser.CardHolderID, ssmsUser.FirstName, ssmsUser.LastName);
                     isNew = true;
-                    unisonUser = new User { UserId = userId };
+                    unisonUser = new User { UserId = userId, AccessFlags = 0 };
                 }
             }
 
@@ -703,11 +704,10 @@ namespace SSMS.Driver.Import
             //Map access group ids
             var accessGroupIdMap = DriverContext.Current.GetAccessGroupIdMapper();
 
-            // A new user has its flags reset to 0 here, which clears the unlock-duration and
-            // master-control flags set above; only existing users keep them.
+            // A new user starts with its flags at 0 when created, so the unlock-duration and
+            // master-control flags set above are kept.
             if (isNew)
             {
-                unisonUser.AccessFlags = 0;
                 _userRepo.Add(unisonUser);
                 LinkUnisonUsersWithAccessGroups(unisonUser, ssmsUser, scheduleDictionary, accessGroupIdMap);
             }
