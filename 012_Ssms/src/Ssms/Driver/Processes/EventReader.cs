@@ -454,7 +454,7 @@ namespace SSMS.Driver.Processes
                 var i = 1;
 
                 // Attempt to retrieve the latest event to determine the starting event id
-                if (_lastEventId <= 0)
+                if (_lastEventId < 0)
                 {
                     var lastActivities = new List<XML_Activity>();
                     while (true)
