@@ -89,6 +89,9 @@ namespace SSMS.Driver.Protocol
                     break;
 
                 case SoapMessageStage.BeforeDeserialize:
+                    MemoryStream received = new MemoryStream();
+                    _inputStream.CopyTo(received);
+                    _inputStream = received;
                     Write("Rx");
                     CopyToOutput();
                     break;
@@ -155,7 +158,10 @@ namespace SSMS.Driver.Protocol
             }
 
             // Rewound so the next reader in the chain starts at the first byte.
-            _outputStream.Position = 0;
+            if (_outputStream.CanSeek)
+            {
+                _outputStream.Position = 0;
+            }
         }
     }
 
