@@ -292,13 +292,13 @@ namespace SSMS.PPage.Controls
             else if (e.Column == colCardFormat)
             {
                 pField.CardFormatName = e.Value.ToString();
-                // The combo text is "Name (Description)", so the format is matched by prefix; the
-                // first format whose name prefixes the text wins, e.g. "Std" would match before
-                // "Standard" if listed first.
+                // The combo text is "Name (Description)", so the format is matched on the whole
+                // text or on the bare name; format value 0 is used when no format matches.
+                var formatText = e.Value.ToString();
                 pField.CardFormat = _ssmCardFormats
-                    .Where(cf => e.Value.ToString().StartsWith(cf.Name))
+                    .Where(cf => formatText == cf.Name || formatText == cf.Name + (string.IsNullOrEmpty(cf.Description) ? string.Empty : " (" + cf.Description + ")"))
                     .FirstOrDefault()
-                    .Value;
+                    ?.Value ?? 0;
             }
             SetDirty();
         }
