@@ -28,6 +28,7 @@ public class SSMSCommandPPage<T> : CommandPPage<T>
         items.BeginUpdate();
         try
         {
+            items.Clear();
             if (_commands.Any())
             {
                 foreach (var c in _commands)
