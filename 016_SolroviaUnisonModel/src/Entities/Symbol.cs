@@ -47,9 +47,10 @@ namespace Solrovia.Unison.Model.Entities
         public byte[] SqlVersion { get; internal set; }
 
         /// <summary>
-        /// Unlike the other entities, this has a public setter and no Computed attribute, so
-        /// whatever value the code sets is written on save.
+        /// Unlike the other entities, this has a public setter; like them, it is computed by the
+        /// database, so a value the code sets is not written on save.
         /// </summary>
+        [DatabaseGenerated(DatabaseGeneratedOption.Computed)]
         public DateTime ChangeDate { get; set; }
 
         
