@@ -123,7 +123,7 @@ namespace Solrovia.Unison.Model.Extensions.BigInt
                 case CardProfileFieldInputFormat.Binary:
                     // Binary shares the Hex width, although its text comes from the decimal
                     // formatter.
-                    return byteString.PadLeft(fieldLength / 4, '0');
+                    return byteString.PadLeft(fieldLength / 4 + (fieldLength % 4 != 0 ? 1 : 0), '0');
             }
 
             return string.Empty;
@@ -141,8 +141,10 @@ namespace Solrovia.Unison.Model.Extensions.BigInt
                 case CardProfileFieldInputFormat.Decimal:
                     return number.Value.ToString(CultureInfo.InvariantCulture);
                 case CardProfileFieldInputFormat.Hex:
-                    // "X2" writes at least two uppercase hex digits, e.g. 10 becomes "0A".
-                    return number.Value.ToString("X2", CultureInfo.InvariantCulture);
+                    // "X2" writes at least two uppercase hex digits, e.g. 10 becomes "0A"; the extra
+                    // sign digit BigInteger adds for a top digit of 8 or above is dropped.
+                    var hexString = number.Value.ToString("X2", CultureInfo.InvariantCulture);
+                    return hexString.Length > 2 && hexString[0] == '0' ? hexString.Substring(1) : hexString;
                 case CardProfileFieldInputFormat.Binary:
                     return number.Value.ToString(CultureInfo.InvariantCulture);
                 default:
@@ -165,9 +167,9 @@ namespace Solrovia.Unison.Model.Extensions.BigInt
                 case CardProfileFieldInputFormat.Decimal:
                     return BigInteger.Parse(fieldDetails);
                 case CardProfileFieldInputFormat.Hex:
-                    // HexNumber parsing treats a leading digit of 8 or above as a sign bit, so
-                    // "FF" parses to -1.
-                    return BigInteger.Parse(fieldDetails, NumberStyles.HexNumber);
+                    // HexNumber parsing treats a leading digit of 8 or above as a sign bit, so a
+                    // zero is prepended to keep the value positive.
+                    return BigInteger.Parse("0" + fieldDetails.Trim(), NumberStyles.HexNumber);
                 case CardProfileFieldInputFormat.Binary:
                     return BigInteger.Parse(fieldDetails);
                 default:
