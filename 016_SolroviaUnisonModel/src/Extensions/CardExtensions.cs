@@ -63,8 +63,8 @@ namespace Solrovia.Unison.Model.Extensions
 		// Replaces the ByteArray of the Card with all Fields compiled
 		public static void CompileFieldsToBinaryData(this Card pCard)
 		{
-			// Uses the card's own profile and all of its fields, including deleted ones. The later
-			// overload filters deleted fields only for the value fields.
+			// Uses the card's own profile and all of its fields; the later overload skips the
+			// deleted ones.
 			CompileFieldsToBinaryData(pCard, pCard.CardProfile);
 		}
 
@@ -142,9 +142,9 @@ namespace Solrovia.Unison.Model.Extensions
 			// the parity fields need to be worked in in 2 passes
 			// first by doing a topological sort by size of dependencies
 			var dctSortedParityDependencies = new Dictionary<CardProfileField, List<CardProfileField>>();
-			// Deleted parity fields are not filtered out here, unlike the value fields above.
+			// Deleted parity fields are filtered out here, like the value fields above.
 			var lstParityFields = pFields.Where(
-				         c => c.FieldType == (int)CardProfileFieldType.OddParity || c.FieldType == (int)CardProfileFieldType.EvenParity)
+				         c => !c.IsDeleted && (c.FieldType == (int)CardProfileFieldType.OddParity || c.FieldType == (int)CardProfileFieldType.EvenParity))
 				         .OrderBy(c => c.StartPos).ToList();
 			foreach (var item in lstParityFields)
 			{
@@ -558,9 +558,9 @@ namespace Solrovia.Unison.Model.Extensions
 
 		public static byte[] HexToBytes(string strHex, int iBitLength)
 		{
-			// Padding uses floor(bits / 4) here. A 30-bit field pads to 7 digits, then to 8 digits
-			// by the odd-length step.
-			strHex = strHex.PadLeft(iBitLength / 4, '0');
+			// Padding uses ceil(bits / 4) here. A 30-bit field pads to 8 digits, and a 26-bit
+			// field pads to 7 digits, then to 8 digits by the odd-length step.
+			strHex = strHex.PadLeft(iBitLength / 4 + (iBitLength % 4 != 0 ? 1 : 0), '0');
 			if (strHex.Length % 2 != 0)
 			{
 				strHex = "0" + strHex;
@@ -875,7 +875,7 @@ namespace Solrovia.Unison.Model.Extensions
 			foreach (var pField in self.CardProfileFields.Where(c => pPrevField[0] != null && c != pPrevField[0] && c.IsDeleted == false)
 				         .OrderBy(c => c.StartPos))
 			{
-				if (pPrevField[0].StartPos > pField.StartPos + pField.FieldLength)
+				if (pPrevField[0].StartPos + pPrevField[0].FieldLength > pField.StartPos)
 				{
 					strMessage = string.Format(
 						"CardProfileValidation for '{6}' Failed! Field {0} and {1} overlap! range {2}-{3} overlaps {4}-{5}.",
@@ -1044,8 +1044,9 @@ namespace Solrovia.Unison.Model.Extensions
 					return bcdFormatResult.PadLeft(maxDecimalValue.ToString().Length, '0');
 				case CardProfileFieldInputFormat.BCD:
 				case CardProfileFieldInputFormat.Hex:
-					// Padding uses floor(length / 4) digits. A 30-bit field pads to 7 digits.
-					return bcdFormatResult.PadLeft(fieldLength / 4, '0');
+					// Padding uses ceil(length / 4) digits, as the card's fields read back. A 30-bit
+					// field pads to 8 digits.
+					return bcdFormatResult.PadLeft(fieldLength / 4 + (fieldLength % 4 != 0 ? 1 : 0), '0');
 			}
 			return String.Empty;
 		}
