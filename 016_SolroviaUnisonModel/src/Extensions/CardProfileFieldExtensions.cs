@@ -34,7 +34,7 @@ namespace Solrovia.Unison.Model.Extensions
                     return false;
                 }
 
-                for (var i = pDependancyField.StartPos; i < pDependancyField.StartPos + pDependancyField.FieldLength; ++i)
+                for (var i = pDependancyField.StartPos; i < pDependancyField.StartPos + pDependancyField.FieldLength && i < self.FieldData.Length * 8; ++i)
                 {
                     // Bit i maps to a mask counted from the end of the profile, modulo 8 within
                     // its byte; Math.Pow yields a double that is cast to byte.
