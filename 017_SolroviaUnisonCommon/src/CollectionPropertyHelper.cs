@@ -162,6 +162,7 @@ namespace Solrovia.Unison.Common
                 if (arrayCollection.Length != items.Count)
                 {
                     arrayCollection = arrayCollection.Resize(items.Count);
+                    collectionObject = arrayCollection;
                 }
                 for (Int32 i = 0; i < items.Count; i++)
                 {
