@@ -32,12 +32,12 @@ namespace Solrovia.Unison.Common.Decorations
         {
             if(decoration == null)
                 return;
-            var decorationType = decoration.GetType();
+            // Any IDecoration that is not a PropertyDecoration throws InvalidCastException here,
+            // before any existing entry is removed.
+            var decorationType = ((PropertyDecoration) decoration).Decoration.GetType();
             // Adding a decoration replaces any existing one with the same runtime type. The match
             // uses the inner Decoration's type, not the wrapper's type.
             PropertyDecorationListing.RemoveAll(c => c.Decoration.GetType() == decorationType);
-            // Any IDecoration that is not a PropertyDecoration throws InvalidCastException here,
-            // and by then the existing entry of that type has already been removed.
             PropertyDecorationListing.Add((PropertyDecoration) decoration);
         }
 
