@@ -257,8 +257,9 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         /// </summary>
         public object PropertyDeserializer(string serialisedProperty)
         {
-            var deserialiseElements = serialisedProperty
-                .Split(new string[] {System.Environment.NewLine}, StringSplitOptions.RemoveEmptyEntries);
+            var deserialiseElements = serialisedProperty.Length == 0
+                ? new string[0]
+                : serialisedProperty.Split(new string[] {System.Environment.NewLine}, StringSplitOptions.None);
             var deserialiseCollection = deserialiseElements
                 .Select(value => _deserialiseElement(value));
 
