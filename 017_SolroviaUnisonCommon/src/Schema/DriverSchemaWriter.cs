@@ -360,6 +360,19 @@ namespace Solrovia.Unison.Common.Schema
                 // Aliases whose target is another alias are resolved in a second pass. By then,
                 // every alias that points straight at a real status already has TargetDecoration
                 // set.
+                var seen = new HashSet<PropertyDecoration<StatusAliasDecoration>>();
+                var hop = myAlias;
+                while (hop != null && hop.Decoration.TargetDecoration == null && seen.Add(hop))
+                {
+                    var current = hop;
+                    hop = _schema.StatusRepository.AliasDecorations.FirstOrDefault(i => PropertyHelper.IsEquivalent(i.PropertyInfo, current.Decoration.TargetProperty));
+                }
+                if (hop != null && hop.Decoration.TargetDecoration == null)
+                {
+                    SupervisorLog.Error("Status Alias <" + PropertyHelper.FullName(myAlias.PropertyInfo) + "> leads into a circular alias chain", "BuildStatusAliasLinks");
+                    continue;
+                }
+
                 var indirection = LocateIndirection(myAlias, myAlias);
                 if (indirection == null)
                 {
@@ -386,7 +399,7 @@ namespace Solrovia.Unison.Common.Schema
             }
 
             // Only a cycle that passes through source is detected here. A cycle made up of other
-            // aliases would recurse without end.
+            // aliases is detected by the caller before this is called.
             if (targetAlias == source)
             {
                 SupervisorLog.Error("Status Alias <" + PropertyHelper.FullName(source.PropertyInfo) + "> is circular", "LocateIndirection");
