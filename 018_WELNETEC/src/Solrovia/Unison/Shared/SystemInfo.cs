@@ -56,10 +56,11 @@ namespace Solrovia.Unison.Shared
 
 		public static bool operator ==(SystemInfo x, SystemInfo y)
 		{
-			// Only a null left side is tested; a non-null left with a null right throws on member
-			// access.
+			// A null on either side is tested before any member access.
 			if (ReferenceEquals(x, null))
 				return ReferenceEquals(y, null);
+			if (ReferenceEquals(y, null))
+				return false;
 
 			return x.ComputerName == y.ComputerName &&
 				x.OperatingSystemVersion == y.OperatingSystemVersion &&
