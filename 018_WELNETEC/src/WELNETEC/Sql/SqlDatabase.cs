@@ -236,6 +236,10 @@ namespace WELNETEC.Sql
 
       if (m_pErrors != null)
       {
+        if (pReader != null)
+        {
+          pReader.Close();
+        }
         throw NewError(strSql);
       }
 
@@ -301,6 +305,15 @@ namespace WELNETEC.Sql
           }
 
           return pTable;
+        }
+        catch (DeadlockException)
+        {
+          if (++retry > DEADLOCK_RETRIES)
+          {
+            throw;
+          }
+          System.Threading.Thread.Sleep(new Random().Next(DEADLOCK_MIN_SLEEP, DEADLOCK_MAX_SLEEP));
+          continue;
         }
         catch (SqlException pEx)
         {
