@@ -169,8 +169,9 @@ namespace WELNETEC.Sql
 		{
 			// These are set before OnComplete runs, so handlers and the waiting Start see the
 			// final state.
-			Completed = true;
 			LastError = Error;
+			System.Threading.Thread.MemoryBarrier();
+			Completed = true;
 
 			try
 			{
