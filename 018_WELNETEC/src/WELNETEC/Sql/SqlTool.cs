@@ -676,9 +676,9 @@ namespace WELNETEC.Sql
 			// The service name is read before the stop, because afterwards the server can no
 			// longer be queried.
 			string strServiceName = GetInstanceServiceName(connectionString, credential);
-			// The full name including the instance part is passed as the machine name for the
+			// Only the machine part, without the instance, is passed as the machine name for the
 			// service control.
-			string strInstance = GetServerName(connectionString);
+			string strInstance = GetServerName(connectionString, false);
 
             WELNETEC.Support.ServiceTool.StopService(strServiceName, strInstance);
             WELNETEC.Support.ServiceTool.StartService(strServiceName, strInstance);
