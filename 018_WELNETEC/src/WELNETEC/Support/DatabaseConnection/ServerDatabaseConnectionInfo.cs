@@ -109,8 +109,8 @@ namespace WELNETEC.Support.DatabaseConnection
             }
 
             // When either side uses this login, both sides must carry the same user and the same
-            // password. Passwords are compared as held in the builders, which may both be the
-            // mask.
+            // password. Passwords are compared after pending builder edits are written back, using
+            // the stored passwords rather than the values held in the builders.
             if (MainConnectionBuilder.IsUnisonClientLogin() || LogConnectionBuilder.IsUnisonClientLogin())
             {
                 if (MainConnectionBuilder.UserID != LogConnectionBuilder.UserID)
@@ -118,7 +118,7 @@ namespace WELNETEC.Support.DatabaseConnection
                     throw new Exception("UnisonClient user mismatch between Primary and Log databases. If UnisonClient login is used, both databases must use the same login.");
                 }
 
-                if (MainConnectionBuilder.Password != LogConnectionBuilder.Password)
+                if (ToPlainText(GetMainCSUserAndPassword().password) != ToPlainText(GetLogCSUserAndPassword().password))
                 {
                     throw new Exception("UnisonClient password mismatch between Primary and Log databased. If UnisonClient login is used, both databases must use the same password.");
                 }
@@ -238,6 +238,11 @@ namespace WELNETEC.Support.DatabaseConnection
                     MaskPassword(_LogConnectionBuilder);
                 }
             }
+        }
+
+        private static string ToPlainText(SecureString value)
+        {
+            return value == null ? null : new System.Net.NetworkCredential(string.Empty, value).Password;
         }
 
         private static void MaskPassword(SqlConnectionStringBuilder builder)
