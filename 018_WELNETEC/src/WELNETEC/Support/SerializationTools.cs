@@ -252,8 +252,8 @@ namespace WELNETEC.Support
 			using (var pngOutputData = new MemoryStream())
 			{
 				// With no format given, the image is saved in its own source format. A Bitmap
-				// built in memory may have no encoder for that format.
-				bitmap.Save(pngOutputData, format ?? bitmap.RawFormat);
+				// built in memory has no encoder for that format, so it is saved as PNG.
+				bitmap.Save(pngOutputData, format ?? (bitmap.RawFormat.Guid == ImageFormat.MemoryBmp.Guid ? ImageFormat.Png : bitmap.RawFormat));
 				return pngOutputData.ToArray();
 			}
 		}
@@ -262,12 +262,10 @@ namespace WELNETEC.Support
 		{
 			try
 			{
-				using (var pngInputData = new MemoryStream(data))
-				{
-					// Image.FromStream needs its stream kept open for as long as the image is
-					// used. This image is returned after the stream has been disposed.
-					return Image.FromStream(pngInputData);
-				}
+				// Image.FromStream needs its stream kept open for as long as the image is
+				// used, so the stream is not disposed here.
+				var pngInputData = new MemoryStream(data);
+				return Image.FromStream(pngInputData);
 			}
 			catch (ArgumentException)
 			{
