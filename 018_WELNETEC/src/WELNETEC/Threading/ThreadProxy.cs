@@ -25,8 +25,8 @@ namespace WELNETEC.Threading
         // RunAndWait stuff
         private readonly AutoResetEvent returnEvent;
         /// <summary>
-        /// Shared by every waiting call on this proxy; the single event and field pair each return
-        /// with the call that was woken.
+        /// Shared by every waiting call on this proxy; waiting calls take turns under a lock on the
+        /// event, so each reads its own result.
         /// </summary>
         private object returnValue;
 
@@ -64,8 +64,13 @@ namespace WELNETEC.Threading
             bool hasCopyArgs = true;
 
             CachedMethodInfoData cachedMethodInfo;
-            // The read happens without the lock; only the write below is locked.
-            if (!waitMethods.TryGetValue(methodInfo, out cachedMethodInfo))
+            bool isCached;
+            // Both the read here and the write below are locked.
+            lock (waitMethodLock)
+            {
+                isCached = waitMethods.TryGetValue(methodInfo, out cachedMethodInfo);
+            }
+            if (!isCached)
             {
                 // Check attributes
                 if (proxyObject.GetType().IsDefined(typeof (RunInLocalThreadAttribute), true))
@@ -164,18 +169,39 @@ namespace WELNETEC.Threading
                     }
 
                     // invoke & wait for results
-                    threadSupport.GetThreadQueue().AddCommand(new ThreadQueue.QueueCommand(() =>
+                    object waitResult;
+                    Exception error = null;
+                    lock (returnEvent)
                     {
-                        object result = methodInfo.Invoke(proxyObject, wrapper.Args);
+                        threadSupport.GetThreadQueue().AddCommand(new ThreadQueue.QueueCommand(() =>
+                        {
+                            object result = null;
+                            try
+                            {
+                                result = methodInfo.Invoke(proxyObject, wrapper.Args);
+                            }
+                            catch (Exception e)
+                            {
+                                error = e;
+                            }
+                            finally
+                            {
+                                NotifyReturn(result);
+                            }
+                        }), Array.Empty<object>());
 
-                        NotifyReturn(result);
-                    }), Array.Empty<object>());
+                        // Blocks until the queue runs the command; NotifyReturn is reached even
+                        // when the command throws.
+                        returnEvent.WaitOne(); // wait
+                        waitResult = returnValue;
+                    }
 
-                    // Blocks until the queue runs the command; if the command throws, NotifyReturn
-                    // is never reached and this wait does not end.
-                    returnEvent.WaitOne(); // wait
+                    if (error != null)
+                    {
+                        return new ReturnMessage(error, wrapper);
+                    }
 
-                    return new ReturnMessage(returnValue, wrapper.Args, wrapper.Args.Length, wrapper.LogicalCallContext, wrapper);
+                    return new ReturnMessage(waitResult, wrapper.Args, wrapper.Args.Length, wrapper.LogicalCallContext, wrapper);
                 }
             }
             else if (methodInfo.Name.StartsWith("add_") || methodInfo.Name.StartsWith("remove_"))
