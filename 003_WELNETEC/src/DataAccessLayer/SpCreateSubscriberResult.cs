@@ -17,12 +17,14 @@ namespace WELNETEC.DataAccessLayer
 		public long LastVersion
 		{
 			get { return _lastVersion; }
+			private set { _lastVersion = value; }
 		}
 
 		[DataMember]
 		public int SubscriberPK
 		{
 			get { return _subscriberPK; }
+			private set { _subscriberPK = value; }
 		}
 	}
 }

@@ -17,18 +17,21 @@ namespace WELNETEC.DataAccessLayer
 		public int DevicePK
 		{
 			get { return _devicePK; }
+			private set { _devicePK = value; }
 		}
 
 		[DataMember]
 		public int DeviceTypePK
 		{
 			get { return _deviceTypePK; }
+			private set { _deviceTypePK = value; }
 		}
 
 		[DataMember]
 		public int RootNodePK
 		{
 			get { return _rootNodePK; }
+			private set { _rootNodePK = value; }
 		}
 	}
 }

@@ -4,7 +4,7 @@ using Solrovia.Unison.Abstractions.Enums;
 namespace WELNETEC.DataAccessLayer
 {
     /// <summary>
-    /// Serializable row for a method call log. All properties are read-only, and the data is filled
+    /// Serializable row for a method call log. All setters are private, and the data is filled
     /// only by the MethodCall constructor or by deserialization.
     /// </summary>
     [DataContract]
@@ -64,6 +64,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _activationDate;
             }
+            private set
+            {
+                _activationDate = value;
+            }
         }
 
         [DataMember]
@@ -72,6 +76,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _alarmPK;
+            }
+            private set
+            {
+                _alarmPK = value;
             }
         }
 
@@ -82,6 +90,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _causePK;
             }
+            private set
+            {
+                _causePK = value;
+            }
         }
 
         [DataMember]
@@ -90,6 +102,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _causeText;
+            }
+            private set
+            {
+                _causeText = value;
             }
         }
 
@@ -100,6 +116,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _isRecall;
             }
+            private set
+            {
+                _isRecall = value;
+            }
         }
 
         [DataMember]
@@ -108,6 +128,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _logName;
+            }
+            private set
+            {
+                _logName = value;
             }
         }
 
@@ -118,6 +142,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _logType;
             }
+            private set
+            {
+                _logType = value;
+            }
         }
 
         [DataMember]
@@ -126,6 +154,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _methodCallPK;
+            }
+            private set
+            {
+                _methodCallPK = value;
             }
         }
 
@@ -136,6 +168,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _methodPK;
             }
+            private set
+            {
+                _methodPK = value;
+            }
         }
 
         [DataMember]
@@ -144,6 +180,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _nodePK;
+            }
+            private set
+            {
+                _nodePK = value;
             }
         }
 
@@ -154,6 +194,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _operatorPK;
             }
+            private set
+            {
+                _operatorPK = value;
+            }
         }
 
         [DataMember]
@@ -162,6 +206,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _queueID;
+            }
+            private set
+            {
+                _queueID = value;
             }
         }
 
@@ -172,6 +220,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _sourceIP;
             }
+            private set
+            {
+                _sourceIP = value;
+            }
         }
 
         [DataMember]
@@ -181,6 +233,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _sourceNodePK;
             }
+            private set
+            {
+                _sourceNodePK = value;
+            }
         }
 
         [DataMember]
@@ -189,6 +245,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _userPK;
+            }
+            private set
+            {
+                _userPK = value;
             }
         }
     }

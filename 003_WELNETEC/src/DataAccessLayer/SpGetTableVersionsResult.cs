@@ -4,7 +4,7 @@ using Solrovia.Unison.Abstractions.Interfaces;
 namespace WELNETEC.DataAccessLayer
 {
     /// <summary>
-    /// Table name and version pair. There are no setters, so the values are set only by
+    /// Table name and version pair. The setters are private, so the values are set only by
     /// data-contract deserialization; otherwise the name is empty and the version zero.
     /// </summary>
     [DataContract]
@@ -24,6 +24,10 @@ namespace WELNETEC.DataAccessLayer
             {
                 return _tableName;
             }
+            private set
+            {
+                _tableName = value;
+            }
         }
 
         [DataMember]
@@ -32,6 +36,10 @@ namespace WELNETEC.DataAccessLayer
             get
             {
                 return _tableVersion;
+            }
+            private set
+            {
+                _tableVersion = value;
             }
         }
     }
