@@ -31,7 +31,7 @@ namespace WELNETEC.DataAccessLayer
         /// <summary>
         /// Maps the option to and from its localized resource text. Any text other than the
         /// Mandatory or NotActiveByDefault strings, including a differently cased or translated
-        /// one, becomes Optional. A null value throws on Equals.
+        /// one, becomes Optional, and so does a null value.
         /// </summary>
         public string ResourceProfileOption
         {
@@ -41,11 +41,11 @@ namespace WELNETEC.DataAccessLayer
             }
             set
             {
-                if (value.Equals(Resources.SegmentationProfileOption_Mandatory))
+                if (string.Equals(value, Resources.SegmentationProfileOption_Mandatory))
                 {
                     this.Option = Solrovia.Unison.Abstractions.Enums.SegmentationProfileOption.Mandatory;
                 }
-                else if (value.Equals(Resources.SegmentationProfileOption_NotActiveByDefault))
+                else if (string.Equals(value, Resources.SegmentationProfileOption_NotActiveByDefault))
                 {
                     this.Option = Solrovia.Unison.Abstractions.Enums.SegmentationProfileOption.NotActiveByDefault;
                 }
