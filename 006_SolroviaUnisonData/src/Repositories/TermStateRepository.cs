@@ -30,13 +30,11 @@ namespace Solrovia.Unison.Data.Repositories
         }
 
         /// <summary>
-        /// Attaches the given instance, then copies its values back onto itself; nothing is written
-        /// until the context saves.
+        /// Attaches the given instance as modified; nothing is written until the context saves.
         /// </summary>
         public void UpdateExistingTermState(Term_State termState)
         {
-            Attach(UnisonDataContext.Set<Term_State>(), termState);
-            UnisonDataContext.Entry(termState).CurrentValues.SetValues(termState);
+            Update(UnisonDataContext.Set<Term_State>(), termState);
         }
     }
 }

@@ -183,10 +183,7 @@ namespace Solrovia.Unison.Data.Repositories
 
         public void UpdatePersonalAccess(AccessGroupMember member)
         {
-            Attach(UnisonDataContext.Set<AccessGroupMember>(), member);
-            // Copies the member's own values onto its entry so the fields are marked modified for
-            // the next save.
-            UnisonDataContext.Entry(member).CurrentValues.SetValues(member);
+            Update(UnisonDataContext.Set<AccessGroupMember>(), member);
         }
 
         public void RemovePersonalAccess(AccessGroupMember member)
