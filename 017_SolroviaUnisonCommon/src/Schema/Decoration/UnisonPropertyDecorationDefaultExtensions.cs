@@ -20,9 +20,8 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         public static object DeserialisedDefaultValue(this IUnisonPropertyDecoration deco)
         {
             var defaultValue = deco.DefaultValue;
-            // Property.GetType() is the reflection type, never string, so every string default
-            // goes through Deserialize.
-            if (defaultValue is string && deco.Property.GetType() != typeof(string))
+            // String properties keep a string default as it is; other types go through Deserialize.
+            if (defaultValue is string && deco.Property.PropertyType != typeof(string))
                 defaultValue = deco.Deserialize(defaultValue as string);
 
             return defaultValue;
