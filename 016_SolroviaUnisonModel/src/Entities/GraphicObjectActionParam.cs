@@ -42,6 +42,7 @@ namespace Solrovia.Unison.Model.Entities
 		[Column("sqlversion", TypeName = "timestamp"), MaxLength(8), Timestamp]
 		public byte[] SqlVersion { get; internal set; }
 
+		[DatabaseGenerated(DatabaseGeneratedOption.Computed)]
 		public DateTime ChangeDate { get; set; }
 
 		public long ChangeFlags { get; internal set; }
