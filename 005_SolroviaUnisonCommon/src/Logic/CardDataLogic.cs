@@ -403,7 +403,7 @@ namespace Solrovia.Unison.Common.Logic
                 if (source.FieldData.Length * 8 <= dependancyField.StartPos)
                     return false;
 
-                for (int i = dependancyField.StartPos; i < dependancyField.StartPos + dependancyField.FieldLength; i++)
+                for (int i = dependancyField.StartPos; i < dependancyField.StartPos + dependancyField.FieldLength && i < source.FieldData.Length * 8; i++)
                 {
                     byte compareByte = (byte)Math.Pow(2, (profileLength - i - 1) % 8);
                     if ((source.FieldData.ToArray()[i / 8] & compareByte) > 0)
