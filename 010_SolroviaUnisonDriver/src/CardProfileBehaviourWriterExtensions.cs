@@ -27,9 +27,9 @@ namespace Solrovia.Unison.Driver
             // The caller fills in Synchronize and Update on f before it is wrapped, so either can
             // be left null.
             registeredFunctions(f);
-            var heh = new CardProfileChangeHandler<TNode>(f);
+            var handler = new CardProfileChangeHandler<TNode>(f);
             // The same handler instance is registered for every resolution.
-            bw.RegisterInstance<ICardProfileChangeHandler<TNode>>(heh);
+            bw.RegisterInstance<ICardProfileChangeHandler<TNode>>(handler);
         }
 
     }
