@@ -259,7 +259,7 @@ namespace Solrovia.Unison.Common.Logic
             var profileFields = allProfileFields.ToList();
             int profileLength = profileFields.Max(c => c.FieldLength + c.StartPos);
 
-            int binaryDataLength = (profileLength / 8) + (profileLength % DATA_BLOCK_LENGTH != 0 ? 1 : 0);
+            int binaryDataLength = (profileLength / DATA_BLOCK_LENGTH) + (profileLength % DATA_BLOCK_LENGTH != 0 ? 1 : 0);
             byte[] binaryData = new byte[binaryDataLength];
 
             // The profile is taken from the right end of the card data. With profileLength 26 (4

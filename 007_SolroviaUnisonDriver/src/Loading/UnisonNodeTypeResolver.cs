@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Common.Schema;
 using Solrovia.Unison.Common.Schema.Decoration;
 using Solrovia.Unison.Common.Logger;
@@ -18,9 +19,9 @@ namespace Solrovia.Unison.Driver.Loading
         {
             using (var context = unisonDataContextFactory.NewContext())
             {
-                // Loads the non-deleted node types for this device type, excluding category 1.
+                // Loads the non-deleted node types for this device type, excluding the ConfigSchedule category.
                 var types = context.NodeTypes.Where(n => n.DeviceType.DeviceTypeID == configuration.Id 
-                    && n.Category != 1
+                    && n.Category != (int)NodeTypeCategory.ConfigSchedule
                     && n.IsDeleted == false)
                     .ToList();
                 foreach (var nodeType in types)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using Solrovia.Unison.Abstractions.Client;
 using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Common.Logger;
 using Solrovia.Unison.Common.Reserved;
@@ -241,7 +242,7 @@ namespace Solrovia.Unison.Driver.Core.Installation
             // A profile access row is matched to a node type method when its DetailID equals that
             // method's Pk plus 10000. For example, method Pk 42 pairs with DetailID 10042. If the
             // offset is changed here, these rows are no longer found.
-            nodeTypeCommands.Join(proflieAccessData, n => n.Pk + 10000, a => a.DetailID,
+            nodeTypeCommands.Join(proflieAccessData, n => n.Pk + MethodPermission.MethodOffset, a => a.DetailID,
                 (ntm, pa) => pa).ToList().ForEach(pa => pa.IsDeleted = true);
 
             _dataContext.SaveChanges();

@@ -451,7 +451,7 @@ namespace SSMS.Driver.Protocol
                     Arguments = new string[2],
                     ActiveDateTime = SqlDateTime.MinValue.Value,
                     InactiveDateTime = SqlDateTime.MaxValue.Value,
-                    PageSize = 200,
+                    PageSize = SSMS.Schema.Constants.PAGE_SIZE,
                     UsePagination = true
                 };
 
@@ -485,7 +485,7 @@ namespace SSMS.Driver.Protocol
                     Arguments = new string[] { surname, null },
                     ActiveDateTime = SqlDateTime.MinValue.Value,
                     InactiveDateTime = SqlDateTime.MaxValue.Value,
-                    PageSize = 200,
+                    PageSize = SSMS.Schema.Constants.PAGE_SIZE,
                     UsePagination = true
                 };
 
@@ -520,7 +520,7 @@ namespace SSMS.Driver.Protocol
                     Arguments = new string[] { cardId, null },
                     ActiveDateTime = SqlDateTime.MinValue.Value,
                     InactiveDateTime = SqlDateTime.MaxValue.Value,
-                    PageSize = 200,
+                    PageSize = SSMS.Schema.Constants.PAGE_SIZE,
                     UsePagination = true
                 };
 
@@ -621,7 +621,7 @@ namespace SSMS.Driver.Protocol
                     ActivitySearchMethod = enActivitySearchMethod.SearchfromDate,
                     SearchActivityFromDateTime = fromTimestampLocal,
                     SortOrder = enSortOrder.DateTimeOfTxnAscending,
-                    PageSize = 200,
+                    PageSize = SSMS.Schema.Constants.PAGE_SIZE,
                     UsePagination = true
                 };
 
@@ -650,7 +650,7 @@ namespace SSMS.Driver.Protocol
                     ActivitySearchMethod = enActivitySearchMethod.SearchfromAlarmID,
                     SearchActivityFromTxnID = fromActivityId,
                     SortOrder = enSortOrder.DateTimeOfTxnAscending,
-                    PageSize = 200,
+                    PageSize = SSMS.Schema.Constants.PAGE_SIZE,
                     UsePagination = true
                 };
 
@@ -678,7 +678,7 @@ namespace SSMS.Driver.Protocol
                     ActivitySearchMethod = enActivitySearchMethod.SearchbyDeviceType,          // see #11297, #11518 for this transition type filter selection
                     SearchActivityDeviceType = enDeviceTypes.NODE_DEVICE,
                     SortOrder = enSortOrder.DateTimeOfTxnDescending,
-                    PageSize = 200,
+                    PageSize = SSMS.Schema.Constants.PAGE_SIZE,
                     UsePagination = true
                 };
 
@@ -758,7 +758,7 @@ namespace SSMS.Driver.Protocol
                     SearchAlarmDateTime = searchAlarmDateTime,
                     SearchAlarmStatus = searchAlarmStatus,
                     SearchAlarmDeviceType = searchAlarmDeviceType,
-                    PageSize = 200,
+                    PageSize = SSMS.Schema.Constants.PAGE_SIZE,
                     UsePagination = true
                 };
 
