@@ -1,9 +1,9 @@
 using Solrovia.Unison.Common.Logger;
 using SqlException = System.Data.SqlClient.SqlException;
 using System;
+using System.Data.Entity.Validation;
 using System.Data.SqlClient;
 using SupervisorLog = Solrovia.Unison.Common.Logger.SupervisorLog;
-using EntityValidationsException = System.Data.Entity.Validation.DbEntityValidationException;
 
 namespace Solrovia.Unison.Driver.Core
 {
@@ -133,7 +133,7 @@ namespace Solrovia.Unison.Driver.Core
         {
             // When sql exception happened during the domain execution, we should trigger normal error logging by using Driver Level Log and Supervisor Log at the same time
             // Otherwise, when the driver log is down, we will not see the sql error in Supervisor log
-            if (e is SqlException || e is EntityValidationsException)
+            if (e is SqlException || e is DbEntityValidationException)
             {
                 // The driver log gets only the exception message, while the supervisor log gets
                 // the full exception text including the stack trace.
