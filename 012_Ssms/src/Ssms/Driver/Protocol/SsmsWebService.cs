@@ -675,7 +675,7 @@ namespace SSMS.Driver.Protocol
                 // and it has to be older than the last one
                 XML_ActivityRequest request = new XML_ActivityRequest
                 {
-                    ActivitySearchMethod = enActivitySearchMethod.SearchbyDeviceType,          // see #11297, #11518 for this transition type filter selection
+                    ActivitySearchMethod = enActivitySearchMethod.SearchbyDeviceType,
                     SearchActivityDeviceType = enDeviceTypes.NODE_DEVICE,
                     SortOrder = enSortOrder.DateTimeOfTxnDescending,
                     PageSize = SSMS.Schema.Constants.PAGE_SIZE,
