@@ -159,7 +159,7 @@ namespace Solrovia.Unison.Driver.Schedules
         {
             unchecked
             {
-                var hash = (int) 17;
+                var hash = 17;
                 hash = hash * 23 + Level.GetHashCode();
                 hash = hash * 23 + Start.GetHashCode();
                 hash = hash * 23 + Length.GetHashCode();
