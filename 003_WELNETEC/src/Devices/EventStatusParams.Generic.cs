@@ -51,14 +51,14 @@ namespace WELNETEC.Devices
             : base(pEvent, pNode, bStatus, bTestMode, strMessage)
         { }
         /// <summary>
-        /// Passing null for the event selects the Event overload at 191. The id is assigned only
-        /// after that chain returns, so every TT overload must route through here or through 222 to
-        /// keep it.
+        /// Passing null for the event selects the Event overload taking bBlocked, strCookie and a
+        /// subscriber. The id is assigned only after that chain returns, so every TT overload must
+        /// route through here or through the one taking bForce and bResend to keep it.
         /// </summary>
         public EventStatusParams(TT eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime, bool bBlocked, string strCookie, Subscriber actionSubscriber) : this(null, pNode, iStatus, bTestMode, strMessage, dtEventTime, bBlocked, strCookie, actionSubscriber) { _eEventId = eEventID; }
         /// <summary>
-        /// The subscriber is given as explicit null so the call resolves to 213 and not to an Event
-        /// overload.
+        /// The subscriber is given as explicit null so the call resolves to the TT overload taking
+        /// bBlocked, strCookie and a subscriber, and not to an Event overload.
         /// </summary>
         public EventStatusParams(TT eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime, bool bBlocked, string strCookie) : this(eEventID, pNode, iStatus, bTestMode, strMessage, dtEventTime, bBlocked, strCookie, null) { }
         /// <summary>
@@ -77,16 +77,17 @@ namespace WELNETEC.Devices
         public EventStatusParams(TT eEventID, Node pNode, bool bStatus, bool bTestMode, string strMessage) : this(eEventID, pNode, bStatus, bTestMode, strMessage, DateTime.UtcNow) { }
         /// <summary>
         /// Sets a cookie with the current UTC time and Blocked false. The subscriber ends up null
-        /// through 214.
+        /// through the TT overload taking bBlocked and strCookie.
         /// </summary>
         public EventStatusParams(TT eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, string strCookie) : this(eEventID, pNode, iStatus, bTestMode, strMessage, DateTime.UtcNow, false, strCookie) { }
         /// <summary>
-        /// Unlike 220, the cookie here is null, not string.Empty.
+        /// Unlike the TT overload taking a cookie, the cookie here is null, not string.Empty.
         /// </summary>
         public EventStatusParams(TT eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, Subscriber subscriber) : this(eEventID, pNode, iStatus, bTestMode, strMessage, DateTime.UtcNow, false, null, subscriber) { }
         /// <summary>
-        /// The only TT form that carries Force and Resend. Like 213, it sets the id after the base
-        /// chain, with the time stamped as UtcNow.
+        /// The only TT form that carries Force and Resend. Like the TT overload taking bBlocked,
+        /// strCookie and a subscriber, it sets the id after the base chain, with the time stamped
+        /// as UtcNow.
         /// </summary>
         public EventStatusParams(TT eEventID, Node pNode, int iStatus, bool bTestMode, string strMessage, Subscriber subscriber, bool bForce, bool bResend, string strCookie) : this(null, pNode, iStatus, bTestMode, strMessage, DateTime.UtcNow, bForce, bResend, strCookie, subscriber) { _eEventId = eEventID; }
 

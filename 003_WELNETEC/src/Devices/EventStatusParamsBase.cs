@@ -49,7 +49,7 @@ namespace WELNETEC.Devices
         
         /// <summary>
         /// Force and Resend are false. The subscriber has no default, which keeps this overload
-        /// distinct from the one at 89.
+        /// distinct from the one taking bForce and bResend.
         /// </summary>
         protected EventStatusParamsBase(Event pEvent, Node pNode, int iStatus, bool bTestMode, string strMessage, DateTime dtEventTime, bool bBlocked, string strCookie, Subscriber actionSubscriber)
             : this(pEvent, pNode, iStatus, bTestMode, strMessage, dtEventTime, false, false, bBlocked, strCookie, actionSubscriber)
