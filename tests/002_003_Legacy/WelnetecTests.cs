@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NeoLinq;
 using Solrovia.Licensing;
+using Solrovia.Unison.Abstractions.Enums;
 using WELNETEC.DataAccessLayer;
 using WELNETEC.Devices;
 using WELNETEC.Licensing;
@@ -80,6 +81,31 @@ namespace Tests.Legacy
 			Assert.True(cache.RemoveNode(node));
 			Assert.False(cache.RemoveNode(node));
 			Assert.Throws<KeyNotFoundException>(() => cache.GetKeyFromNode(NewNode(2)));
+		}
+
+		[Fact]
+		public void NodeCache_TryGetKeyOfNodeWhoseKeyIsCachedForAnotherNode()
+		{
+			var cache = new NumberCache(new TestDevice());
+			Node old = NewNode(1), replacement = NewNode(2);
+			cache.Store[10] = old;
+			Assert.Same(old, cache.GetNode(10));
+			cache.Store[10] = replacement;
+
+			Assert.True(cache.TryGetKeyFromNode(replacement, out int key));
+			Assert.Equal(10, key);
+		}
+
+		[Fact]
+		public void SpecialDayDates_StayInsideTheRange()
+		{
+			var day = new SpecialDay { NextDate = new DateTime(2024, 6, 15), Recurring = SpecialDayRecurringType.Monthly };
+
+			var dates = ((DatastoreTable<SpecialDay>)null)
+				.GetSpecialDayDates(day, new DateTime(2024, 5, 1), new DateTime(2024, 7, 1))
+				.OrderBy(d => d).ToList();
+
+			Assert.Equal(new[] { new DateTime(2024, 5, 15), new DateTime(2024, 6, 15) }, dates);
 		}
 
 		[Fact]

@@ -91,14 +91,21 @@ namespace Tests.Modules
                 .With(fieldEdit, goneField);
             var task = new CardProfileChangeHandlerTask<Door>(data, null, null, null, null, new NullLog(), new DriverLevelCodeHandler());
 
+            var getChanges = typeof(CardProfileChangeHandlerTask<Door>).GetMethod("GetChanges", BindingFlags.NonPublic | BindingFlags.Instance);
+
             var args = new object[] { 5L, 9L };
-            var changes = (ChangeSet<CardProfileInfo>)typeof(CardProfileChangeHandlerTask<Door>)
-                .GetMethod("GetChanges", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, args);
+            var changes = (ChangeSet<CardProfileInfo>)getChanges.Invoke(task, args);
 
             Assert.Equal(8L, args[1]);
             Assert.Equal("Badge Updated 1, Visitor Added 0, Old Deleted 0",
                          string.Join(", ", Enumerable.Range(0, changes.Count).Select(i => changes[i])
                                                      .Select(c => $"{c.ChangeData.Name} {c.ChangeType} {c.ChangeData.Fields.Count()}")));
+
+            // Badge is in (0,5] but its field was edited at 7: the new version stays at 5, so the
+            // next window still covers Visitor, added at 6.
+            var earlier = new object[] { 0L, 5L };
+            getChanges.Invoke(task, earlier);
+            Assert.Equal(5L, earlier[1]);
         }
 
         private static FakeUnisonData ScheduleData(params TimeTableSegment[] segments)

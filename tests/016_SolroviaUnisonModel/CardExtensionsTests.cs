@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Solrovia.Unison.Abstractions.Enums;
 using Solrovia.Unison.Model.Entities;
 using Solrovia.Unison.Model.Extensions;
@@ -26,6 +27,29 @@ namespace Tests.Model
             Assert.Equal("012", card.SystemNumber);
             Assert.Equal("012, 01234, W26", card.Name);
             Assert.Equal("0C-04-D2", BitConverter.ToString(card.BinaryCardData, card.BinaryCardData.Length - 3));
+        }
+
+        [Fact]
+        public void CreateCardIgnoresADeletedParityField()
+        {
+            var profile = Wiegand26(CardProfileFieldInputFormat.Decimal);
+            profile.CardProfileFields.Add(new CardProfileField { FieldType = (int)CardProfileFieldType.OddParity, StartPos = 30, FieldLength = 1, FieldData = new byte[] { 0x01 }, IsDeleted = true, CardProfile = profile });
+
+            var card = profile.CreateCard(1234UL, 12UL, null, null);
+
+            Assert.Equal("0C-04-D2", BitConverter.ToString(card.BinaryCardData, card.BinaryCardData.Length - 3));
+        }
+
+        [Fact]
+        public void CreateCardPlacesAHexFieldWhoseLengthIsNotAMultipleOfFour()
+        {
+            var profile = Wiegand26(CardProfileFieldInputFormat.Hex);
+            profile.CardProfileFields.Single(f => f.FieldType == (int)CardProfileFieldType.CardNumber).FieldLength = 18;
+
+            var card = profile.CreateCard(0x1BCDUL, 0x0CUL, null, null);
+
+            Assert.Equal("01BCD", card.CardNumber);
+            Assert.Equal("30-1B-CD", BitConverter.ToString(card.BinaryCardData, card.BinaryCardData.Length - 3));
         }
     }
 }

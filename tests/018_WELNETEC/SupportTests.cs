@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using WELNETEC.Sql;
 using WELNETEC.Support;
 using WELNETEC.Support.DatabaseConnection;
@@ -41,6 +42,22 @@ namespace Tests.WelnetecSupport
             public int WorkerThreadId() => Thread.CurrentThread.ManagedThreadId;
         }
 
+        public interface IFailingThread
+        {
+            int Fail();
+        }
+
+        public class FailingThread : WorkerThread, IFailingThread
+        {
+            public FailingThread() : base("FailingThread")
+            {
+                StartThread();
+            }
+
+            [RunAndWaitInLocalThread]
+            public int Fail() => throw new InvalidOperationException("boom");
+        }
+
         [Fact]
         public void WorkerThreadRunsTimersQueuedCommandsAndProxiedCalls()
         {
@@ -57,6 +74,23 @@ namespace Tests.WelnetecSupport
                 var proxiedOn = ((ICounterThread)thread.GetThreadProxy()).WorkerThreadId();
                 Assert.Equal(queuedOn, proxiedOn);
                 Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, proxiedOn);
+            }
+            finally
+            {
+                Assert.True(thread.ExitThread(Cap));
+            }
+        }
+
+        [Fact]
+        public void ProxiedRunAndWaitCallThatThrowsReturnsTheErrorToTheCaller()
+        {
+            var thread = new FailingThread();
+            try
+            {
+                var call = Task.Run(() => ((IFailingThread)thread.GetThreadProxy()).Fail());
+                Assert.True(((IAsyncResult)call).AsyncWaitHandle.WaitOne(Cap), "proxied call never returned");
+                var ex = Assert.ThrowsAny<Exception>(() => call.GetAwaiter().GetResult());
+                Assert.Contains("boom", ex.ToString());
             }
             finally
             {

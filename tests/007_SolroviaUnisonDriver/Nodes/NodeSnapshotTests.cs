@@ -1,5 +1,6 @@
 using System.Linq;
 using Solrovia.Unison.Driver;
+using Solrovia.Unison.Driver.Core;
 using Solrovia.Unison.Driver.Node;
 using Solrovia.Unison.Driver.Node.Snapshot;
 using Xunit;
@@ -68,6 +69,17 @@ namespace Tests.Driver.Nodes
             Assert.Equal(3, door.Pk);
             Assert.Equal("r", door.PropertyData.Id);
             Assert.Null(reader.CastOrCloneTo<Server>());
+        }
+
+        private static NodeEssence Essence(string treePath) => new NodeEssence(1, 1, treePath, true, false, false, 1);
+
+        [Fact]
+        public void CompareOrdersTreePathsBySegmentWithParentsFirst()
+        {
+            Assert.Equal(-1, NodeEssence.Compare(Essence("/1/"), Essence("/1/2/")));
+            Assert.Equal(1, NodeEssence.Compare(Essence("/1/10/"), Essence("/1/2/")));
+            Assert.Equal(-1, NodeEssence.Compare(Essence("/"), Essence("/1/")));
+            Assert.Equal(0, NodeEssence.Compare(Essence("/1/2/"), Essence("/1/2/")));
         }
     }
 }
