@@ -259,7 +259,7 @@ namespace Solrovia.Unison.Common.Logic
             var profileFields = allProfileFields.ToList();
             int profileLength = profileFields.Max(c => c.FieldLength + c.StartPos);
 
-            int binaryDataLength = (profileLength / 8) + (profileLength % DATA_BLOCK_LENGTH != 0 ? 1 : 0);
+            int binaryDataLength = (profileLength / DATA_BLOCK_LENGTH) + (profileLength % DATA_BLOCK_LENGTH != 0 ? 1 : 0);
             byte[] binaryData = new byte[binaryDataLength];
 
             // The profile is taken from the right end of the card data. With profileLength 26 (4
@@ -403,7 +403,7 @@ namespace Solrovia.Unison.Common.Logic
                 if (source.FieldData.Length * 8 <= dependancyField.StartPos)
                     return false;
 
-                for (int i = dependancyField.StartPos; i < dependancyField.StartPos + dependancyField.FieldLength; i++)
+                for (int i = dependancyField.StartPos; i < dependancyField.StartPos + dependancyField.FieldLength && i < source.FieldData.Length * 8; i++)
                 {
                     byte compareByte = (byte)Math.Pow(2, (profileLength - i - 1) % 8);
                     if ((source.FieldData.ToArray()[i / 8] & compareByte) > 0)
@@ -484,13 +484,13 @@ namespace Solrovia.Unison.Common.Logic
         }
 
         /// <summary>
-        /// Pads to bitLength / 4 digits, rounded down: bitLength 16 turns "A" into "000A", giving
+        /// Pads to bitLength / 4 digits, rounded up: bitLength 16 turns "A" into "000A", giving
         /// {0x00, 0x0A}.
         /// </summary>
         public static byte[] HexToBytes(string hex, int bitLength)
         {
             // Force pairings by padding a 0 on the left if necessary
-            hex = hex.PadLeft(bitLength / 4, '0');
+            hex = hex.PadLeft(bitLength / 4 + (bitLength % 4 != 0 ? 1 : 0), '0');
 
             if (hex.Length % 2 != 0)
                 hex = "0" + hex;
