@@ -118,7 +118,7 @@ namespace WELNETEC.Support.DatabaseConnection
                     throw new Exception("UnisonClient user mismatch between Primary and Log databases. If UnisonClient login is used, both databases must use the same login.");
                 }
 
-                if (ToPlainText(GetMainCSUserAndPassword().password) != ToPlainText(GetLogCSUserAndPassword().password))
+                if (GetMainCSUserAndPassword().password.ConvertSecureStringToString() != GetLogCSUserAndPassword().password.ConvertSecureStringToString())
                 {
                     throw new Exception("UnisonClient password mismatch between Primary and Log databased. If UnisonClient login is used, both databases must use the same password.");
                 }
@@ -238,11 +238,6 @@ namespace WELNETEC.Support.DatabaseConnection
                     MaskPassword(_LogConnectionBuilder);
                 }
             }
-        }
-
-        private static string ToPlainText(SecureString value)
-        {
-            return value == null ? null : new System.Net.NetworkCredential(string.Empty, value).Password;
         }
 
         private static void MaskPassword(SqlConnectionStringBuilder builder)
