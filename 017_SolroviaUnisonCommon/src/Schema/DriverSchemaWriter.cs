@@ -360,20 +360,7 @@ namespace Solrovia.Unison.Common.Schema
                 // Aliases whose target is another alias are resolved in a second pass. By then,
                 // every alias that points straight at a real status already has TargetDecoration
                 // set.
-                var seen = new HashSet<PropertyDecoration<StatusAliasDecoration>>();
-                var hop = myAlias;
-                while (hop != null && hop.Decoration.TargetDecoration == null && seen.Add(hop))
-                {
-                    var current = hop;
-                    hop = _schema.StatusRepository.AliasDecorations.FirstOrDefault(i => PropertyHelper.IsEquivalent(i.PropertyInfo, current.Decoration.TargetProperty));
-                }
-                if (hop != null && hop.Decoration.TargetDecoration == null)
-                {
-                    SupervisorLog.Error("Status Alias <" + PropertyHelper.FullName(myAlias.PropertyInfo) + "> leads into a circular alias chain", "BuildStatusAliasLinks");
-                    continue;
-                }
-
-                var indirection = LocateIndirection(myAlias, myAlias);
+                var indirection = LocateIndirection(myAlias, myAlias, new HashSet<PropertyDecoration<StatusAliasDecoration>>());
                 if (indirection == null)
                 {
                     SupervisorLog.Error("Failed to locate base status for Alias <" + PropertyHelper.FullName(myAlias.PropertyInfo) + ">", "BuildStatusAliasLinks");
@@ -385,11 +372,12 @@ namespace Solrovia.Unison.Common.Schema
         }
 
         /// <summary>
-        /// This follows the alias chain recursively. source is kept fixed so a chain that loops
-        /// back to its start is reported as circular. Along the way, each intermediate alias gets
-        /// the resolved TargetDecoration cached on it.
+        /// This follows the alias chain recursively. source is kept fixed, and every alias passed is
+        /// kept in visited, so a chain that loops back to its start or to any alias on the way is
+        /// reported as circular. Along the way, each intermediate alias gets the resolved
+        /// TargetDecoration cached on it.
         /// </summary>
-        private PropertyDecoration<StatusAliasDecoration> LocateIndirection(PropertyDecoration<StatusAliasDecoration> source, PropertyDecoration<StatusAliasDecoration> alias)
+        private PropertyDecoration<StatusAliasDecoration> LocateIndirection(PropertyDecoration<StatusAliasDecoration> source, PropertyDecoration<StatusAliasDecoration> alias, HashSet<PropertyDecoration<StatusAliasDecoration>> visited)
         {
             var targetAlias = _schema.StatusRepository.AliasDecorations.FirstOrDefault(i =>PropertyHelper.IsEquivalent(i.PropertyInfo, alias.Decoration.TargetProperty));
             if (targetAlias == null)
@@ -398,9 +386,7 @@ namespace Solrovia.Unison.Common.Schema
                 return null;
             }
 
-            // Only a cycle that passes through source is detected here. A cycle made up of other
-            // aliases is detected by the caller before this is called.
-            if (targetAlias == source)
+            if (targetAlias == source || !visited.Add(targetAlias))
             {
                 SupervisorLog.Error("Status Alias <" + PropertyHelper.FullName(source.PropertyInfo) + "> is circular", "LocateIndirection");
                 return null;
@@ -411,7 +397,7 @@ namespace Solrovia.Unison.Common.Schema
                 return targetAlias;
             }
 
-            var indirected = LocateIndirection(source, targetAlias);
+            var indirected = LocateIndirection(source, targetAlias, visited);
             if (indirected == null) return null;
             targetAlias.Decoration.TargetDecoration = indirected.Decoration.TargetDecoration;
             return targetAlias;
