@@ -229,8 +229,8 @@ namespace WELNETEC.DataAccessLayer
 
         public Object GetSerializedParam(Type type, int iDescID)
         {
-            // Assumes the stored value is a string. ConvertFromString yields an empty string for
-            // SerializedObject, so an unset value gives the type's default.
+            // Assumes the stored value is a string. An unset (null or empty) value gives the
+            // type's default.
             var Value = (string)GetParam(iDescID);
             if (String.IsNullOrEmpty(Value))
             {
@@ -463,10 +463,9 @@ namespace WELNETEC.DataAccessLayer
                     // Only "0" means false; any other text, including empty, means true.
                     return (strValue == "0") ? false : true;
 
-                // Serialized objects keep no parsed form here; the default is always an empty
-                // string.
+                // Serialized objects keep no parsed form here; the stored text is the value.
                 case ParamDescType.Placeholder:
-                    return String.Empty;
+                    return strValue;
 
                 default:
                     throw new ENIMException("Unknown datatype");
