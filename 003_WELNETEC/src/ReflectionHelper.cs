@@ -27,6 +27,11 @@ namespace WELNETEC
             ILGenerator getGenerator = dynamicGet.GetILGenerator();
 
             getGenerator.Emit(OpCodes.Ldarg_0);
+            // A struct's field is read from inside its box, as in the property getter below.
+            if (fi.DeclaringType.IsValueType)
+            {
+                getGenerator.Emit(OpCodes.Unbox, fi.DeclaringType);
+            }
             getGenerator.Emit(OpCodes.Ldfld, fi);
             // Value-type fields must be boxed to match the object return type; reference fields
             // are returned as they are.
@@ -89,8 +94,12 @@ namespace WELNETEC
                                                          true);
             ILGenerator setGenerator = dynamicSet.GetILGenerator();
             // Ldarg_0 is used as the instance with no cast, so pObject must be an instance of the
-            // field's declaring type.
+            // field's declaring type; a struct's box is unboxed so the field is written inside it.
             setGenerator.Emit(OpCodes.Ldarg_0);
+            if (fi.DeclaringType.IsValueType)
+            {
+                setGenerator.Emit(OpCodes.Unbox, fi.DeclaringType);
+            }
             setGenerator.Emit(OpCodes.Ldarg_1);
             if (fi.FieldType.IsValueType)
             {
