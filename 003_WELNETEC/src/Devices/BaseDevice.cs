@@ -1421,12 +1421,11 @@ namespace WELNETEC.Devices
           if (!HasEventStatus(pEvent, pChange.Node))
           {
             // A new communication event with no cached status on a node that is still syncing
-            // stops the whole handler. The remaining changed terms in this batch are skipped, not
-            // just this one.
+            // is skipped; the remaining changed terms in this batch are still handled.
             if (((pEvent.EventFlags & EventFlags.ComError) == EventFlags.ComError) && IsNodeSyncing(pChange.Node))
             {
               // Presumably a new COM event, assume it to be off until sync has ended
-              return;
+              continue;
             }
           }
 
