@@ -45,6 +45,21 @@ namespace Tests.Legacy
 			protected override Node GetNodeFromElement(Node element) => element;
 		}
 
+		// A saved owner whose one parameter holds serialized text.
+		class SerializedOwner : IPPageObject
+		{
+			public IEnumerable<IParamDescObject> GetParamDescs(WELNETEC4Main pDB) => new[] { new MethodParamDesc { DescID = 1, DataType = ParamDescType.Placeholder } };
+			public IEnumerable<ParamData> GetParams(WELNETEC4Main pDB) => new[] { new ParamData { DescID = 1, Value = "<int>4</int>" } };
+			public void SetParam(WELNETEC4Main pDB, int iDescID, string strValue) { }
+			public PPageData<T> GetPropertyPageData<T>(WELNETEC4Main pDB) where T : struct => null;
+			public string GetPPageURL(WELNETEC4Main pDB) => null;
+			public bool HasPPageData(WELNETEC4Main pDB) => true;
+			public int GetPk() => 1;
+			public PPageReportLink ReportLink => null;
+		}
+
+		struct Pair { public int A, B; }
+
 		static Node NewNode(int pk, bool deleted = false)
 		{
 			var node = new Node();
@@ -106,6 +121,18 @@ namespace Tests.Legacy
 				.OrderBy(d => d).ToList();
 
 			Assert.Equal(new[] { new DateTime(2024, 5, 15), new DateTime(2024, 6, 15) }, dates);
+		}
+
+		[Fact]
+		public void PPageData_ReadsStoredSerializedParameters()
+		{
+			Assert.Equal("<int>4</int>", new PPageData(null, new SerializedOwner()).GetParam(1));
+		}
+
+		[Fact]
+		public void ReflectionHelper_ReadsAFieldOfABoxedStruct()
+		{
+			Assert.Equal(7, WELNETEC.ReflectionHelper.CreateGetFieldDelegate(typeof(Pair), typeof(Pair).GetField("B"))(new Pair { A = 3, B = 7 }));
 		}
 
 		[Fact]
