@@ -1421,8 +1421,10 @@ namespace Solrovia.Unison.Driver.Node.Generate
 
                     // One zero or unknown key marks the whole property dirty and skips it. None of
                     // its references are kept in modifiedRelations, so existing ones are deleted
-                    // by the caller's pass.
-                    if (referenceSources.Contains(0))
+                    // by the caller's pass. An immutable property of an existing node goes on to
+                    // the check below, which keeps its references and reports the difference.
+                    if (referenceSources.Contains(0)
+                        && (generationDetail.IsNew || !generationDetail.Immutables.Contains(prop)))
                     {
                         // A zero or unknown card profile is reported as a dirty property.
                         _reportBuilder.AddDirtyProperty(new DirtyProperty
