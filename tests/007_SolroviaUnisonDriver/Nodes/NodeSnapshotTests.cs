@@ -36,7 +36,8 @@ namespace Tests.Driver.Nodes
         [Fact]
         public void ChangesSinceVersionClassifiesAddedUpdatedDeletedAndCarriesTheVersion()
         {
-            var snapshot = new NodeSnapshot(Snapshot(), new[] { Node(new Door { Id = "d2" }, 2, 1, 6, createVersion: 2), Node(new Door(), 5, 1, 7, createVersion: 7) });
+            var source = Snapshot();
+            var snapshot = new NodeSnapshot(source, new[] { Node(new Door { Id = "d2" }, 2, 1, 6, createVersion: 2), Node(new Door(), 5, 1, 7, createVersion: 7) });
 
             var changes = snapshot.ChangesSinceVersion(3);
 
@@ -46,6 +47,8 @@ namespace Tests.Driver.Nodes
             Assert.Equal(NodeChangeType.Added, changes.Single(c => c.Node.Pk == 5).ChangeType);
             Assert.Equal(3, changes.Count);
             Assert.Empty(snapshot.ChangesSinceVersion(7));
+            // The source snapshot keeps its own nodes.
+            Assert.Equal(new[] { 1L, 2, 3, 4 }, source.Select(n => n.Version).OrderBy(v => v));
         }
 
         [Fact]

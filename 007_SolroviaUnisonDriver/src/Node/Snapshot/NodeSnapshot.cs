@@ -43,9 +43,8 @@ namespace Solrovia.Unison.Driver.Node.Snapshot
       var updates = updatedNodes as IList<UnisonNode> ?? updatedNodes.ToList();
       // An updated copy of the root replaces the old root; otherwise the source root is reused.
       _root = updates.FirstOrDefault(n => n.Pk == source.Root.Pk) ?? source.Root;
-      // The dictionary is shared with the source, not copied, so merging also changes the source
-      // snapshot's node set.
-      _nodes = source._nodes;
+      // The dictionary is copied, so merging leaves the source snapshot's node set as it was.
+      _nodes = new Dictionary<int, UnisonNode>(source._nodes);
 
       MergeNodes(updates);
 
