@@ -77,6 +77,7 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
 
     public bool Unsubscribe()
     {
+      StopTimer();
       return TableChangeMonitor.Unsubscribe(_changeSubscription);
     }
 

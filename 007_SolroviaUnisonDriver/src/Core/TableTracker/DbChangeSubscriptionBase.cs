@@ -57,6 +57,15 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
             _timer.Start();
         }
 
+        /// <summary>
+        /// Stops the timer and writes a queued version once, so nothing is written after an unsubscribe.
+        /// </summary>
+        protected void StopTimer()
+        {
+            _timer.Stop();
+            _timer_Elapsed(_timer, null);
+        }
+
         private string TableLastVersion
         {
             get
