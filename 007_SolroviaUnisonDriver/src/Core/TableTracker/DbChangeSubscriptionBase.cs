@@ -58,12 +58,11 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
         }
 
         /// <summary>
-        /// Stops the timer and writes a queued version once, so nothing is written after an unsubscribe.
+        /// Stops and releases the timer, so nothing is written after an unsubscribe.
         /// </summary>
         protected void StopTimer()
         {
-            _timer.Stop();
-            _timer_Elapsed(_timer, null);
+            _timer.Dispose();
         }
 
         private string TableLastVersion
