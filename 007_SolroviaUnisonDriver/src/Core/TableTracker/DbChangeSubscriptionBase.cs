@@ -57,6 +57,14 @@ namespace Solrovia.Unison.Driver.Core.TableTracker
             _timer.Start();
         }
 
+        /// <summary>
+        /// Stops and releases the timer, so nothing is written after an unsubscribe.
+        /// </summary>
+        protected void StopTimer()
+        {
+            _timer.Dispose();
+        }
+
         private string TableLastVersion
         {
             get
