@@ -742,6 +742,8 @@ namespace NeoLinq
 		
 		string SerializeEntity(object entity)
 		{
+			if (entity == null)
+				return null;
 			StringBuilder sb = new StringBuilder(2000);
 			using (var writer = XmlWriter.Create(sb))
 			{
@@ -818,6 +820,10 @@ namespace NeoLinq
 					// Wait up to 1000ms for loop thread to exit
 					if (!QueryThread.Join(1000))
 						QueryThread.Abort();
+				// Items the loop has not taken are cancelled, so their callers do not wait for ever.
+				if (PendingWorkItems != null)
+					foreach (var item in PendingWorkItems)
+						item.TaskSource.TrySetCanceled();
 				if (QueryThreadBackend != null)
 					QueryThreadBackend.Dispose();
 			}
@@ -887,8 +893,9 @@ namespace NeoLinq
 						QueryThreadWorkItem workItem;
 						// TryTake with -1 blocks until an item arrives. It returns false once
 						// CompleteAdding was called and the queue is empty, which is how
-						// StopQueryThread wakes this loop.
-						while (PendingWorkItems.TryTake(out workItem, -1) && (Running))
+						// StopQueryThread wakes this loop. Running is checked before the take, so no
+						// item is taken after the quit flag is set and then dropped.
+						while ((Running) && PendingWorkItems.TryTake(out workItem, -1))
 						{
 							ProcessTask(workItem);
 						}

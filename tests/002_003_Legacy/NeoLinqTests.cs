@@ -148,6 +148,10 @@ namespace Tests.Legacy
 				Assert.Equal(typeof(Item).FullName, data.GetEntityTypeNameByTableName("dbo.Item"));
 				Assert.Equal("dbo.Item", data.GetTableNameByEntityTypeName(typeof(Item).FullName));
 				Assert.Equal("Pk", data.GetEntityIdName(typeof(Item)));
+				// A query's call of the context's table getter becomes the backend's getter.
+				var visitor = (ExpressionVisitor)backendType.GetField("_visitor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(data);
+				var getTable = Expression.Call(Expression.Constant(null, typeof(NeoContext)), typeof(NeoContext).GetMethod("GetTable", Type.EmptyTypes).MakeGenericMethod(typeof(Item)));
+				Assert.IsAssignableFrom<IQueryable<Item>>(Expression.Lambda(visitor.Visit(getTable)).Compile().DynamicInvoke());
 			}
 		}
 
@@ -159,6 +163,32 @@ namespace Tests.Legacy
 			var rows = (List<string>)((IQueryService)ctx).ExecuteEnumerableQuery(xml);
 			Assert.Equal(2, rows.Count);
 			Assert.Contains(">b<", rows[1]);
+			backend.Rows.Clear();
+			var first = new System.Xml.Linq.XElement("Call", new System.Xml.Linq.XAttribute("Type", typeof(Queryable).FullName), new System.Xml.Linq.XAttribute("Method", "FirstOrDefault"),
+				new System.Xml.Linq.XAttribute("GenericArguments", typeof(Item).FullName), new System.Xml.Linq.XElement("Arguments", xml.Elements()));
+			Assert.Null(((IQueryService)ctx).ExecuteQuery(first));
+		}
+
+		class ThreadContext : NeoContext
+		{
+			public ThreadContext(IDataBackend backend) : base(backend) { StartQueryThread(backend); }
+		}
+
+		static bool Slow(System.Threading.ManualResetEventSlim started) { started.Set(); System.Threading.Thread.Sleep(200); return true; }
+
+		[Fact]
+		public async System.Threading.Tasks.Task Dispose_CancelsAsyncQueriesStillQueued()
+		{
+			var (_, backend) = NewContext();
+			var ctx = new ThreadContext(backend);
+			var table = ctx.GetTable<Item>();
+			var started = new System.Threading.ManualResetEventSlim();
+			_ = table.Where(i => Slow(started)).ExecuteAsync();
+			started.Wait();
+			var queued = System.Threading.Tasks.Task.WhenAll(table.Where(i => true).ExecuteAsync(), table.Where(i => true).ExecuteAsync()).ContinueWith(t => t.IsCanceled);
+			ctx.Dispose();
+			Assert.Same(queued, await System.Threading.Tasks.Task.WhenAny(queued, System.Threading.Tasks.Task.Delay(3000)));
+			Assert.True(await queued);
 		}
 
 		[Fact]

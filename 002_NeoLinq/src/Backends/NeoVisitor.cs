@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Data.Linq;
@@ -11,14 +12,14 @@ namespace NeoLinq.Backends
 		private DataContext _backend;
 		private Type _backendType;
 		private Type _contextType;
-		private Dictionary<string, MethodInfo> _methodMap;
+		private Dictionary<MethodInfo, MethodInfo> _methodMap;
 		
 		public NeoVisitor(DataContext backend, Type contextType)
 		{
 			_backend = backend;
 			_backendType = backend.GetType();
 			_contextType = contextType;
-			_methodMap = new Dictionary<string,MethodInfo>();
+			_methodMap = new Dictionary<MethodInfo,MethodInfo>();
 		}
 
 		protected override Expression VisitMethodCall(MethodCallExpression node)
@@ -29,12 +30,17 @@ namespace NeoLinq.Backends
 				return base.VisitMethodCall(node);
 
 			MethodInfo method;
-			// Looked up by name only and cached, including a null result when the backend has no
-			// such method.
-			if (!_methodMap.TryGetValue(node.Method.Name, out method))
+			// Looked up by name, generic arguments and parameter types, so an overload such as the
+			// generic table getter finds its own match; cached, including a null result when the
+			// backend has no such method.
+			if (!_methodMap.TryGetValue(node.Method, out method))
 			{
-				method = _backendType.GetMethod(node.Method.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				_methodMap.Add(node.Method.Name, method);
+				Type[] genericArguments = node.Method.GetGenericArguments();
+				method = _backendType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.Where(m => m.Name == node.Method.Name && m.GetGenericArguments().Length == genericArguments.Length)
+					.Select(m => m.IsGenericMethodDefinition ? m.MakeGenericMethod(genericArguments) : m)
+					.FirstOrDefault(m => m.GetParameters().Select(p => p.ParameterType).SequenceEqual(node.Method.GetParameters().Select(p => p.ParameterType)));
+				_methodMap.Add(node.Method, method);
 			}
 
             if (method != null)
