@@ -277,7 +277,7 @@ namespace Solrovia.Unison.Driver.AccessControl
 
                 // check that the data field being written is defined in the db
                 var table_udfProperty = context.UserDataFields.FirstOrDefault(
-                    udf => udf.UserDataFieldID == dataFieldProperty.Decoration.UserDataFieldID
+                    udf => udf.Name == propertyName
                     && udf.DeviceTypeFk == _deviceTypeKey
                     && udf.IsDeleted == false);
                 // Fields that are missing, deleted or belong to another device type are silently
@@ -306,6 +306,7 @@ namespace Solrovia.Unison.Driver.AccessControl
                         UserFk = user.Pk,
                         UserDataField = table_udfProperty
                     };
+                    context.UserDatas.Add(table_userData);
                 }
 
                 // The string is converted according to the field definition before it is stored.
@@ -333,6 +334,7 @@ namespace Solrovia.Unison.Driver.AccessControl
                         UserFk = userData.UserFk,
                         UserDataFieldFk = userData.UserDataFieldFk,
                     };
+                    context.UserDatas.Add(table_userData);
                 }
 
                 // add the new or update the existing one

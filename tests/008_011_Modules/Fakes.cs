@@ -15,9 +15,16 @@ namespace Tests.Modules
     /// <summary>An in-memory DbSet over a list (EF6 test double).</summary>
     internal class ListDbSet<T> : DbSet<T>, IQueryable<T> where T : class
     {
+        private readonly List<T> _items;
         private readonly IQueryable<T> _query;
 
-        public ListDbSet(IEnumerable<T> items) => _query = items.ToList().AsQueryable();
+        public ListDbSet(IEnumerable<T> items) => _query = (_items = items.ToList()).AsQueryable();
+
+        public override T Add(T entity)
+        {
+            _items.Add(entity);
+            return entity;
+        }
 
         Type IQueryable.ElementType => _query.ElementType;
         Expression IQueryable.Expression => _query.Expression;

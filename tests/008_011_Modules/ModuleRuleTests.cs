@@ -23,7 +23,7 @@ namespace Tests.Modules
 {
     public class ModuleRuleTests
     {
-        private class Door { }
+        private class Door { public string Note { get; set; } }
 
         [Fact]
         public void AccessControl_ChangeSetFollowsLinksToTheNodeTreePath()
@@ -52,6 +52,21 @@ namespace Tests.Modules
 
             // Another branch of the tree never had them.
             Assert.True(manager.GetChanges(5, @"\7\").IsEmpty);
+        }
+
+        [Fact]
+        public void AccessControl_UndecoratedPropertyIsWrittenToItsDatabaseField()
+        {
+            var data = new FakeUnisonData()
+                .With(new UserDataField { Pk = 4, Name = "Note", UserDataFieldID = 7, DeviceTypeFk = 0 })
+                .With<UserData>();
+            var provider = new UserDataProvider(ReservedDriver.DriverSchema, (IDriverContextInfo)FakeUnisonData.Default(typeof(IDriverContextInfo)), null, data);
+
+            provider.SetProperty<Door>(new User { Pk = 20 }, d => d.Note, "Night shift");
+
+            var row = data.NewContext().UserDatas.Single();
+            Assert.Equal("Night shift", row.Value);
+            Assert.Equal(4, row.UserDataField.Pk);
         }
 
         [Fact]
