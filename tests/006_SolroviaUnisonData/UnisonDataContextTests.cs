@@ -56,6 +56,9 @@ namespace Tests.Data
                 var proxy = context.Set<Node>().Create();
                 Assert.NotEqual(typeof(Node), proxy.GetType());
                 Assert.Equal("[dbo].[Node]", getTableName.Invoke(context, new object[] { proxy.GetType() }));
+
+                // An operator step with no method call, alarm action, auto action or state text is a valid row.
+                Assert.True(context.Entry(new AlarmDetailLog { OperatorName = "op", ActionName = "Ack", SourceIP = "10.0.0.1" }).GetValidationResult().IsValid);
             }
         }
 

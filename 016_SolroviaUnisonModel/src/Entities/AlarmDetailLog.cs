@@ -41,26 +41,22 @@ public class AlarmDetailLog : IKey, IVersionable, IMarkDeleted
     /// Both states default to empty strings so the Required check passes when no state text is
     /// given.
     /// </summary>
-    [Required]
+    [Required(AllowEmptyStrings = true)]
     public string PrevState { get; set; } = string.Empty;
 
-    [Required]
+    [Required(AllowEmptyStrings = true)]
     public string NewState { get; set; } = string.Empty;
 
     [Required]
     public int AlarmPK { get; set; }
 
     /// <summary>
-    /// Required on a nullable int only rejects a null value during validation; the column type
-    /// still allows null.
+    /// Null when the step has no method call, alarm action or auto action.
     /// </summary>
-    [Required]
     public int? MethodCallPK { get; set; }
 
-    [Required]
     public int? AlarmActionPK { get; set; }
 
-    [Required]
     public int? AutoActionPK { get; set; }
 
     [Required]
