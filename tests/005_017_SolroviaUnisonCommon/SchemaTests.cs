@@ -2,6 +2,7 @@ using Solrovia.Unison.Common.Macros;
 using Solrovia.Unison.Common.Reserved;
 using Solrovia.Unison.Common.Reserved.Command;
 using Solrovia.Unison.Common.Schema;
+using Solrovia.Unison.Common.Schema.Decoration;
 using System;
 using System.Collections.Generic;
 using Xunit;
@@ -49,6 +50,18 @@ namespace Tests.Common
 
             Assert.Throws<DriverConfigurationValidationException>(() => writer.Build(true));
             Assert.Contains(errors, e => e.Contains("<TestDoor> has a non-unique Id <1>"));
+        }
+
+        [Fact]
+        public void CommandLinkAddedPlainIsTheOneTheTypedLookupGives()
+        {
+            var links = new CommandLinkRepository();
+            links.Add(new CommandLink(typeof(DisarmDefault), typeof(TestDoor)) { ComparedValue = 3 });
+
+            var link = links.GetOrDefault<DisarmDefault, TestDoor>();
+
+            Assert.Equal(3, link.ComparedValue);
+            Assert.Same(link, Assert.Single(links));
         }
 
         [Fact]

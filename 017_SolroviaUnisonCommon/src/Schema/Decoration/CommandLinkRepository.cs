@@ -33,15 +33,24 @@ namespace Solrovia.Unison.Common.Schema.Decoration
         /// </summary>
         public CommandLink<TCommandType, TNodeType> GetOrDefault<TCommandType, TNodeType>()
         {
-            // The cast yields null when the stored link for this pair is not the generic type; the
-            // code then adds a second link for the same pair.
-            var link = _commandHooks.FirstOrDefault(c => c.CommandType == typeof(TCommandType) && c.NodeType == typeof(TNodeType)) as CommandLink<TCommandType, TNodeType>;
+            var found = _commandHooks.FirstOrDefault(c => c.CommandType == typeof(TCommandType) && c.NodeType == typeof(TNodeType));
+            var link = found as CommandLink<TCommandType, TNodeType>;
 
             if (link != null)
                 return link;
 
             link = new CommandLink<TCommandType, TNodeType>();
-            _commandHooks.Add(link);
+            if (found == null)
+            {
+                _commandHooks.Add(link);
+                return link;
+            }
+
+            // A plain link added for this pair gives its place and its condition to the typed one.
+            link.Event = found.Event;
+            link.Comparor = found.Comparor;
+            link.ComparedValue = found.ComparedValue;
+            _commandHooks[_commandHooks.IndexOf(found)] = link;
 
             return link;
         }
