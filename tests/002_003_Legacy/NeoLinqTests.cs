@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using NeoLinq;
 using Xunit;
 
@@ -159,13 +162,13 @@ namespace Tests.Legacy
 		public void QueryService_SerializesEachRowOfAnEnumerableQuery()
 		{
 			var (ctx, backend) = NewContext();
-			var xml = new System.Xml.Linq.XElement("Query", new System.Xml.Linq.XElement("Table", new System.Xml.Linq.XAttribute("Type", typeof(Item).FullName)));
+			var xml = new XElement("Query", new XElement("Table", new XAttribute("Type", typeof(Item).FullName)));
 			var rows = (List<string>)((IQueryService)ctx).ExecuteEnumerableQuery(xml);
 			Assert.Equal(2, rows.Count);
 			Assert.Contains(">b<", rows[1]);
 			backend.Rows.Clear();
-			var first = new System.Xml.Linq.XElement("Call", new System.Xml.Linq.XAttribute("Type", typeof(Queryable).FullName), new System.Xml.Linq.XAttribute("Method", "FirstOrDefault"),
-				new System.Xml.Linq.XAttribute("GenericArguments", typeof(Item).FullName), new System.Xml.Linq.XElement("Arguments", xml.Elements()));
+			var first = new XElement("Call", new XAttribute("Type", typeof(Queryable).FullName), new XAttribute("Method", "FirstOrDefault"),
+				new XAttribute("GenericArguments", typeof(Item).FullName), new XElement("Arguments", xml.Elements()));
 			Assert.Null(((IQueryService)ctx).ExecuteQuery(first));
 		}
 
@@ -174,20 +177,20 @@ namespace Tests.Legacy
 			public ThreadContext(IDataBackend backend) : base(backend) { StartQueryThread(backend); }
 		}
 
-		static bool Slow(System.Threading.ManualResetEventSlim started) { started.Set(); System.Threading.Thread.Sleep(200); return true; }
+		static bool Slow(ManualResetEventSlim started) { started.Set(); Thread.Sleep(200); return true; }
 
 		[Fact]
-		public async System.Threading.Tasks.Task Dispose_CancelsAsyncQueriesStillQueued()
+		public async Task Dispose_CancelsAsyncQueriesStillQueued()
 		{
 			var (_, backend) = NewContext();
 			var ctx = new ThreadContext(backend);
 			var table = ctx.GetTable<Item>();
-			var started = new System.Threading.ManualResetEventSlim();
+			var started = new ManualResetEventSlim();
 			_ = table.Where(i => Slow(started)).ExecuteAsync();
 			started.Wait();
-			var queued = System.Threading.Tasks.Task.WhenAll(table.Where(i => true).ExecuteAsync(), table.Where(i => true).ExecuteAsync()).ContinueWith(t => t.IsCanceled);
+			var queued = Task.WhenAll(table.Where(i => true).ExecuteAsync(), table.Where(i => true).ExecuteAsync()).ContinueWith(t => t.IsCanceled);
 			ctx.Dispose();
-			Assert.Same(queued, await System.Threading.Tasks.Task.WhenAny(queued, System.Threading.Tasks.Task.Delay(3000)));
+			Assert.Same(queued, await Task.WhenAny(queued, Task.Delay(3000)));
 			Assert.True(await queued);
 		}
 
